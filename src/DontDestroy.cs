@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour {
+
+	void Start () 
+	{
+		DontDestroyOnLoad (gameObject);
+	}
+};

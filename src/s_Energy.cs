@@ -1,0 +1,506 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class s_Energy : MonoBehaviour
+{
+	public static float StartTime = 0f;
+
+	public static string txtDisplayTime = string.Empty;
+
+	public float initialtimer;
+
+	private int TimeValue = 1;
+
+	public static int Energy = 5;
+
+	public static int Full_Energy = 5;
+
+	public static float ENERGY_REFILL_TIMER_MINS = 30f;
+
+	public static int EnergyDecuctionSlot = 1;
+
+	public bool ShowDailyBonus;
+
+	public static s_Energy instance;
+
+	public bool DayChangeForSale;
+
+	public static bool DayChanged = false;
+
+	private bool isFunctionCalled;
+
+	public UtilityPack localNotification;
+
+	private bool AllowNotification;
+
+	private void Awake()
+	{
+		if ((UnityEngine.Object)instance == (UnityEngine.Object)null)
+		{
+			instance = this;
+			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		}
+		else
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+	}
+
+	public int GetCurrentTimeStamp()
+	{
+		int result = (int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
+		return result;
+	}
+
+	private void OnEnable()
+	{
+		if (PlayerPrefs.GetString("FirstLaunchTimeStamp", string.Empty) == string.Empty)
+		{
+			PlayerPrefs.SetString("FirstLaunchTimeStamp", GetCurrentTimeStamp().ToString());
+			WebCallBack.instance.Set_StoreData("FirstLaunchTimeStamp", PlayerPrefs.GetString("FirstLaunchTimeStamp"));
+			int value = GetCurrentTimeStamp() + 172800;
+			int value2 = GetCurrentTimeStamp() + 518400;
+			PlayerPrefs.SetString("Day3LaunchTimeStamp", value.ToString());
+			WebCallBack.instance.Set_StoreData("Day3LaunchTimeStamp", PlayerPrefs.GetString("Day3LaunchTimeStamp"));
+			PlayerPrefs.SetString("Day5LaunchTimeStamp", value2.ToString());
+		}
+		if (PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty) == string.Empty)
+		{
+			int value3 = GetCurrentTimeStamp() + 86400 * Constants.retentionRewardDay;
+			PlayerPrefs.SetString("retentionLaunchTimeStamp1", value3.ToString());
+			WebCallBack.instance.Set_StoreData("retentionLaunchTimeStamp1", PlayerPrefs.GetString("retentionLaunchTimeStamp1"));
+		}
+		if (PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty) == string.Empty)
+		{
+			int value4 = GetCurrentTimeStamp() + 86400 * Constants.retentionEnergyDay;
+			PlayerPrefs.SetString("retentionLaunchTimeStamp2", value4.ToString());
+			WebCallBack.instance.Set_StoreData("retentionLaunchTimeStamp2", PlayerPrefs.GetString("retentionLaunchTimeStamp2"));
+		}
+		if (PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty) == string.Empty)
+		{
+			int value5 = GetCurrentTimeStamp() + 86400 * Constants.retentionEnergyDay2;
+			PlayerPrefs.SetString("retentionLaunchTimeStamp3", value5.ToString());
+			WebCallBack.instance.Set_StoreData("retentionLaunchTimeStamp3", PlayerPrefs.GetString("retentionLaunchTimeStamp3"));
+		}
+		if (PlayerPrefs.GetString("DailySpinTimeStamp", string.Empty) == string.Empty)
+		{
+			int value6 = GetCurrentTimeStamp();
+			PlayerPrefs.SetString("DailySpinTimeStamp", value6.ToString());
+			WebCallBack.instance.Set_StoreData("DailySpinTimeStamp", PlayerPrefs.GetString("DailySpinTimeStamp"));
+		}
+	}
+
+	private IEnumerator Start()
+	{
+		localNotification = UtilityPack.getInstance();
+		localNotification.init();
+		initialtimer = 60f * ENERGY_REFILL_TIMER_MINS;
+		PlayerPrefs.SetInt("InvitedOnce", 1);
+		PlayerPrefs.SetInt("isGameLaunched", 0);
+		yield return new WaitForSeconds(0f);
+		ReadLocalTime();
+		CheckNotification(true);
+		yield return new WaitForSeconds(0.5f);
+		localNotification.initializeLocalNotification();
+		yield return new WaitForSeconds(0.5f);
+		isFunctionCalled = true;
+	}
+
+	private void ReadSavedTime()
+	{
+		long dateData3 = long.Parse(PlayerPrefs.GetString("LocalTime", "0"));
+		DateTime dateTime = DateTime.FromBinary(dateData3);
+		dateTime = dateTime.AddSeconds((DateTime.Now - dateTime).TotalSeconds);
+		PlayerPrefs.SetString("LocalTime", dateTime.ToBinary().ToString());
+		WebCallBack.instance.Set_StoreData("LocalTime", PlayerPrefs.GetString("LocalTime"));
+	}
+
+	private void ReadLocalTime()
+	{
+		if (Energy < Full_Energy)
+		{
+			if (PlayerPrefs.GetString("LocalTime", "0") == "0")
+			{
+				ReadSavedTime();
+			}
+			DateTime dateTime = default(DateTime);
+			long dateData = long.Parse(PlayerPrefs.GetString("LocalTime", "0"));
+			dateTime = DateTime.FromBinary(dateData);
+			TimeSpan timeSpan = DateTime.Now.Subtract(dateTime);
+			if (timeSpan.TotalSeconds > (double)initialtimer)
+			{
+				Energy += (int)(timeSpan.TotalSeconds / (double)initialtimer);
+				PlayerPrefs.SetString("LocalTime", DateTime.Now.ToBinary().ToString());
+				WebCallBack.instance.Set_StoreData("LocalTime", PlayerPrefs.GetString("LocalTime"));
+				if (Energy < 0)
+				{
+					Energy = 0;
+				}
+				else if (Energy >= Full_Energy)
+				{
+					Energy = Full_Energy;
+				}
+				else
+				{
+					StartTime = initialtimer - (float)(int)(timeSpan.TotalSeconds % (double)initialtimer);
+					if (StartTime > initialtimer)
+					{
+						StartTime = initialtimer;
+					}
+				}
+			}
+			else
+			{
+				StartTime = initialtimer - (float)(int)timeSpan.TotalSeconds;
+				if (StartTime > initialtimer)
+				{
+					StartTime = initialtimer;
+					PlayerPrefs.SetString("LocalTime", DateTime.Now.ToBinary().ToString());
+					WebCallBack.instance.Set_StoreData("LocalTime", PlayerPrefs.GetString("LocalTime"));
+				}
+			}
+		}
+		else
+		{
+			PlayerPrefs.SetString("LocalTime", DateTime.Now.ToBinary().ToString());
+			WebCallBack.instance.Set_StoreData("LocalTime", PlayerPrefs.GetString("LocalTime"));
+		}
+		if (Energy >= Full_Energy)
+		{
+			Energy = Full_Energy;
+		}
+		else
+		{
+			StopCoroutine("CallTimer");
+			StartCoroutine("CallTimer");
+		}
+		GameController.instance.UpdateEnergy();
+	}
+
+	private void OnApplicationQuit()
+	{
+		PlayerPrefs.SetInt("Energy", Energy);
+		SetNotification();
+	}
+
+	private void SetNotification()
+	{
+		if (localNotification.checkStartedFromNotification())
+		{
+			string rewardData = localNotification.getRewardData();
+		}
+		if (Energy < Full_Energy)
+		{
+			float time = StartTime + (float)(Full_Energy - (Energy + 1)) * (ENERGY_REFILL_TIMER_MINS * 60f);
+			localNotification.setNotification(time, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_localnotification"), "ENERGY", "1", "ENERGY", false);
+		}
+		if (PlayerPrefs.GetString("Day3LaunchTimeStamp", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("Day3LaunchTimeStamp", string.Empty)) && PlayerPrefs.GetInt("ClaimedDay3Reward", 0) == 0)
+		{
+			float time2 = int.Parse(PlayerPrefs.GetString("Day3LaunchTimeStamp", string.Empty)) - GetCurrentTimeStamp();
+			localNotification.setNotification(time2, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_day3Notification"), "DAY3", "1", "DAY3", true);
+		}
+		if (PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty)) && PlayerPrefs.GetInt("isDoneRetention1", 0) == 0)
+		{
+			float time3 = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty)) - GetCurrentTimeStamp();
+			localNotification.setNotification(time3, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText1"), "RETENTIONREWARD1", "1", "RETENTIONREWARD1", true);
+		}
+		if (PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty)) && PlayerPrefs.GetInt("isDoneRetention2", 0) == 0)
+		{
+			float time4 = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty)) - GetCurrentTimeStamp();
+			if (LocaleManager.instance.currentLocale == Localization.LOCALE.ENGLISH)
+			{
+				localNotification.setNotification(time4, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText2"), "RETENTIONREWARD2", "1", "RETENTIONREWARD2", true);
+			}
+			else
+			{
+				localNotification.setNotification(time4, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText1"), "RETENTIONREWARD2", "1", "RETENTIONREWARD2", true);
+			}
+		}
+		if (PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty)) && PlayerPrefs.GetInt("isDoneRetention3", 0) == 0)
+		{
+			float time5 = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty)) - GetCurrentTimeStamp();
+			localNotification.setNotification(time5, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText3"), "RETENTIONREWARD3", "1", "RETENTIONREWARD3", true);
+		}
+		if (PlayerPrefs.GetInt("retentionRetryE1", 0) >= Constants.retentionTries1)
+		{
+			float time6 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay1;
+			localNotification.setNotification(time6, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI1", "1", "RETENTIONREWARD_EPI1", true);
+		}
+		if (PlayerPrefs.GetInt("retentionRetryE2", 0) >= Constants.retentionTries2)
+		{
+			float time7 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay2;
+			localNotification.setNotification(time7, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI2", "1", "RETENTIONREWARD_EPI2", true);
+		}
+		if (PlayerPrefs.GetInt("retentionRetryE3", 0) >= Constants.retentionTries3)
+		{
+			float time8 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay3;
+			localNotification.setNotification(time8, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI3", "1", "RETENTIONREWARD_EPI3", true);
+		}
+		if (PlayerPrefs.GetInt("retentionRetryE4", 0) >= Constants.retentionTries4)
+		{
+			float time9 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay4;
+			localNotification.setNotification(time9, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI4", "1", "RETENTIONREWARD_EPI4", true);
+		}
+		if (PlayerPrefs.GetInt("retentionRetryE5", 0) >= Constants.retentionTries5)
+		{
+			float time10 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay5;
+			localNotification.setNotification(time10, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI5", "1", "RETENTIONREWARD_EPI5", true);
+		}
+		if (PlayerPrefs.GetInt("retentionRetryE6", 0) >= Constants.retentionTries6)
+		{
+			float time11 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay6;
+			localNotification.setNotification(time11, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI6", "1", "RETENTIONREWARD_EPI6", true);
+		}
+		int num = GetCurrentTimeStamp();
+		PlayerPrefs.SetString("lastRetentionTimeStamp", num.ToString());
+		WebCallBack.instance.Set_StoreData("lastRetentionTimeStamp", PlayerPrefs.GetString("lastRetentionTimeStamp"));
+	}
+
+	private void CheckNotification(bool IsFromlaunch, string status = "")
+	{
+		bool flag = false;
+		bool flag2 = false;
+		bool flag3 = false;
+		if (IsFromlaunch)
+		{
+			if ((UnityEngine.Object)localNotification != (UnityEngine.Object)null && localNotification.checkStartedFromNotification())
+			{
+				flag = true;
+				string rewardData = localNotification.getRewardData();
+				if (!(rewardData == null) && !(rewardData == string.Empty))
+				{
+					string[] array = rewardData.Split('|');
+					if (array[1] != null)
+					{
+						string text = array[1];
+						if (text == "DAY3")
+						{
+							flag2 = true;
+							FlurryForEnergyNotification("3_rd_Day_Notification");
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Other");
+							PlayerPrefs.SetInt("ClaimedDay3Reward", 1);
+						}
+						if (text == "DAY5")
+						{
+							flag2 = true;
+							FlurryForEnergyNotification("7_Th_Day_Notification");
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Other");
+							PlayerPrefs.SetInt("ClaimedDay5Reward", 1);
+						}
+						if (text == "ENERGY")
+						{
+							flag2 = true;
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Energy_Refill");
+							FlurryForEnergyNotification("Energy_Refilled");
+						}
+						if (text == "RETENTIONREWARD_EPI1")
+						{
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
+							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "4_Get_Reward_Episode_1_After_7+_Try_Not_Coming_From_3_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE1", 0));
+							flag3 = true;
+						}
+						if (text == "RETENTIONREWARD_EPI2")
+						{
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
+							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "5_Get_Reward_Episode_2_After_25+_Try_Not_Coming_From_5_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE2", 0));
+							flag3 = true;
+						}
+						if (text == "RETENTIONREWARD_EPI3")
+						{
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
+							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "6_Get_Reward_Episode_3_After_45+_Try_Not_Coming_From_5_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE3", 0));
+							flag3 = true;
+						}
+						if (text == "RETENTIONREWARD_EPI4")
+						{
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
+							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "7_Get_Reward_Episode_4_After_75+_Try_Not_Coming_From_4_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE4", 0));
+							flag3 = true;
+						}
+						if (text == "RETENTIONREWARD_EPI5")
+						{
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
+							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "8_Get_Reward_Episode_5_After_100+_Try_Not_Coming_From_4_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE5", 0));
+							flag3 = true;
+						}
+						if (text == "RETENTIONREWARD_EPI6")
+						{
+							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
+							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "9_Get_Reward_Episode_6_After_120+_Try_Not_Coming_From_4_Day", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE6", 0));
+							flag3 = true;
+						}
+					}
+				}
+			}
+			int num = GetCurrentTimeStamp();
+			bool flag4 = false;
+			if (PlayerPrefs.GetString("lastRetentionTimeStamp", string.Empty) != string.Empty && PlayerPrefs.GetInt("RetentionMoves", 0) == 0)
+			{
+				int num2 = int.Parse(PlayerPrefs.GetString("lastRetentionTimeStamp", string.Empty));
+				if (PlayerPrefs.GetInt("retentionRetryE1", 0) >= Constants.retentionTries1 && num >= num2 + 86400 * Constants.retentionStopDay1)
+				{
+					flag4 = true;
+				}
+				else if (PlayerPrefs.GetInt("retentionRetryE2", 0) >= Constants.retentionTries2 && num >= num2 + 86400 * Constants.retentionStopDay2)
+				{
+					flag4 = true;
+				}
+				else if (PlayerPrefs.GetInt("retentionRetryE3", 0) >= Constants.retentionTries3 && num >= num2 + 86400 * Constants.retentionStopDay3)
+				{
+					flag4 = true;
+				}
+				else if (PlayerPrefs.GetInt("retentionRetryE4", 0) >= Constants.retentionTries4 && num >= num2 + 86400 * Constants.retentionStopDay4)
+				{
+					flag4 = true;
+				}
+				else if (PlayerPrefs.GetInt("retentionRetryE5", 0) >= Constants.retentionTries5 && num >= num2 + 86400 * Constants.retentionStopDay5)
+				{
+					flag4 = true;
+				}
+				else if (PlayerPrefs.GetInt("retentionRetryE6", 0) >= Constants.retentionTries6 && num >= num2 + 86400 * Constants.retentionStopDay6)
+				{
+					flag4 = true;
+				}
+			}
+			if (!GameController.instance.isGamePlay && status == string.Empty)
+			{
+				if (flag4 || flag3)
+				{
+					Invoke("CallextraMoves", 0.8f);
+				}
+				int result = -1;
+				bool flag5 = int.TryParse(PlayerPrefs.GetString("DailySpinTimeStamp", string.Empty), out result);
+				if (result != -1)
+				{
+					int currentTimeStamp = GetCurrentTimeStamp();
+					if (currentTimeStamp >= result + 86400)
+					{
+						Invoke("CallDailySpin", 1f);
+					}
+				}
+			}
+		}
+		if (IsFromlaunch && (UnityEngine.Object)GameController.instance.PeekWindow() == (UnityEngine.Object)null)
+		{
+			FrequencyManager.instance.ShowAdOnAppLuanch();
+		}
+	}
+
+	private void CallextraMoves()
+	{
+		if ((UnityEngine.Object)GameController.instance.PeekWindow() == (UnityEngine.Object)null)
+		{
+			GameObject prefab = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/p_ExtraMoves", false);
+			GameController.instance.PushWindow(prefab);
+		}
+		else
+		{
+			PlayerPrefs.SetInt("isExtraMovesClaimed", 3);
+			WebCallBack.instance.Set_StoreData("isExtraMovesClaimed", PlayerPrefs.GetInt("isExtraMovesClaimed").ToString());
+		}
+	}
+
+	private void CallDailySpin()
+	{
+		DayChanged = true;
+		DayChangeForSale = true;
+		int num = GetCurrentTimeStamp();
+		PlayerPrefs.SetString("DailySpinTimeStamp", num.ToString());
+		WebCallBack.instance.Set_StoreData("DailySpinTimeStamp", PlayerPrefs.GetString("DailySpinTimeStamp"));
+		if ((UnityEngine.Object)GameController.instance.PeekWindow() == (UnityEngine.Object)null && GameController.LastUnlockedLevel > 10)
+		{
+			GameObject prefab = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/p_DailySpin", false);
+			GameController.instance.PushWindow(prefab);
+		}
+		else
+		{
+			ShowDailyBonus = true;
+		}
+	}
+
+	private void FlurryForEnergyNotification(string OpenedFrom = "")
+	{
+		if (OpenedFrom != string.Empty)
+		{
+			GameController.instance.LogFlurryEvent("Game_Open_From_Notification", "1_Game_Open_From_notification", OpenedFrom);
+		}
+	}
+
+	private void OnApplicationFocus(bool focus)
+	{
+		if (isFunctionCalled)
+		{
+			if (!focus)
+			{
+				PlayerPrefs.SetInt("Energy", Energy);
+				WebCallBack.instance.Set_StoreData("Energy", PlayerPrefs.GetInt("Energy").ToString());
+				SetNotification();
+			}
+			else
+			{
+				Energy = PlayerPrefs.GetInt("Energy", Full_Energy);
+				if (isFunctionCalled)
+				{
+					Invoke("ReadLocalTime", 0.1f);
+				}
+				CheckNotification(true, "fromPause");
+			}
+		}
+	}
+
+	public void StopTimer()
+	{
+		StopCoroutine("CallTimer");
+	}
+
+	public void StartTimer()
+	{
+		ReadSavedTime();
+		StopTimer();
+		initialtimer = 60f * ENERGY_REFILL_TIMER_MINS;
+		StartTime = initialtimer;
+		StartCoroutine("CallTimer");
+	}
+
+	private IEnumerator CallTimer()
+	{
+		while (true)
+		{
+			float t_time = Time.realtimeSinceStartup + (float)TimeValue;
+			while (Time.realtimeSinceStartup < t_time)
+			{
+				yield return 0;
+			}
+			if (Energy < Full_Energy)
+			{
+				StartTime -= TimeValue;
+				txtDisplayTime = string.Format("{0:D2}:{1:D2}", (int)StartTime / 60, (int)StartTime % 60);
+				if (!(StartTime <= 0f))
+				{
+					continue;
+				}
+				StartTime = initialtimer;
+				Energy++;
+				if (Energy >= Full_Energy)
+				{
+					Energy = Full_Energy;
+					StopCoroutine("CallTimer");
+				}
+				ReadSavedTime();
+				GameController.instance.UpdateEnergy();
+			}
+			else
+			{
+				StartTime = initialtimer;
+				txtDisplayTime = string.Empty;
+				if (Energy >= Full_Energy)
+				{
+					Energy = Full_Energy;
+				}
+				GameController.instance.UpdateEnergy();
+				StopCoroutine("CallTimer");
+			}
+		}
+	}
+}
