@@ -452,7 +452,7 @@ public class GameDataManager : MonoBehaviour
 
 
 
-	public void CreatePurchaseDetailsNode (string sku, string price, int CoinsBalance, int ReasonId)
+	public void CreatePurchaseDetailsNode (string sku, string price, int CoinsBalance, int ReasonId = -1)
 	{
 		int LevelRetry = 0;
 

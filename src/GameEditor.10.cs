@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 public partial class GameEditor : MonoBehaviour {
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using P31RestKit;
 using UnityEngine.UI;
 
 public partial class GamePlay : MonoBehaviour
@@ -126,7 +125,7 @@ public partial class GamePlay : MonoBehaviour
                         }
                         if (b._Candy != null)
                         {
-                            UpdateCandyCounter(b);
+                            UpdateCandyCounter(b, true);
                             bool fromTearGift = false;
                             List<string> canBeFromTear = new List<string>() { "1", "2", "3", "4", "7" };
                             if (canBeFromTear.Contains(b._Candy.tag) && b._Candy.transform.FindChild("fromGiftTear") != null)

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using P31;
 using System.Linq;
 
 #endregion

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using tk2dRuntime.TileMap;
 using System.Linq;
 
 public partial class GamePlay : MonoBehaviour

@@ -101,7 +101,7 @@ public partial class GamePlay : MonoBehaviour
 						yield return null;
 					}
 					GameObject fiveMoveRemain = null;
-					if (LocaleManager.instance.currentLocale == LocaleManager.Locales.ENG)
+					if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 					{
 						fiveMoveRemain = (GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/GamePlay/fiveMoveTxt_en"));
 					}

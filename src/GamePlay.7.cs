@@ -240,7 +240,7 @@ public partial class GamePlay : MonoBehaviour
         }
     }
 
-    private void MoveObjectToPosition(GameObject _Object, Vector3 targetPos, float moveTime, float Delay, bool keepZzero = true)
+    private void MoveObjectToPosition(GameObject _Object, Vector3 targetPos, float moveTime, float Delay = 0f, bool keepZzero = true)
     {
         if(_Object != null) {
             Vector3 from;
@@ -349,7 +349,7 @@ public partial class GamePlay : MonoBehaviour
             if (girlAnim != null) {
                 girlAnim.playAudio("Star", 1);
             }
-            if (LocaleManager.instance.currentLocale == Locale.eng) {
+            if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
                 satText = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/welldoneTxt_en"));
             } else {
                 satText = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/welldoneTxt"));
@@ -359,7 +359,7 @@ public partial class GamePlay : MonoBehaviour
             if (girlAnim != null) {
                 girlAnim.playAudio("Star", 2);
             }
-            if (LocaleManager.instance.currentLocale == Locale.eng) {
+            if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
                 satText = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/perfectTxt_en"));
             } else {
                 satText = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/perfectTxt"));
@@ -369,7 +369,7 @@ public partial class GamePlay : MonoBehaviour
             if (girlAnim != null) {
                 girlAnim.playAudio("Star", 3);
             }
-            if (LocaleManager.instance.currentLocale == Locale.eng) {
+            if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
                 satText = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/fantasticTxt_en"));
             } else {
                 satText = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/fantasticTxt"));
@@ -379,7 +379,7 @@ public partial class GamePlay : MonoBehaviour
             if (girlAnim != null) {
                 girlAnim.playAudio("Power", 0);
             }
-            if (LocaleManager.instance.currentLocale == Locale.eng) {
+            if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
                 satText = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/amazingTxt_en"));
             } else {
                 satText = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/amazingTxt"));

@@ -206,7 +206,7 @@ public partial class GamePlay : MonoBehaviour {
 		}
 	}
 
-	public IEnumerator AddPowerEffectToCandy(BlockManager Block, int PowerType, bool downgrade, bool generatedByMove = true, bool onFireEffect = true, bool instantBlast = false, int candyNo=0)
+	public IEnumerator AddPowerEffectToCandy(BlockManager Block, int PowerType, bool downgrade = false, bool generatedByMove = true, bool onFireEffect = true, bool instantBlast = false, int candyNo=0)
 	{
 		if(downgrade)
 		{

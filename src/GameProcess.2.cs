@@ -261,7 +261,7 @@ public partial class GameProcess : MonoBehaviour
 					GameDataManager.instance.setPowerCount (5, GameController.DartPowerCount, 1);
 					StartCoroutine (ccms.DartHitPower ());
 				} else {
-					if (LocaleManager.instance.currentLocale == LocaleManager.Locale.EN_BR) {
+					if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 						gameObject.AddComponent<HelpPowerBtn> ().helpId = 1;
 					} else {
 						gameObject.AddComponent<HelpPowerBtn> ();
@@ -338,7 +338,7 @@ public partial class GameProcess : MonoBehaviour
 						makeWrapPower = true;
 						ccms.startTapToGeneratePowerAnim (0);
 					} else {
-						if (LocaleManager.instance.currentLocale == LocaleManager.Locale.EN_BR) {
+						if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 							gameObject.AddComponent<HelpPowerBtn> ().helpId = 1;
 						} else {
 							gameObject.AddComponent<HelpPowerBtn> ();
@@ -442,7 +442,7 @@ public partial class GameProcess : MonoBehaviour
 						makePlusPower = true;
 						ccms.startTapToGeneratePowerAnim (0);
 					} else {
-						if (LocaleManager.instance.currentLocale == LocaleManager.Locale.EN_BR) {
+						if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 							gameObject.AddComponent<HelpPowerBtn> ().helpId = 1;
 						} else {
 							gameObject.AddComponent<HelpPowerBtn> ();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using AssemblyCSharp;
 
 public partial class GameProcess : MonoBehaviour {
 

@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Linq;
-using Sw.Services.Http;
 using UnityEngine;
-using animation;
 public partial class GameProcess : MonoBehaviour
 {
 	void ReadLevel()

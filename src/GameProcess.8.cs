@@ -3,44 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-public class GameProcess : MonoBehaviour
+public partial class GameProcess : MonoBehaviour
 {
-
-    int[] RandomCandySeed;
-    float ObjectMovePosition_X, ObjectMovePosition_Y;
-
-
-    private Transform _Temp;
-
-    [HideInInspector]
-    public Transform _CandyRoot;
-    [HideInInspector]
-    public Transform _GarbaseRoot;
-
-    [HideInInspector]
-    public GameObject gameBoard;
-
-    public Camera boardCam;
-
-    public float boardCamDiffX;
-    public float boardCamDiffY;
-
-    GamePlay ccms;
-
-    Vector3 CandyBaseScale;
-    public List<int> ColorComb;
-
-    private List<int> candy1;
-    private List<int> candy2;
-    private List<int> candy3;
-    private List<int> candy4;
-    private List<int> candy5;
-    private List<int> candy6;
-    private List<int> candy7;
-    private List<int> sameCandy;
-
-    private int index;
-    private bool continueLoop;
 
     void SetBoardPosition()
     {

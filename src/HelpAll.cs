@@ -41,6 +41,14 @@ public partial class HelpAll : MonoBehaviour
 		temp.transform.localScale = Vector3.one;
 		return temp;
 	}
+	void SetLayerRecursively(GameObject gameObject, int layer)
+	{
+		ExtenstionMethods.SetLayerRecursively(gameObject, layer);
+	}
+	float fValue(float f)
+	{
+		return f / 255f;
+	}
 
 	IEnumerator StartWallNutHelp()
 	{

@@ -227,7 +227,7 @@ public class HelpBigBomb : MonoBehaviour
 			helpText.gameObject.AddComponent<LocaleText>();
 		}
 
-		if(LocaleManager.instance.currentLocale == Locale.English)
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 			helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpBB2" ,5.5f);
 		}

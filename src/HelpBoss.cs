@@ -525,7 +525,7 @@ public class HelpBoss : MonoBehaviour
 		
 		helpText.characterSize = 0.07f;
 		
-		if (LocaleManager.instance.currentLocale == Locale.EN)
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 			GameObject helptxtObj = GameObject.Instantiate(txtObj.gameObject) as GameObject;
 			helptxtObj.transform.parent = helpDialog.transform;
@@ -545,7 +545,7 @@ public class HelpBoss : MonoBehaviour
 		
 		GameObject circle = helpDialog.transform.FindChild("circle").gameObject;
 		circle.SetActive(true);
-		if (LocaleManager.instance.currentLocale == Locale.EN)
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 			circle.transform.localPosition = new Vector3(-1.5f, 1.2f, circle.transform.localPosition.z);
 		}

@@ -121,7 +121,7 @@ public class HelpColorBlast : MonoBehaviour {
 		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpCB4", 5.8f);
 		
 		//fix NA text TW Localization
-		if(LocaleManager.instance.currentLocale == Locale.NA)
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 			GameObject helpText2Root = (GameObject)Instantiate(helpTextObj);
 			helpText2Root.transform.parent = helpDialog.transform;
@@ -140,7 +140,7 @@ public class HelpColorBlast : MonoBehaviour {
 		//Set circle
 		GameObject circle = helpDialog.transform.FindChild("circle").gameObject;
 		circle.SetActive(true);
-		if(LocaleManager.instance.currentLocale == Locale.NA)
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 	   		circle.transform.localPosition = new Vector3(-1.89f, 0.78f, circle.transform.localPosition.z);
 		}else{

@@ -113,7 +113,7 @@ public class HelpDragon : MonoBehaviour {
 		helpText.gameObject.AddComponent<LocaleText>();
 		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpDragon2",5.8f);
 
-		if(LocaleManager.instance.currentLocale == Locale.EN_US){
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN){
 			GameObject textObj1 = GameObject.Instantiate(helptextObj) as GameObject;
 			textObj1.transform.parent = helpDialog.transform;
 			TextMesh helpText1 = textObj1.GetComponent<TextMesh>();
@@ -130,7 +130,7 @@ public class HelpDragon : MonoBehaviour {
 		
 		GameObject candyObj = helpDialog.transform.FindChild("circle").gameObject;
 		candyObj.SetActive(true);
-		if(LocaleManager.instance.currentLocale == Locale.EN_US)
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 			candyObj.transform.localPosition = new Vector3(-1.6f,0.66f,candyObj.transform.localPosition.z);
 		else
 			candyObj.transform.localPosition = new Vector3(0,0.66f,candyObj.transform.localPosition.z);

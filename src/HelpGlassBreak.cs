@@ -146,7 +146,7 @@ public class HelpGlassBreak : MonoBehaviour {
 		helpTextTM.transform.localPosition = new Vector3(0,-0.68f,helpTextTM.transform.localPosition.z);		
 		helpTextTM.gameObject.AddComponent<LocaleText>();
 		helpTextTM.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpBird2",5.8f);
-		if(LocaleManager.instance.currentLocale == LocaleManager.Locale.L2)
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 			//add another help text line
 			GameObject helpText2 = GameObject.Instantiate(helpText) as GameObject;
@@ -169,7 +169,7 @@ public class HelpGlassBreak : MonoBehaviour {
 		//help window girl/bird picture
 		GameObject helpCicle = helpBox.transform.FindChild("circle").gameObject; 
 		helpCicle.SetActive(true);
-		if(LocaleManager.instance.currentLocale == LocaleManager.Locale.L2)
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 			helpCicle.transform.localPosition = new Vector3(-2.11f,0.86f,helpCicle.transform.localPosition.z);
 		}

@@ -95,7 +95,7 @@ public class HelpKeyLock : MonoBehaviour
 		helpText.gameObject.GetComponent<LocaleText> ().SetLocaleTextID ("helpLK4", 6f);
 		helpText.characterSize = .095f;
 
-		if (LocaleManager.instance.currentLocale == LocaleManager.Locale.ZH_tw) {
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 			GameObject Helper2 = GameObject.Instantiate (HelpTextObj);
 			Helper2.transform.parent = helpDialog.transform;
 			TextMesh helpText2 = Helper2.GetComponent<TextMesh> ();
@@ -114,7 +114,7 @@ public class HelpKeyLock : MonoBehaviour
 
 		GameObject keep = helpDialog.transform.FindChild ("circleTwince").gameObject;
 		keep.SetActive (true);
-		if (LocaleManager.instance.currentLocale == LocaleManager.Locale.ZH_tw) {
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 			keep.transform.localPosition = new Vector3 (-2.02f, .66f, keep.transform.localPosition.z);
 		} else {
 			keep.transform.localPosition = new Vector3 (0f, .66f, keep.transform.localPosition.z);

@@ -254,7 +254,7 @@ public class HelpMatch4 : MonoBehaviour {
 		t1.gameObject.AddComponent<LocaleText>();
 		t1.gameObject.GetComponent<LocaleText>().SetLocaleTextID("help22",5);
 		
-		if(LocaleManager.instance.currentLocale==Locale.EN)
+		if(LocaleManager.instance.currentLocale==LocaleManager.Locales.EN)
 		{
 			GameObject helptxtObj = (GameObject)GameObject.Instantiate(helptextObj) ;
 			helptxtObj.transform.parent = helpDialog2.transform;
@@ -272,7 +272,7 @@ public class HelpMatch4 : MonoBehaviour {
 		
 		GameObject circle = helpDialog2.transform.FindChild("circle").gameObject;
 		circle.SetActive(true);
-		if(LocaleManager.instance.currentLocale==Locale.EN)
+		if(LocaleManager.instance.currentLocale==LocaleManager.Locales.EN)
 			circle.transform.localPosition = new Vector3(-1.76f, 0.87f, circle.transform.localPosition.z);
 		else	
 			circle.transform.localPosition = new Vector3(0.0f, 0.87f, circle.transform.localPosition.z);

@@ -217,7 +217,7 @@ public class HelpMatch5 : MonoBehaviour
 
         Transform girl = go.transform.FindChild("girl");
         girl.gameObject.SetActive(false);
-        if (LocaleManager.instance.currentLocale == LocaleType.En)
+        if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
         {
             GameObject helpTextObj = GameObject.Instantiate(GoHelpText) as GameObject;
             helpTextObj.transform.parent = go.transform;
@@ -233,7 +233,7 @@ public class HelpMatch5 : MonoBehaviour
         line.transform.localScale = new Vector3(0.8f, 1, 1);
         GameObject circle = go.transform.FindChild("circle").gameObject;
         circle.SetActive(true);
-        if (LocaleManager.instance.currentLocale == LocaleType.En)
+        if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
             circle.transform.localPosition = new Vector3(-1.72f, 0.93f, circle.transform.localPosition.z);
         else
             circle.transform.localPosition = new Vector3(0, 0.93f, circle.transform.localPosition.z);

@@ -217,7 +217,7 @@ public class HelpMatchLT : MonoBehaviour {
 		helpText.transform.localPosition = new Vector3(0,-.62f,helpText.transform.localPosition.z);
 		helpText.gameObject.AddComponent<LocaleText>();
 		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpLT3",5f);
-		if(LocaleManager.instance.currentLocale == LocaleManager.Locale.CN){
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN){
 			GameObject helptxtObj = (GameObject)Instantiate(helptextObj);
 			helptxtObj.transform.parent = helpDialog.transform;
 			TextMesh helpTxt = helptxtObj.GetComponent<TextMesh>();
@@ -238,7 +238,7 @@ public class HelpMatchLT : MonoBehaviour {
 		GameObject circle = helpDialog.transform.FindChild("circle").gameObject;
 		circle.SetActive(true);
 		
-		if(LocaleManager.instance.currentLocale == LocaleManager.Locale.CN){
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN){
 			circle.transform.localPosition = new Vector3(-1.41f,.84f, circle.transform.localPosition.z);
 		}else{
 			circle.transform.localPosition = new Vector3(0f,.84f, circle.transform.localPosition.z);

@@ -119,7 +119,7 @@ public class HelpObjectBreak : MonoBehaviour {
 		helpText.gameObject.AddComponent<LocaleText>();
 		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpOB2", 5.8f );
 		
-		if (LocaleManager.instance.currentLocale == Locale.EN) {
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 			GameObject helpDupText = GameObject.Instantiate(helpText1) as GameObject;
 			helpDupText.transform.parent = helpBox.transform;
 			TextMesh helpDupText1 = helpDupText.GetComponent<TextMesh>();
@@ -135,7 +135,7 @@ public class HelpObjectBreak : MonoBehaviour {
 		
 		GameObject jelly = helpBox.transform.FindChild("circle").gameObject;
 		jelly.SetActive(true);
-		if(LocaleManager.instance.currentLocale == Locale.EN) {
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 			jelly.transform.localPosition = new Vector3(-2.11f, 0.66f, jelly.transform.localPosition.z);
 		}else{
 			jelly.transform.localPosition = new Vector3(0.0f, 0.66f, jelly.transform.localPosition.z);

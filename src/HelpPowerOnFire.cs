@@ -116,7 +116,7 @@ public class HelpPowerOnFire : MonoBehaviour
 				helpText.transform.localPosition = new Vector3 (0, -0.22f, helpText.transform.localPosition.z);
 				helpText.gameObject.AddComponent<LocaleText> ();
 				helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID ("helpPowerOnFire1", 5.8f);
-				if(LocaleManager.instance.currentLocale == LocaleManager.SupportedLocales.en_us)
+				if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 				{
 					GameObject helptxtObj   = Instantiate (helptextObj) as GameObject;
 					helptxtObj.gameObject.SetActive(false);
@@ -140,7 +140,7 @@ public class HelpPowerOnFire : MonoBehaviour
 				line.transform.localScale = new Vector3 (0.8f, 1, 1f);
 				GameObject circle = helpDialog.transform.FindChild ("circle").gameObject;
 				circle.SetActive (true);
-				if(LocaleManager.instance.currentLocale == LocaleManager.SupportedLocales.en_us)
+				if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 				{
 					circle.transform.localPosition = new Vector3 (-1.45f, 1.38f, circle.transform.localPosition.z);
 				}

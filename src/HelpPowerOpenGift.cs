@@ -138,7 +138,7 @@ public class HelpPowerOpenGift : MonoBehaviour
         helpTextMesh.gameObject.AddComponent<LocaleText>();
         helpTextMesh.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpPowerOpenGift1", 6.2f);
         //create another title for EN
-        if(LocaleManager.instance.currentLocale == Locale.EN)
+        if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
         {
             GameObject newTitle = GameObject.Instantiate(helpText) as GameObject;
             newTitle.transform.parent = helpDialog.transform;
@@ -154,7 +154,7 @@ public class HelpPowerOpenGift : MonoBehaviour
         FindLine.transform.localScale = new Vector3(0.8f, 1, 1);
         GameObject circle = helpDialog.transform.FindChild("circle").gameObject;
         circle.SetActive(true);
-        if(LocaleManager.instance.currentLocale == Locale.EN)
+        if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
         {
             circle.transform.localPosition = new Vector3(-1.8f, 0.8f, circle.transform.localPosition.z);
         }

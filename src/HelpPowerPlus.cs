@@ -136,7 +136,7 @@ public class HelpPowerPlus : MonoBehaviour
         helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpPowerPlus2", 6f);
         helpDialog.transform.FindChild("girl").gameObject.SetActive(false);
 
-        if (LocaleManager.instance.currentLocale == Locale.en)
+        if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
         {
             GameObject title = Instantiate(textObj);
             title.transform.parent = helpDialog.transform;
@@ -153,7 +153,7 @@ public class HelpPowerPlus : MonoBehaviour
         GameObject circle = helpDialog.transform.FindChild("circle").gameObject;
         circle.SetActive(true);
 
-        if (LocaleManager.instance.currentLocale == Locale.en)
+        if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
         {
             circle.transform.localPosition = new Vector3(-1.45f, 0.8f, circle.transform.localPosition.z);
         }

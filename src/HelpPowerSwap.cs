@@ -290,7 +290,7 @@ public class HelpPowerSwap : MonoBehaviour {
 		//girl
 		helpDialog.transform.FindChild("girl").gameObject.SetActive(false);
 		
-		if(LocaleManager.instance.currentLocale == LocaleManager.Locale.CHINA){
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN){
 
 			GameObject helptxtObj = Instantiate(helptextObj) as GameObject;
 			helptxtObj.transform.parent = helpDialog.transform;
@@ -309,7 +309,7 @@ public class HelpPowerSwap : MonoBehaviour {
 		//circle
 		GameObject circle = helpDialog.transform.FindChild("circle").gameObject;
 		circle.SetActive(true);
-		if(LocaleManager.instance.currentLocale == LocaleManager.Locale.CHINA){
+		if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN){
 			circle.transform.localPosition = new Vector3(-1.45f,1.3f,circle.transform.localPosition.z);
 		}else{
 			circle.transform.localPosition = new Vector3(0f,1.3f,circle.transform.localPosition.z);

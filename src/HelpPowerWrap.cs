@@ -155,7 +155,7 @@ public class HelpPowerWrap : MonoBehaviour {
 		//设置女孩
 		helpDialog.transform.FindChild("girl").gameObject.SetActive(false);
 		//设置标题文本
-		if (LocaleManager.instance.currentLocale == Locale.EN) {
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 			GameObject helptxtObj = (GameObject) GameObject.Instantiate(helptextObj);
 			helptxtObj.transform.parent = helpDialog.transform;
 			TextMesh helpTxt = helptxtObj.GetComponent<TextMesh>();
@@ -173,7 +173,7 @@ public class HelpPowerWrap : MonoBehaviour {
 		
 		GameObject circle = helpDialog.transform.FindChild("circle").gameObject;
 		circle.SetActive(true);
-		if (LocaleManager.instance.currentLocale == Locale.EN) {
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) {
 			circle.transform.localPosition = new Vector3 (-1.45f, 0.8f, circle.transform.localPosition.z);
 		} else {
 			circle.transform.localPosition = new Vector3 (0, 0.8f, circle.transform.localPosition.z);

@@ -52,7 +52,7 @@ public class HelpRocket : MonoBehaviour {
 		helpText.transform.localPosition = new Vector3(0,-.62f, helpText.transform.localPosition.z);
 		helpText.gameObject.AddComponent<LocaleText>();
 		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpRocket1",5);
-		if(LocaleManager.instance.currentLocale==LocaleManager.LocaleName.BR){
+		if(LocaleManager.instance.currentLocale==LocaleManager.Locales.EN){
 			GameObject helpText2 =(GameObject) Instantiate(helpTxt);
 			helpText2.transform.parent = helpDialog.transform;
 			TextMesh helpText2key= helpText2.GetComponent<TextMesh>();
@@ -71,7 +71,7 @@ public class HelpRocket : MonoBehaviour {
 
 		GameObject cirObj = helpDialog.transform.FindChild("circle").gameObject;
 		cirObj.SetActive(true);
-		if(LocaleManager.instance.currentLocale==LocaleManager.LocaleName.BR){
+		if(LocaleManager.instance.currentLocale==LocaleManager.Locales.EN){
 			cirObj.transform.localPosition =new Vector3(-1.41f,.84f,cirObj.transform.localPosition.z);
 		}
 		else{

@@ -102,7 +102,7 @@ public class HelpSurprisePower : MonoBehaviour
 		component3.characterSize = 0.08f;
 		Transform transform = gameObject3.transform.FindChild("girl");
 		transform.gameObject.SetActive(false);
-		if (LocaleManager.instance.currentLocale == Locale.EN)
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 			GameObject gameObject5 = Object.Instantiate(gameObject4);
 			gameObject5.transform.parent = gameObject3.transform;
@@ -117,7 +117,7 @@ public class HelpSurprisePower : MonoBehaviour
 		gameObject6.transform.localScale = new Vector3(1f, 1f, 1f);
 		GameObject gameObject7 = gameObject3.transform.FindChild("circle").gameObject;
 		gameObject7.SetActive(true);
-		if (LocaleManager.instance.currentLocale == Locale.EN)
+		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
 			gameObject7.transform.localPosition = new Vector3(-1.98f, 0.8f, gameObject7.transform.localPosition.z);
 		}

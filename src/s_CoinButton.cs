@@ -3,7 +3,6 @@ using System.Globalization;
 
 
 #if UNITY_EDITOR
-using UnityEditor;
 #endif
 
 using UnityEngine.UI;

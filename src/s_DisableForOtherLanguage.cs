@@ -15,7 +15,7 @@ public class s_DisableForOtherLanguage : MonoBehaviour {
 
     void OnLocaleChange(LocaleManager.Locales obj) {
 
-	if(obj == LocaleManager.Locales.en) {
+	if(obj == LocaleManager.Locales.EN) {
 	    foreach(Transform item in ObjectToDisable) {
 		if(item != null)
 		    item.GetComponent<Renderer>().enabled = true;

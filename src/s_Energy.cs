@@ -208,7 +208,7 @@ public class s_Energy : MonoBehaviour
 		if (PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty)) && PlayerPrefs.GetInt("isDoneRetention2", 0) == 0)
 		{
 			float time4 = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty)) - GetCurrentTimeStamp();
-			if (LocaleManager.instance.currentLocale == Localization.LOCALE.ENGLISH)
+			if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 			{
 				localNotification.setNotification(time4, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText2"), "RETENTIONREWARD2", "1", "RETENTIONREWARD2", true);
 			}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MsgPack;
 
 public class s_ReviewGame : MonoBehaviour
 {

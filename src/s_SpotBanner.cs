@@ -1,5 +1,4 @@
 using UnityEngine;
-using Localisation;
 
 public class s_SpotBanner : MonoBehaviour 
 {

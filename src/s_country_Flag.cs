@@ -1,5 +1,4 @@
 using UnityEngine;
-using Localisation;
 
 public class s_country_Flag : MonoBehaviour {
 
@@ -20,7 +19,7 @@ public class s_country_Flag : MonoBehaviour {
                 transform.GetChild(0).gameObject.SetActive(true);
             }
 
-            if (obj == LocaleManager.Locales.ENG)
+            if (obj == LocaleManager.Locales.EN)
             {
                 FlagObject.SetSprite("ENG");
             }

@@ -15,7 +15,7 @@ public class s_languageChangeForText : MonoBehaviour
 
     IEnumerator CallLanguageChanged()
     {
-        if (LocaleManager.instance.currentLocale == LocaleManager.Locales.En)
+        if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
         {
             foreach (GameObject g in objectForOther)
             {

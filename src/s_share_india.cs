@@ -120,7 +120,7 @@ public class s_share_india : MonoBehaviour {
       string postname = "banner_english.jpg";
       
       
-      if(LocaleManager.instance.currentLocale == LocaleManager.Locales.ENG)
+      if(LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
       {
           postname = "banner_english.jpg";
 

@@ -1,0 +1,435 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public partial class GamePlay : MonoBehaviour
+{
+	// Called by GameProcess once the level is read and the board is built: binds the UI the
+	// other pieces use, sets the counters and the level's own start state, then opens input.
+	public IEnumerator SetGamePlay()
+	{
+		gamePlayUI = transform.FindChild("GamePlayUI");
+		ObjectiveRootContainer = gamePlayUI.FindChild("ObjectiveContainer");
+		scoreProgress = gamePlayUI.FindChild("StarBar");
+		if (aspectDiff == 0f)
+			aspectDiff = 1f;
+
+		jellyTxt = ObjectiveCountText("ObjJelly");
+		stoneTxt = ObjectiveCountText("ObjStone");
+		princessTxt = ObjectiveCountText("ObjPrincess");
+		ingTxt = ObjectiveCountText("ObjIng");
+		if (objectives[2]) {
+			candy1Txt = ObjectiveCountText("img-gameobjective-0");
+			candy2Txt = ObjectiveCountText("img-gameobjective-1");
+			candy3Txt = ObjectiveCountText("img-gameobjective-2");
+			candy4Txt = ObjectiveCountText("img-gameobjective-3");
+			candy5Txt = ObjectiveCountText("img-gameobjective-4");
+			candy6Txt = ObjectiveCountText("img-gameobjective-5");
+			candy7Txt = ObjectiveCountText("img-gameobjective-6");
+		}
+		jellyCounter = totalJelly;
+		stoneCounter = totalStone;
+
+		// The boss only plays in boss levels; afterMove attacks whenever joker is set.
+		bossMode = objectives.Length > 6 && objectives[6];
+		if (bossMode && joker == null)
+			joker = transform.FindChild("joker");
+		if (!bossMode && joker != null) {
+			joker.gameObject.SetActive(false);
+			joker = null;
+		}
+
+		// Dragon (on-fire) bar: a scale of 1 is empty, 0 is full.
+		Transform dragon = gamePlayUI.FindChild("BottomUI/Dragon");
+		if (dragon != null) {
+			dragonBar = dragon.FindChild("DragonBar");
+			Transform barValue = dragon.FindChild("txt-DragonBar");
+			if (barValue != null)
+				dragonBarValue = barValue.GetComponent<TextMesh>();
+		}
+		if (dragonBar == null) {
+			dragonBar = new GameObject("DragonBar").transform;
+			dragonBar.parent = dragon != null ? dragon : gamePlayUI;
+		}
+		scaleVal = PlayerPrefs.GetFloat("dragonBar", 1f);
+		dragonBar.localScale = new Vector3(scaleVal, 1f, 1f);
+		if (dragonBarValue != null)
+			dragonBarValue.text = getPercentOfVal(scaleVal) + "%";
+		onFireBarFull = scaleVal <= 0f;
+
+		if (onFireCondition > 0) {
+			string[] colorNames = { string.Empty, "Blue", "Orange", "Purple", "Yellow", "Green", "Red", "Pink" };
+			randomColorForOnFire = gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
+			randomColorForOnFireName = colorNames[randomColorForOnFire];
+		}
+
+		if (scoreProgress != null)
+			starBarFill();
+		OnOrientationChanged(OrientationDetector.instance.currentOrientation);
+
+		// Level 102 teaches the devil bug with the powers hidden; HelpDevil shows them again.
+		if (Constants.showHelp && !s_episodeScreen.IsSpecialMode && Constants.LevelNo == "102") {
+			helpDevilStage = 1;
+			StartCoroutine(hidePowers());
+		}
+
+		// No move is in progress: board events before the first swap must not count one.
+		finishMoveCalled = true;
+		checkAgainAfterMove = false;
+		gameProcess.introDone = true;
+
+		yield return new WaitForSeconds(0.5f);
+		GameController.instance.isGamePaused = false;
+		if (GameController.instance.isMusicEnabled && !GameController.instance.BackgroundMusic.isPlaying)
+			GameController.instance.BackgroundMusic.Play();
+		startTimer();
+		EnableGameInput();
+		GameController.instance.EnableTouch();
+		gameProcess.StartHint();
+	}
+
+	EasyFontTextMesh ObjectiveCountText(string objectiveName)
+	{
+		Transform objective = ObjectiveRootContainer.FindChild(objectiveName);
+		if (objective == null || objective.FindChild("txt-Count") == null)
+			return null;
+		return objective.FindChild("txt-Count").GetComponent<EasyFontTextMesh>();
+	}
+
+	// Started by SwipeThisCandys after two candies changed places.
+	public IEnumerator CheckMatchingForSwipedBlocks(List<BlockManager> SwipedObjectList, bool doReswipe)
+	{
+		BlockManager startBlock = SwipedObjectList[0];
+		BlockManager endBlock = SwipedObjectList[1];
+		ResetMatchStep();
+		haveMatch = false;
+		matches = 0;
+		jellyBlastLowDone = jellyBlastHighDone = false;
+		wallnutBreakFullDone = wallnutBreakHalfDone = false;
+		shellDestroySoundPlayed = false;
+		splashDone = false;
+
+		int startTag = int.Parse(startBlock._Candy.tag);
+		int endTag = int.Parse(endBlock._Candy.tag);
+		bool startColour = startTag == 4 || startTag == 9;
+		bool endColour = endTag == 4 || endTag == 9;
+		bool blastWithMatrix = false;
+		bool valid = true;
+
+		if (startColour && endColour) {
+			chocChoc++;
+			MakePlain(startBlock);
+			MakePlain(endBlock);
+			yield return StartCoroutine(chakraAnim());
+			yield return new WaitForSeconds(0.5f);
+			blastWithMatrix = true;
+		} else if (startColour || endColour) {
+			yield return StartCoroutine(ColourCombo(startColour ? startBlock : endBlock, startColour ? endBlock : startBlock));
+		} else if (IsLinePower(startTag) && IsLinePower(endTag)) {
+			PowerCombo(startBlock, endBlock, startTag, endTag);
+		} else {
+			yield return StartCoroutine(FindMatches(new List<BlockManager> { endBlock, startBlock }, true));
+			valid = matchFoundInStep;
+		}
+
+		if (!valid) {
+			StartCoroutine(PlayClip(WrongMatchClip, 0f));
+			if (doReswipe) {
+				MoveObjectToPositionForSwipe(startBlock._Candy, endBlock, 0.2f, 0f);
+				MoveObjectToPositionForSwipe(endBlock._Candy, startBlock, 0.2f, 0f);
+				GameObject candy = startBlock._Candy;
+				startBlock._Candy = endBlock._Candy;
+				endBlock._Candy = candy;
+				yield return new WaitForSeconds(0.3f);
+			}
+			finishMoveCalled = true;
+			StartCoroutine(afterMove(false, true));
+			yield break;
+		}
+
+		// afterMove(true) takes the move off the counter once the board is still.
+		if (totalMoves != -1)
+			updateMovesCountText(true);
+		yield return StartCoroutine(UpdateMatchBlocks(0, blastWithMatrix));
+		ResetMatchStep();
+		yield return StartCoroutine(CheckAllAffectedColumns(true, false));
+	}
+
+	// Called once candies have fallen or moved: resolves the matches they made, refills and
+	// repeats through CheckAllAffectedColumns, and finishes the move when nothing matches.
+	public IEnumerator CheckMatchingAutoUpdatedBlocks(bool finishMove, bool fromTapTeddy)
+	{
+		ResetMatchStep();
+		haveMatch = false;
+		// side-fill columns settle a moment after they were started
+		yield return new WaitForSeconds(0.1f);
+		List<BlockManager> pivots = new List<BlockManager>(affectedBlockTemp);
+		foreach (BlockManager b in affectedBlock) {
+			if (!pivots.Contains(b))
+				pivots.Add(b);
+		}
+		affectedBlockTemp.Clear();
+		affectedBlock.Clear();
+
+		yield return StartCoroutine(FindMatches(pivots, false));
+		if (matchFoundInStep) {
+			yield return new WaitForSeconds(BlockMoveTime / 3f);
+			yield return StartCoroutine(UpdateMatchBlocks(0, false));
+			ResetMatchStep();
+			yield return StartCoroutine(CheckAllAffectedColumns(finishMove, fromTapTeddy));
+			yield break;
+		}
+
+		yield return StartCoroutine(checkForPrincessObjectiveCompletion());
+		if (CollectIngredients()) {
+			yield return StartCoroutine(UpdateMatchBlocks(0, false));
+			ResetMatchStep();
+			yield return StartCoroutine(CheckAllAffectedColumns(false, fromTapTeddy));
+		}
+		CheckObjectives();
+
+		if (finishMove && !finishMoveCalled) {
+			finishMoveCalled = true;
+			bool countMove = !checkAgainAfterMove;
+			checkAgainAfterMove = false;
+			StartCoroutine(afterMove(countMove, true));
+		}
+	}
+
+	// Lists that guard against doing a thing twice within one blast step.
+	void ResetMatchStep()
+	{
+		matchedBlock.Clear();
+		destroyedObject.Clear();
+		checkedForAdding.Clear();
+		downgradedBlocks.Clear();
+		downgradedSticks.Clear();
+		rowsWithRays.Clear();
+		colsWithRays.Clear();
+		chkedForBirdBrk.Clear();
+		ping = false;
+		powerGenerated = false;
+		playLandSound = true;
+	}
+
+	bool IsLinePower(int tag)
+	{
+		return tag == 1 || tag == 2 || tag == 3 || tag == 27;
+	}
+
+	// Turns a colour bomb (tag 4 or 9) into a plain candy of its colour so it is simply removed.
+	void MakePlain(BlockManager b)
+	{
+		rainbowList.Remove(b._Candy);
+		b._Candy.tag = "0";
+		if (b._Candy.name.Contains(","))
+			b._Candy.name = b._Candy.name.Remove(b._Candy.name.IndexOf(','));
+	}
+
+	// Colour bomb swapped with another candy: every candy of that colour goes; a striped,
+	// wrapped or plus partner first turns them all into its own kind.
+	IEnumerator ColourCombo(BlockManager colourBlock, BlockManager other)
+	{
+		string colour = other._Candy.name.Substring(6, 1);
+		int otherTag = int.Parse(other._Candy.tag);
+		StartCoroutine(BlackBgAnimForButterfly(false));
+		List<BlockManager> blastList;
+		if (IsLinePower(otherTag)) {
+			if (otherTag == 3)
+				wrapChoc++;
+			else if (otherTag == 27)
+				chocSpec++;
+			else
+				stripeChoc++;
+			MakePlain(colourBlock);
+			blastList = GetAllSameTypedObject("Candy_" + colour);
+			foreach (BlockManager b in blastList) {
+				if (b._Candy != null && b._Candy.tag == "0") {
+					int powerType = otherTag == 3 ? 3 : (otherTag == 27 ? 5 : UnityEngine.Random.Range(1, 3));
+					yield return StartCoroutine(AddPowerEffectToCandy(b, powerType, false, false, false, false, 0));
+					yield return new WaitForSeconds(0.05f);
+				}
+			}
+			blastList.Add(colourBlock);
+		} else {
+			rainbowList.Remove(colourBlock._Candy);
+			string kind = colourBlock._Candy.name.Contains(",") ? colourBlock._Candy.name.Substring(colourBlock._Candy.name.IndexOf(',')) : ",Chocolate";
+			colourBlock._Candy.name = "Candy_" + colour + kind;
+			blastList = GetAllSameTypedObject(colourBlock);
+			yield return new WaitForSeconds(0.5f);
+		}
+		if (!blastList.Contains(other))
+			blastList.Add(other);
+		AddScore(100 * blastList.Count, colourBlock._Block.position, colour);
+		addToMatchedBlock(blastList, false, 2);
+		rainbowUsedWithoutTap();
+	}
+
+	// Two striped/wrapped/plus candies swapped together blast a bigger shape at the end cell.
+	void PowerCombo(BlockManager startBlock, BlockManager endBlock, int startTag, int endTag)
+	{
+		List<BlockManager> blastList = new List<BlockManager>();
+		startBlock._Candy.tag = "0";
+		if (startTag == 27 || endTag == 27) {
+			specSpec++;
+			blastList.AddRange(GetEntireLineByBlock(endBlock, 3));
+			blastList.AddRange(GetEntireLineByBlock(endBlock, 6));
+		} else if (startTag == 3 && endTag == 3) {
+			wrapWrap++;
+			StartCoroutine(PlayClip(WrapBlastClip, 0f));
+			blastList.AddRange(GetSquareMatrix(endBlock, 6, true, true));
+		} else if (startTag == 3 || endTag == 3) {
+			stripeWrap++;
+			blastList.AddRange(GetEntireLineByBlock(endBlock, 4));
+			blastList.AddRange(GetEntireLineByBlock(endBlock, 5));
+		} else {
+			stripeStripe++;
+			blastList.AddRange(GetEntireLineByBlock(endBlock, 3));
+		}
+		if (!blastList.Contains(startBlock))
+			blastList.Add(startBlock);
+		AddScore(500, endBlock._Block.position, endBlock._Candy.name.Substring(6, 1));
+		addToMatchedBlock(blastList, false, 2);
+	}
+
+	bool matchFoundInStep;
+
+	// Looks for lines of 3+ through each pivot (the cells a candy moved into), picks the
+	// special candy the shape makes, and puts the rest into matchedBlock; sets matchFoundInStep.
+	IEnumerator FindMatches(List<BlockManager> pivots, bool fromSwipe)
+	{
+		matchFoundInStep = false;
+		List<BlockManager> used = new List<BlockManager>();
+		foreach (BlockManager pivot in pivots) {
+			if (pivot == null || pivot._Candy == null || used.Contains(pivot) || matchedBlock.Contains(pivot))
+				continue;
+			List<List<BlockManager>> groups = GetAllMatchedAdjacentCandys(pivot);
+			List<BlockManager> line = null;
+			List<BlockManager> cross = null;
+			for (int i = groups.Count - 1; i >= 0; i--) {
+				groups[i].RemoveAll(b => used.Contains(b) || matchedBlock.Contains(b));
+				if (groups[i].Count < 2) {
+					groups.RemoveAt(i);
+				} else if (groups[i][0]._RowID == pivot._RowID) {
+					line = groups[i];
+				} else {
+					cross = groups[i];
+				}
+			}
+			if (groups.Count == 0)
+				continue;
+
+			int powerType = 0;
+			List<BlockManager> longest = (line != null && (cross == null || line.Count >= cross.Count)) ? line : cross;
+			if (longest.Count >= 4) {
+				powerType = 4;
+			} else if (line != null && cross != null) {
+				powerType = 3;
+			} else if (longest.Count == 3) {
+				if (fromSwipe)
+					powerType = TouchSwipeDirection == 1 ? 1 : 2;
+				else
+					powerType = longest == line ? 1 : 2;
+			} else {
+				BlockManager stub = PlusStub(pivot, longest, used);
+				if (stub != null) {
+					powerType = 5;
+					longest.Add(stub);
+				}
+			}
+
+			matchFoundInStep = true;
+			matches++;
+			used.Add(pivot);
+			foreach (List<BlockManager> g in groups)
+				used.AddRange(g);
+			if (powerType != 0)
+				yield return StartCoroutine(AddPowerEffectToProperCandy(pivot, powerType, true, groups));
+			else
+				groups[0].Add(pivot);
+			foreach (List<BlockManager> g in groups)
+				addToMatchedBlock(g, true, fromSwipe ? 1 : 0);
+		}
+	}
+
+	// A line of three centred on the pivot with one more candy of its colour beside the pivot
+	// (a T of four) makes a plus candy.
+	BlockManager PlusStub(BlockManager pivot, List<BlockManager> group, List<BlockManager> used)
+	{
+		bool horizontal = group[0]._RowID == pivot._RowID;
+		if (Mathf.Abs(group[0]._RowID + group[0]._ColumnID - group[1]._RowID - group[1]._ColumnID) != 2)
+			return null;
+		BlockManager[] sides = horizontal
+			? new BlockManager[] { pivot._UpAdjacentBlock, pivot._DownAdjacentBlock }
+			: new BlockManager[] { pivot._LeftAdjacentBlock, pivot._RightAdjacentBlock };
+		foreach (BlockManager side in sides) {
+			if (side != null && side._Candy != null && side._BlockType > 41 && side._BlockType < 48
+				&& side._Candy.tag == "0" && side._Candy.name == pivot._Candy.name
+				&& !used.Contains(side) && !matchedBlock.Contains(side))
+				return side;
+		}
+		return null;
+	}
+
+	// Ingredients that reached an exit cell leave the board.
+	bool CollectIngredients()
+	{
+		List<BlockManager> collected = new List<BlockManager>();
+		foreach (BlockManager b in ingExit) {
+			if (b._Candy != null && b._Candy.tag == "16") {
+				ingList.Remove(b._Candy);
+				collected.Add(b);
+				if (ingCounter > 0)
+					ingCounter--;
+			}
+		}
+		if (collected.Count == 0)
+			return false;
+		updateIngTxt(ingTxt, ingCounter);
+		addToMatchedBlock(collected, false, 0);
+		return true;
+	}
+
+	// Clears each objective that is met; when all are met the level is complete and
+	// afterMove starts the end bonus.
+	void CheckObjectives()
+	{
+		if (objectives[0] && targetScore >= 0 && levelScore >= targetScore)
+			objectives[0] = false;
+		if (objectives[1] && jellyCounter <= 0)
+			objectives[1] = false;
+		if (objectives[2]) {
+			bool allDone = true;
+			for (int i = 0; i < orderNo.Count && i < orderCounts.Count; i++) {
+				if (CandyCounter(orderNo[i] + 1) < orderCounts[i])
+					allDone = false;
+			}
+			if (allDone)
+				objectives[2] = false;
+		}
+		if (objectives.Length > 3 && objectives[3] && stoneCounter <= 0)
+			objectives[3] = false;
+		if (objectives.Length > 5 && objectives[5] && ingCounter <= 0)
+			objectives[5] = false;
+
+		bool anyLeft = false;
+		foreach (bool objective in objectives)
+			anyLeft |= objective;
+		if (!anyLeft && !gameOver)
+			gameComplete = true;
+	}
+
+	int CandyCounter(int candyNo)
+	{
+		switch (candyNo) {
+		case 1: return candy1Counter;
+		case 2: return candy2Counter;
+		case 3: return candy3Counter;
+		case 4: return candy4Counter;
+		case 5: return candy5Counter;
+		case 6: return candy6Counter;
+		case 7: return candy7Counter;
+		}
+		return 0;
+	}
+}
