@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 
 class Request
 {
@@ -22,7 +23,7 @@ class Request
 			return null;
 		Request req = new Request { Method = parts [0].ToUpperInvariant () };
 		string target = parts [1];
-		// "GET http://host/path?query" through the proxy, "GET /path?query" inside a tunnel, "CONNECT host:443".
+		// "GET http://host/path?query" through the proxy.
 		int scheme = target.IndexOf ("://");
 		if (scheme >= 0) {
 			int slash = target.IndexOf ('/', scheme + 3);
@@ -36,6 +37,11 @@ class Request
 			int colon = line.IndexOf (':');
 			if (colon > 0)
 				req.Headers [line.Substring (0, colon).Trim ()] = line.Substring (colon + 1).Trim ();
+		}
+		string expect;
+		if (req.Headers.TryGetValue ("Expect", out expect) && expect.ToLowerInvariant () == "100-continue") {
+			byte[] go = Encoding.ASCII.GetBytes ("HTTP/1.1 100 Continue\r\n\r\n");
+			stream.Write (go, 0, go.Length);
 		}
 		byte[] body = ReadBody (stream, req.Headers);
 		string type;
@@ -109,10 +115,10 @@ class Request
 			if (end < 0)
 				continue;
 			string head = part.Substring (0, end);
-			int n = head.IndexOf ("name=\"");
-			if (n < 0)
+			Match n = Regex.Match (head, "[; ]name=(\"([^\"]*)\"|[^;\r\n]*)");
+			if (!n.Success)
 				continue;
-			string name = head.Substring (n + 6, head.IndexOf ('"', n + 6) - n - 6);
+			string name = n.Groups [2].Success ? n.Groups [2].Value : n.Groups [1].Value.Trim ();
 			string val = part.Substring (end + 4);
 			if (val.EndsWith ("\r\n"))
 				val = val.Substring (0, val.Length - 2);

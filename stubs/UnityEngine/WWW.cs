@@ -78,13 +78,15 @@ namespace UnityEngine
 		{
 			try
 			{
+				// The stand-in server behind the proxy speaks plain HTTP, whatever the scheme the game names.
+				string url = m_Url.StartsWith("https://") ? "http://" + m_Url.Substring(8) : m_Url;
 				HttpResponseMessage response;
-				if (postData == null) response = client.GetAsync(m_Url).GetAwaiter().GetResult();
+				if (postData == null) response = client.GetAsync(url).GetAwaiter().GetResult();
 				else
 				{
 					ByteArrayContent content = new ByteArrayContent(postData);
 					content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-					response = client.PostAsync(m_Url, content).GetAwaiter().GetResult();
+					response = client.PostAsync(url, content).GetAwaiter().GetResult();
 				}
 				m_Bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
 				if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;

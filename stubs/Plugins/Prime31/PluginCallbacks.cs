@@ -13,6 +13,9 @@ public class PluginCallbacks : MonoBehaviour
 	{
 		if (runner == null)
 		{
+			// A runner that was destroyed means the engine was reset: answers meant for the old objects are dropped.
+			if ((object)runner != null)
+				queued.Clear();
 			GameObject go = new GameObject("PluginCallbacks");
 			DontDestroyOnLoad(go);
 			runner = go.AddComponent<PluginCallbacks>();
