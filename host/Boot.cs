@@ -6,7 +6,6 @@ using UnityEngine;
 using PathologicalGames;
 using Object = UnityEngine.Object;
 
-#pragma warning disable SYSLIB0050 // FieldAttributes.NotSerialized: Unity's serializer reads the same flag
 
 public static class Boot
 {
@@ -103,7 +102,7 @@ public static class Boot
 		foreach (GameObject root in new GameObject[] { cameras, ui, controllers })
 		{
 			foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
-				Deserialized(mb);
+				Resources.Deserialized(mb);
 			root.SetActive(true);
 		}
 		Preload(uiPool, "EpisodeScreen");
@@ -120,20 +119,6 @@ public static class Boot
 		prefab.SetActive(true);
 		instance.name = name;
 		pool.Despawn(instance.transform);
-	}
-
-	// A scene file gives every serialized list, array and string a value (empty when unset), never null.
-	static void Deserialized(MonoBehaviour mb)
-	{
-		for (Type k = mb.GetType(); k != null && k.Assembly != typeof(MonoBehaviour).Assembly; k = k.BaseType)
-			foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.GetValue(mb) != null)
-					continue;
-				if (f.FieldType == typeof(string)) f.SetValue(mb, "");
-				else if (f.FieldType.IsArray) f.SetValue(mb, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-				else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(f.FieldType));
-			}
 	}
 
 	static GameObject Root(string name)

@@ -4,7 +4,8 @@
  * fades in, and the Buttons then pulse to draw the eye. RemoveThisWindow (called once the window
  * has been popped off GameController's window stack, or while it is still on top) shrinks the
  * box away and destroys the popup; with doRemoveBackLayOnDestroy the backlay fades out with it
- * (a popup that opens another one at once clears the flag so the backlay stays).
+ * when no other window stays open (a popup that opens another one at once clears the flag so the
+ * backlay stays).
  * The transitions run on real time, as popups open and close while the game is paused.
  */
 using UnityEngine;
@@ -140,9 +141,11 @@ public class WindowTransition : MonoBehaviour
 		Destroy(gameObject);
 	}
 
-	void OnDestroy()
+	// a destroyed (or pooled and despawned) window takes the backlay with it, unless windows stay open below it
+	void OnDisable()
 	{
-		if (doRemoveBackLayOnDestroy && GameController.instance != null && GameController.instance.WindowBackLay != null && GameController.instance.WindowBackLay.gameObject.activeSelf)
+		if (doRemoveBackLayOnDestroy && GameController.instance != null && GameController.instance.WindowBackLay != null && GameController.instance.WindowBackLay.gameObject.activeSelf
+			&& GameController.instance.PeekWindow() == null)
 			GameController.instance.SendMessage("DeactivateWindowBackLay", SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -13,21 +13,23 @@ namespace Facebook.Unity
 
 		public static bool IsInitialized { get; private set; }
 
+		// The session is kept in the player's saved data, as the SDK keeps its token between runs.
 		public static bool IsLoggedIn
 		{
-			get { return AccessToken.CurrentAccessToken != null; }
+			get
+			{
+				string userId = PlayerPrefs.GetString(SessionKey, string.Empty);
+				if (userId == string.Empty)
+					AccessToken.CurrentAccessToken = null;
+				else if (AccessToken.CurrentAccessToken == null || AccessToken.CurrentAccessToken.UserId != userId)
+					StartSession(userId, new string[] { "public_profile", "user_friends" });
+				return AccessToken.CurrentAccessToken != null;
+			}
 		}
 
-		// Brings back the session kept from an earlier run, as the SDK keeps its token, and answers on the next frame.
 		public static void Init(Action onInitComplete)
 		{
-			if (!IsInitialized)
-			{
-				IsInitialized = true;
-				string userId = PlayerPrefs.GetString(SessionKey, string.Empty);
-				if (userId != string.Empty)
-					StartSession(userId, new string[] { "public_profile", "user_friends" });
-			}
+			IsInitialized = true;
 			if (onInitComplete != null)
 				PluginCallbacks.Later(onInitComplete);
 		}
