@@ -9,6 +9,9 @@ using Object = UnityEngine.Object;
 
 public static class Boot
 {
+	// The device's country as the native plugin reports it (host option --country XX); empty: none.
+	public static string CountryCode = "";
+
 	// Resets the engine on the data folder, registers the scenes in build order and loads the first one (MainScreen unless atScene0); runs the first second.
 	public static void Start(string dataDir, bool atScene0 = false)
 	{
@@ -16,8 +19,15 @@ public static class Boot
 		Engine.Reset(dataDir);
 		// the device: a phone whose default orientation is portrait
 		Engine.AndroidReturns["getScreenOrientation"] = "portrait";
+		// with auto-rotation on, and the audio focus granted when the game asks for it
+		Engine.AndroidReturns["getOrientationFlag"] = true;
+		Engine.AndroidReturns["requestForAudioAvailableTrancient"] = true;
+		Engine.AndroidReturns["requestForAudioAvailablePermenant"] = true;
+		if (!string.IsNullOrEmpty(CountryCode))
+			Engine.AndroidReturns["getCountryCode"] = CountryCode;
 		Engine.RegisterScene("LoadingScreen", BuildLoadingScreen);
 		Engine.RegisterScene("MainScreen", BuildMainScreen);
+		Engine.RegisterScene("GameEditor", EditorScene.Build);
 		Engine.LoadScene(atScene0 ? "LoadingScreen" : "MainScreen");
 		Run(1f);
 	}
@@ -69,6 +79,7 @@ public static class Boot
 		Add<s_Energy>(controllers);
 		Add<s_DayManager>(controllers);
 		Add<OrientationDetector>(controllers);
+		Add<UIAspectManager>(controllers);
 		Add<AudioChecker>(controllers);
 		Add<GamePlayController>(controllers);
 		Add<PopUpAudio>(controllers).gameObject.AddComponent<AudioSource>();
@@ -81,6 +92,8 @@ public static class Boot
 		gc.googleAnalytics = gc.gameObject.AddComponent<GoogleAnalyticsV3>();
 		gc.UICamera = uiCamera;
 		gc.BGCamera = bgCamera;
+		// the scene's value: no help box is up at the start (only a help box sets it and takes it down again)
+		gc.isHelpOnScreen = false;
 		gc.BackgroundMusic = Child(gc.gameObject, "BackgroundMusic").AddComponent<AudioSource>();
 		gc.BackgroundMusic.loop = true;
 		gc.levelCompleteSound = Child(gc.gameObject, "levelCompleteSound").AddComponent<AudioSource>();

@@ -50,6 +50,7 @@ public static class Player
 			case "type": Engine.TypeText(arg); break;
 			case "wait": Boot.Run(float.Parse(arg, CultureInfo.InvariantCulture)); return Errors(exceptions);
 			case "show": return Show();
+			case "turn": result = Turn(arg); break;
 			default: return "unknown command: " + a[0] + "\n";
 		}
 		if (result.Length == 0)
@@ -100,6 +101,20 @@ public static class Player
 		foreach (string n in new string[] { (r + 1) + "_" + c, (r - 1) + "_" + c, r + "_" + (c + 1), r + "_" + (c - 1) })
 			if (ScreenPoint(cells + n, out next)) { step = Vector2.Distance(from, next); break; }
 		Engine.QueueDrag(from, from + dirs[t[2]] * step, 6);
+		return "";
+	}
+
+	// turn <portrait|landscape>: the player turns the phone; the screen follows while the game lets it auto-rotate.
+	static string Turn(string to)
+	{
+		bool landscape = to == "landscape";
+		if (!landscape && to != "portrait")
+			return "turn <portrait|landscape>\n";
+		bool allowed = landscape ? Screen.autorotateToLandscapeLeft : Screen.autorotateToPortrait;
+		if (Screen.orientation != ScreenOrientation.AutoRotation || !allowed)
+			return "";
+		if ((Screen.width > Screen.height) != landscape)
+			Screen.SetResolution(Screen.height, Screen.width, true);
 		return "";
 	}
 

@@ -1367,7 +1367,7 @@ public class s_episodeScreen : MonoBehaviour
 
     private void OnHomeClick()
     {
-        GameController.instance.OnCloseButtonPressed();
+        GameController.instance.OnCloseButtonPressed(true);
     }
 
     private void OnMoreAppsButtonPressed()

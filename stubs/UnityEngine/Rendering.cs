@@ -165,7 +165,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal virtual Vector3 LocalSize() { return Vector3.one; }
+		// a text mesh with no text draws nothing
+		internal virtual Vector3 LocalSize() { TextMesh t = GetComponent<TextMesh>(); return t != null && string.IsNullOrEmpty(t.text) ? Vector3.zero : Vector3.one; }
 	}
 
 	public class MeshRenderer : Renderer
@@ -296,7 +297,22 @@ namespace UnityEngine
 		public Dictionary<string, bool> Bools = new Dictionary<string, bool>();
 		string m_State = "";
 
-		public void SetTrigger(string name) { Triggers.Add(name); m_State = name; }
+		// The clips' animation events, as the controller asset holds them: "trigger:seconds:Method;..." (a prefab attribute); each goes to this object's scripts that have the method, that long after the trigger.
+		public string clipEvents = "";
+
+		public void SetTrigger(string name)
+		{
+			Triggers.Add(name);
+			m_State = name;
+			foreach (string ev in clipEvents.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] p = ev.Split(':');
+				if (p.Length == 3 && p[0] == name)
+					foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+						if (mb.GetType().GetMethod(p[2], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null)
+							Engine.AddInvoke(mb, p[2], float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), -1f);
+			}
+		}
 		public void ResetTrigger(string name) { Triggers.Remove(name); }
 		public void SetBool(string name, bool value) { Bools[name] = value; }
 		public bool GetBool(string name) { bool v; return Bools.TryGetValue(name, out v) && v; }

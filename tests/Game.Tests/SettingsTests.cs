@@ -1,0 +1,152 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Settings, sound and music, language, regional languages, rating, feedback, privacy and orientation (jobs T1-T9), played through the host.
+[Collection("Engine")]
+public class SettingsTests : IDisposable
+{
+	readonly string dir = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
+
+	public void Dispose()
+	{
+		Boot.Stop();
+		Boot.CountryCode = "";
+		Environment.SetEnvironmentVariable("HTTP_PROXY", null);
+		if (Directory.Exists(dir))
+			Directory.Delete(dir, true);
+	}
+
+	static string Do(params string[] commands)
+	{
+		string output = "";
+		foreach (string command in commands)
+			output += Player.Do(command);
+		return output;
+	}
+
+	// A player who has pressed Play before, at the map with its slider open.
+	void BootAtTheMap()
+	{
+		Boot.Start(dir);
+		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+		Do("tap btn-Play", "wait 2", "tap btn-slider", "wait 1");
+	}
+
+	// Opens a popup as its opener in the game does (spawned from Resources and pushed as the top window).
+	static void Open(string popup)
+	{
+		GameController.instance.PushWindow(GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/" + popup));
+		Boot.Run(1f);
+	}
+
+	[Fact]
+	public void T1_T2_T3_SoundAndMusicTurnedOffInSettingsStayOffAfterARestart()
+	{
+		BootAtTheMap();
+		Do("tap btn-Setting", "tap Settings/PopupBox/CommonButtons/btn-sound", "wait 1", "tap Settings/PopupBox/CommonButtons/btn-music", "wait 1");
+		Assert.True(GameObject.Find("Settings/PopupBox/CommonButtons/btn-sound/img-off") != null);
+		Assert.True(GameObject.Find("Settings/PopupBox/CommonButtons/btn-music/img-off") != null);
+		Assert.False(GameController.instance.BackgroundMusic.isPlaying);
+		Boot.Stop();
+		BootAtTheMap();
+		Assert.False(GameController.instance.isSoundEnabled);
+		Assert.False(GameController.instance.isMusicEnabled);
+		Do("tap btn-Setting", "tap Settings/PopupBox/CommonButtons/btn-music", "wait 1");
+		Assert.True(GameController.instance.isMusicEnabled);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void T4_ChoosingFrenchChangesTheTextsOnScreenAndIsRemembered()
+	{
+		BootAtTheMap();
+		Do("tap btn-language", "wait 1", "tap btn_FR", "wait 1");
+		Assert.Contains("txt-Title text \"Choisissez votre langue\"", Player.Show());
+		Do("tap btn-close-fbFriend", "wait 1", "tap btn-Setting");
+		Assert.Contains("status text \"Connexion\"", Player.Show());
+		Boot.Stop();
+		Boot.Start(dir);
+		Assert.Equal(LocaleManager.Locales.FR, LocaleManager.instance.currentLocale);
+		Assert.Contains("txt-connect text \"Connexion\"", Player.Show());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void T5_InIndiaTheRegionalSelectorSwitchesToHindiAndReportsAScriptTheDeviceCannotDraw()
+	{
+		Boot.CountryCode = "IN";
+		Boot.Start(dir);
+		Do("wait 4", "tap btn_HIN", "wait 2");
+		Assert.Equal(LocaleManager.Locales.HIN, LocaleManager.instance.currentLocale);
+		Assert.Null(GameObject.Find("p_selectlanguage_ind_new"));
+		Do("tap btn-language", "wait 1");
+		// this device draws no Gujarati: the label comes out empty
+		GameObject.Find("p_selectlanguage_ind/PopupBox/FBMoveContainer/FlagContainer/btn_GUJ/txt-lang").GetComponent<TextMesh>().text = "";
+		Do("tap btn_GUJ", "wait 1");
+		Assert.NotNull(GameObject.Find("p_languageNotSupported"));
+		Assert.Equal(LocaleManager.Locales.HIN, LocaleManager.instance.currentLocale);
+		Do("tap p_languageNotSupported/PopupBox/btn-ok", "wait 1");
+		Assert.Null(GameObject.Find("p_languageNotSupported"));
+	}
+
+	[Fact]
+	public void T6_RatingTheGameOpensTheStorePageOnce()
+	{
+		Boot.Start(dir);
+		Open("p_enjoypopup");
+		Do("tap btn-great", "wait 1");
+		Assert.Contains(Constants.REVIEWURL, Engine.OpenedUrls);
+		Assert.Equal("1", GameDataManager.instance.GetGameDataField("RateUsDone"));
+		Assert.Null(GameObject.Find("p_enjoypopup"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void T7_FeedbackTypedAfterNoReachesTheServer()
+	{
+		GameServer server = new GameServer();
+		Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + server.Start());
+		try
+		{
+			Boot.Start(dir);
+			Open("p_enjoypopup");
+			Do("tap btn-no", "wait 1");
+			Assert.NotNull(GameObject.Find("p_feedbackPopup"));
+			Do("type More levels please", "tap btn-send", "wait 2");
+			Assert.Null(GameObject.Find("p_feedbackPopup"));
+			Assert.Single(server.Comments);
+			Assert.Equal("More levels please", server.Comments[0]["Comment"]);
+			Assert.Equal("0", server.Comments[0]["isPaying"]);
+			Assert.Empty(Engine.Exceptions);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void T8_ThePrivacyLinkOpensTheNotice()
+	{
+		BootAtTheMap();
+		Do("tap btn-Setting", "tap txt-quetrra-msg", "wait 1");
+		Assert.Contains("http://www.quettra.com/privacy", Engine.OpenedUrls);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void T9_TurningThePhoneLaysTheMapOutForLandscape()
+	{
+		BootAtTheMap();
+		Transform column = GameObject.Find("EpisodeScreen/EpisodeContainer/common_elements/leftColumn").transform;
+		Do("turn landscape", "wait 1");
+		Assert.Equal(ScreenOrientation.LandscapeLeft, OrientationDetector.instance.currentOrientation);
+		Assert.True(Screen.width > Screen.height);
+		Assert.Equal(column.GetComponent<EpisodeUiOrientationChange>().landscapePosition, column.localPosition);
+		Do("turn portrait", "wait 1");
+		Assert.Equal(ScreenOrientation.Portrait, OrientationDetector.instance.currentOrientation);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
