@@ -1,4 +1,4 @@
-// The console start: dotnet run --project host -- [--data DIR] [--scene0] [--creator] [--editor] [--country XX] [--update none|available|forced] [script]; commands from the script file or standard input.
+// The console start: dotnet run --project host -- [--data DIR] [--scene0] [--creator] [--editor] [--country XX] [--reach N] [--update none|available|forced] [script]; commands from the script file or standard input.
 using System;
 using System.IO;
 
@@ -11,11 +11,14 @@ public static class Program
 		bool atEditor = false;
 		string update = null;
 		string script = null;
+		int reach = 0;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--data" && i + 1 < args.Length) dataDir = args[++i];
 			else if (args[i] == "--scene0") atScene0 = true;
 			else if (args[i] == "--country" && i + 1 < args.Length) Boot.CountryCode = args[++i];
+			// a player who has reached level N of the map (the levels before it done)
+			else if (args[i] == "--reach" && i + 1 < args.Length) reach = int.Parse(args[++i]);
 			// the scene carries the update check (GameUpdateManager); the server stand-in answers none, available or forced
 			else if (args[i] == "--update" && i + 1 < args.Length) update = args[++i];
 			// a creator build; --editor also opens the level editor as the creator selector's Edit does
@@ -23,7 +26,7 @@ public static class Program
 			else if (args[i] == "--editor") atEditor = GameEditor.withCreator = true;
 			else if (args[i].StartsWith("-"))
 			{
-				Console.Error.WriteLine("usage: host [--data DIR] [--scene0] [--creator] [--editor] [--country XX] [--update none|available|forced] [script]");
+				Console.Error.WriteLine("usage: host [--data DIR] [--scene0] [--creator] [--editor] [--country XX] [--reach N] [--update none|available|forced] [script]");
 				return 2;
 			}
 			else script = args[i];
@@ -43,6 +46,14 @@ public static class Program
 		try
 		{
 			Boot.Start(dataDir, atScene0);
+			for (int level = 2; level <= reach; level++)
+				if (GameDataManager.instance.getlevelNode(level) == null)
+					GameDataManager.instance.CreateNode(level, 1);
+			if (reach > GameController.LastUnlockedLevel)
+			{
+				GameController.LastUnlockedLevel = reach;
+				UnityEngine.PlayerPrefs.SetInt("LastUnlockedEpisod", (reach + 14) / 15);
+			}
 			if (update != null)
 			{
 				GameUpdateManager.init();

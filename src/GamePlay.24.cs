@@ -72,6 +72,8 @@ public partial class GamePlay : MonoBehaviour
 			helpDevilStage = 1;
 			StartCoroutine(hidePowers());
 		}
+		if (Constants.showHelp && !s_episodeScreen.IsSpecialMode)
+			StartLevelHelp(Constants.LevelNo);
 
 		// No move is in progress: board events before the first swap must not count one.
 		finishMoveCalled = true;
@@ -86,6 +88,17 @@ public partial class GamePlay : MonoBehaviour
 		EnableGameInput();
 		GameController.instance.EnableTouch();
 		gameProcess.StartHint();
+	}
+
+	// The guided tutorials, each in the level that first brings its mechanic. Level 1 (stripes are
+	// allowed from level 1 on, AddPowerEffectToProperCandy) teaches the match of 3; HelpMatch3 goes
+	// on to HelpMatch4. The other tutorials wait for level files that hold the cells they point at.
+	void StartLevelHelp(string levelNo)
+	{
+		if (levelNo == "1") {
+			helpMatch3Stage = 1;
+			gameObject.AddComponent<HelpMatch3>();
+		}
 	}
 
 	EasyFontTextMesh ObjectiveCountText(string objectiveName)

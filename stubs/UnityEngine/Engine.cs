@@ -119,6 +119,8 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (IsRunning(mb) && mb.m_Started) CallMessage(mb, "OnGUI");
 			GUI.EndFrame();
+			// objects destroyed during the frame are gone by its end (WaitForEndOfFrame)
+			ProcessDestroys();
 			RunCoroutines(true);
 			ProcessDestroys();
 			if (s_PendingLevel >= 0)

@@ -102,6 +102,7 @@ public class EditorTests : IDisposable
 		// the saved board: 4x4 cells, no candy in the empty cell, the set candy at 1_2, 12 moves (the level's first play had the 3 extra)
 		Transform blocks = GameObject.Find("GamePlay/Board/_BlockRoot").transform;
 		Transform candies = GameObject.Find("GamePlay/Board/_CandyRoot").transform;
+		Console.WriteLine("DBG " + Time.timeScale + " " + Constants.loadAlternative + " exc=" + string.Join(";", Engine.Exceptions) + "\n" + Player.Show());
 		Assert.Equal(16, blocks.childCount);
 		Assert.NotNull(blocks.FindChild("3_3"));
 		Assert.Equal(15, candies.childCount);

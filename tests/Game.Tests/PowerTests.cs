@@ -1,21 +1,28 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 // The power-ups of the level's bottom bar (P1-P10), played through the host: a tap on a power button,
 // then a tap on a board cell. The levels are the ones that unlock each power (7 scissors, 13 swap,
-// 24 bomb, 406 plus): a 7x7 board of fixed colours with no line (level 7 holds a gift at 3_4).
+// 24 bomb, 406 plus): a 7x7 board of fixed colours with no line (level 7 holds a gift at 3_4); the
+// dart's boss level is a file beside this one (Levels/Level-930.xml).
 [Collection("Engine")]
 public class PowerTests : IDisposable
 {
 	readonly string dataDir = Path.Combine(Path.GetTempPath(), "power-" + Guid.NewGuid().ToString("N"));
 	GamePlay gp;
 
-	// Boots the MainScreen scene and opens level N as the loading indicator does from the map.
-	void Play(string levelNo)
+	// Boots the MainScreen scene and opens level N as the loading indicator does from the map, for a
+	// player who has seen the power tutorials of the unlock levels.
+	void Play(string levelNo, Action saved = null)
 	{
 		Boot.Start(dataDir);
+		foreach (string help in new string[] { "wrapPowerHelpDone", "swapPowerHelpDone", "scissorPowerHelpDone", "plusPowerHelpDone" })
+			PlayerPrefs.SetInt(help, 1);
+		if (saved != null)
+			saved();
 		UnityEngine.Random.InitState(7);
 		Constants.LevelNo = levelNo;
 		GameController.instance.SpawnUIScreen("GamePlay", false);
@@ -32,6 +39,8 @@ public class PowerTests : IDisposable
 		for (float t = 0f; t < maxSeconds && !(gp.canBeSwiped() && !GameController.instance.isGamePaused && !GameController.instance.isPowerInUse); t += Engine.FrameTime)
 			Engine.Step();
 	}
+
+	static string Here([CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
 
 	static string Do(params string[] commands)
 	{
@@ -50,6 +59,7 @@ public class PowerTests : IDisposable
 	public void Dispose()
 	{
 		Boot.Stop();
+		File.Delete(Path.Combine(Engine.ResourcesRoot, "Xmls", "Levels", "Level-930.xml"));
 		if (Directory.Exists(dataDir))
 			Directory.Delete(dataDir, true);
 	}
@@ -114,10 +124,11 @@ public class PowerTests : IDisposable
 		Assert.Equal("12", gift.tag);
 
 		Assert.Equal("", Do("tap btn9", Cell(3, 4)));
-		Settle();
-
+		// the level's gifts hold a wrapped bomb
 		Assert.Equal("3", gift.tag);
 		Assert.NotNull(gift.transform.FindChild("fromGiftTear"));
+		Settle();
+
 		Assert.Equal("2", Count("btn9"));
 		Assert.True(gp.levelScore >= 3000);
 		Assert.Null(GameObject.Find("sciessorPower"));
@@ -194,6 +205,42 @@ public class PowerTests : IDisposable
 		// the bomb comes at level 24: its button stays disabled here
 		Assert.Equal(0, GameDataManager.instance.getPowerStatus(1));
 		Assert.True(GameObject.Find("img-PowerBack/btn2").transform.FindChild("disableBG").gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void P5_TheDartHitsTheBossInABossLevel()
+	{
+		File.Copy(Path.Combine(Here(), "Levels", "Level-930.xml"), Path.Combine(Engine.ResourcesRoot, "Xmls", "Levels", "Level-930.xml"), true);
+		// a player past level 362, where the dart comes
+		Play("930", () => GameDataManager.instance.setPowerStatus(5, 1));
+		Assert.True(gp.bossMode);
+		Assert.Equal("3", Count("btn1"));
+		Assert.False(GameObject.Find("img-PowerBack").transform.FindChild("btn9").gameObject.activeSelf);
+
+		Do("tap btn1", "wait 3");
+		Assert.Equal(96, gp.bossHealthCounter);
+		Assert.Equal("2", Count("btn1"));
+		Assert.Equal(2, GameDataManager.instance.getPowerCount(5));
+		Assert.False(GameController.instance.isPowerInUse);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void P10_CoinsFillTheDragonBarAtOnce()
+	{
+		Play("24");
+		GameController.Coins = 100;
+		Do("tap Dragon", "wait 1");
+		Assert.NotNull(GameObject.Find("ShopScreen_gameplay"));
+		Assert.True(GameController.instance.isGamePaused);
+
+		Do("tap btn-coinbuy", "wait 1");
+		Assert.Null(GameObject.Find("ShopScreen_gameplay"));
+		Assert.Equal(75, GameController.Coins);
+		Assert.Equal(25, PlayerPrefs.GetInt("SpentCoinStatus"));
+		Assert.True(gp.onFireBarFull);
+		Assert.Equal(0f, PlayerPrefs.GetFloat("dragonBar", 1f));
 		Assert.Empty(Engine.Exceptions);
 	}
 }
