@@ -69,7 +69,13 @@ public static class Boot
 
 		GameObject controllers = Root("Controllers");
 		Add<Constants>(controllers);
-		Add<InAppoffersManager>(controllers);
+		// the offer rules are inspector values of the absent scene (chosen here): a session counts after 30 minutes away; a non-paying or paying
+		// player who ran short of coins gets the special offer from the 2nd such session with 3 tries on the current level, for 24 hours
+		InAppoffersManager offers = Add<InAppoffersManager>(controllers);
+		offers.sessionTimeOut = 1800;
+		offers.offerTimeout = 86400;
+		offers.NonpayingSessionCountToCheck = offers.payingSessionCountToCheck = 2;
+		offers.NonpayingRetryCountToCheck = offers.payingRetryCountToCheck = 3;
 		Add<InappLocalizeManager>(controllers);
 		Add<InAppRewards>(controllers);
 		Add<LocaleManager>(controllers);

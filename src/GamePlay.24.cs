@@ -90,14 +90,26 @@ public partial class GamePlay : MonoBehaviour
 		gameProcess.StartHint();
 	}
 
-	// The guided tutorials, each in the level that first brings its mechanic. Level 1 (stripes are
-	// allowed from level 1 on, AddPowerEffectToProperCandy) teaches the match of 3; HelpMatch3 goes
-	// on to HelpMatch4. The other tutorials wait for level files that hold the cells they point at.
+	// The guided tutorials, each in the level that first brings its mechanic (the level files hold the
+	// cells each one points at). Level 1 (stripes are allowed from level 1 on, AddPowerEffectToProperCandy)
+	// teaches the match of 3, HelpMatch3 goes on to HelpMatch4; bombs come at 2, jelly at 3, the scissors
+	// at 7 (once: scissorPowerHelpDone), keys and locks at 33.
 	void StartLevelHelp(string levelNo)
 	{
 		if (levelNo == "1") {
 			helpMatch3Stage = 1;
 			gameObject.AddComponent<HelpMatch3>();
+		} else if (levelNo == "2") {
+			helpMatchLTStage = 1;
+			gameObject.AddComponent<HelpMatchLT>();
+		} else if (levelNo == "3") {
+			gameObject.AddComponent<HelpJelly>();
+		} else if (levelNo == "7" && PlayerPrefs.GetInt("scissorPowerHelpDone", 0) == 0) {
+			helpPowerOpenGiftStage = 1;
+			gameObject.AddComponent<HelpPowerOpenGift>();
+		} else if (levelNo == "33") {
+			helpKeyLockStage = 1;
+			gameObject.AddComponent<HelpKeyLock>();
 		}
 	}
 

@@ -186,4 +186,260 @@ public class EconomyTests : IDisposable
 		Assert.Null(GameObject.Find("p_ExtraMoves"));
 		Assert.Equal(3, PlayerPrefs.GetInt("isExtraMovesClaimed"));
 	}
+	static long Now()
+	{
+		return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	}
+
+	// A player who has pressed Play before and reached the given level, launching again after the saved values that set() writes; on the main screen.
+	void Launch(int reach, Action set)
+	{
+		Boot.Start(dir);
+		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+		for (int level = 2; level <= reach; level++)
+			GameDataManager.instance.CreateNode(level, 1);
+		Boot.Stop();
+		set();
+		PlayerPrefs.Save();
+		Boot.Start(dir);
+		Boot.Run(2f);
+	}
+
+	// Restore asks the store for owned items; with nothing bought the game says there is nothing to restore and grants nothing.
+	[Fact]
+	public void C4_RestoreFindsNothingToRestore()
+	{
+		OnTheMap();
+		Do("tap btn-slider", "wait 1", "tap btn-Setting", "wait 1", "tap Settings/PopupBox/Container-restoreInapp/btn-restoreinapp", "wait 2");
+		Assert.Equal("There are no purchases to restore.", Text("p_CommonPopup/PopupBox/txt-main-msg"));
+		Assert.Equal(0, PlayerPrefs.GetInt("restore_status"));
+		Assert.Equal("0", GameDataManager.instance.GetGameDataField("DoubleBalloonsInApp"));
+		Assert.Equal("0", GameDataManager.instance.GetGameDataField("ExtraTimeInApp"));
+		Assert.True(GameController.instance.isTouchAvailable());
+	}
+
+	// While the unlimited-lives window runs the map shows its countdown, and a level starts with no lives and spends none.
+	[Fact]
+	public void C10_UnlimitedLivesCountDownAndSpendNoLife()
+	{
+		OnTheMap(() =>
+		{
+			PlayerPrefs.SetInt("Energy", 0);
+			PlayerPrefs.SetString("InfiniteEnergyStarted", "started");
+			PlayerPrefs.SetString("InfiniteEnergyStartTime", (Now() - 60).ToString());
+			PlayerPrefs.SetString("InfiniteEnergyEndTime", (Now() + 3600).ToString());
+		});
+		Assert.NotNull(GameObject.Find("EnergyRoot/img-heart/infinteEnergyIcon"));
+		Assert.Null(GameObject.Find("EnergyRoot/normalEnergy"));
+		Assert.StartsWith("0:59:", Text("EnergyRoot/InfiniteEnergy/txt-infiniteTimer"));
+		Do("tap Episode-Container-1/EpisodeContainer/level-1", "wait 1.5", "tap btn-Play", "wait 2");
+		Assert.NotNull(GameObject.Find("GamePlay"));
+		Assert.Equal(0, s_Energy.Energy);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A window that starts after the clock's time (the clock set back) is ended, not honoured.
+	[Fact]
+	public void C10_AClockSetBeforeTheStartEndsTheUnlimitedLives()
+	{
+		OnTheMap(() =>
+		{
+			PlayerPrefs.SetString("InfiniteEnergyStarted", "started");
+			PlayerPrefs.SetString("InfiniteEnergyStartTime", (Now() + 3600).ToString());
+			PlayerPrefs.SetString("InfiniteEnergyEndTime", (Now() + 7200).ToString());
+		});
+		Assert.Null(GameObject.Find("EnergyRoot/InfiniteEnergy"));
+		Assert.NotNull(GameObject.Find("EnergyRoot/normalEnergy"));
+		Assert.Equal("ended", PlayerPrefs.GetString("InfiniteEnergyStarted"));
+	}
+
+	// Short of coins for lives, then back twice after 30 minutes away with 3 tries on the level: the map offers 80 coins at 80 % off (unpaid here).
+	[Fact]
+	public void C11_RunningShortOfCoinsAndComingBackStuckBringsTheSpecialOffer()
+	{
+		OnTheMap(() => PlayerPrefs.SetInt("Energy", 0));
+		GameController.Coins = 5;
+		GameController.instance.UpdateGameCurrencyFromConstans();
+		GameDataManager.instance.getlevelNode(1).SetAttributeValue("retry", 3);
+		XMLParser.SaveXML(GameDataManager.xdoc_levelData, "LevelData.dat", true);
+		// C12: the special sale is not offered below level 20
+		Assert.Null(GameObject.Find("btn-Sale"));
+		Do("tap EnergyRoot", "wait 1", "tap p_NoLifeLeft/PopupBox/Buttons/btn-reload", "wait 2");
+		Assert.NotNull(GameObject.Find("ShopScreen"));
+		Assert.Equal(1, PlayerPrefs.GetInt("NotEnoughConditionTriggerd"));
+		for (int session = 1; session <= 2; session++)
+		{
+			Assert.Null(GameObject.Find("btn-specialOffer"));
+			Boot.Stop();
+			PlayerPrefs.SetString("LastSessionTimeStamp", (Now() - 31 * 60).ToString());
+			PlayerPrefs.Save();
+			Boot.Start(dir);
+			Do("tap btn-Play", "wait 2");
+		}
+		Assert.Equal(2, PlayerPrefs.GetInt("sessionCountForInappOffer"));
+		Do("tap btn-specialOffer", "wait 1");
+		Assert.Equal("80", Text("p_specialoffer/PopupBox/img-coins/txt-coins"));
+		Assert.Equal("80%", Text("p_specialoffer/PopupBox/img-off/txt-off"));
+		Assert.Equal("$0.99", Text("p_specialoffer/PopupBox/btn-offerBuy/txt-price"));
+		Do("tap p_specialoffer/PopupBox/btn-offerBuy", "wait 3");
+		Assert.Equal("com.lannolin.balloon.specialoffer2", PlayerPrefs.GetString("CurrentPurchasingItem"));
+		Assert.Equal(5, GameController.Coins);
+		Assert.NotNull(GameObject.Find("p_specialoffer"));
+		Assert.Null(GameObject.Find("p_inappSuccess"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The offer lasts a day: a launch after that ends it for good and the map button goes.
+	[Fact]
+	public void C11_TheSpecialOfferEndsAfterADay()
+	{
+		OnTheMap(() =>
+		{
+			PlayerPrefs.SetInt("NotEnoughConditionTriggerd", 1);
+			PlayerPrefs.SetString("nonPayingOfferStartTime", (Now() - 86400 - 60).ToString());
+		});
+		Assert.Null(GameObject.Find("btn-specialOffer"));
+		Assert.Equal(1, PlayerPrefs.GetInt("offerFinishedFor"));
+	}
+
+	// From level 20 the map sells the special-mode sale; unpaid, nothing of it is granted and the popup stays.
+	[Fact]
+	public void C12_TheSpecialSaleStaysUnboughtWhenUnpaid()
+	{
+		Launch(20, () => { });
+		int coins = GameController.Coins;
+		Do("tap btn-Play", "wait 2", "tap btn-Sale", "wait 1.5");
+		Assert.Equal("$2.99", Text("p_Sale/PopupBox/btn-yes-christmas/txt-price"));
+		Do("tap btn-yes-christmas", "wait 3");
+		Assert.Equal("com.lannolin.balloon.special", PlayerPrefs.GetString("CurrentPurchasingItem"));
+		Assert.Equal(coins, GameController.Coins);
+		Assert.False(GameController.instance.CheckForInfiniteEnergy());
+		Assert.NotNull(GameObject.Find("p_Sale"));
+		Assert.False(GameObject.Find("p_Sale").transform.FindChild("PopupBox/loadingBar").gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The 4th day of play opens the daily reward at launch, once: 10 coins and a note.
+	[Fact]
+	public void C14_TheFourthDayGivesTheDailyRewardOnce()
+	{
+		Launch(1, () => PlayerPrefs.SetString("FirstDayTimerStart", (Now() - 3 * 86400 - 43200).ToString()));
+		int coins = GameController.Coins;
+		Assert.Equal("10 Coins", Text("p_claimReward/PopupBox/img-power-name-bg/txt-powername"));
+		// the day check runs again when the app comes back, and the open popup is not doubled
+		Engine.ApplicationPause(true);
+		Engine.ApplicationPause(false);
+		Boot.Run(1f);
+		Assert.Single(Engine.AllGameObjects().Where(o => o.name == "p_claimReward"));
+		Do("tap btn-Claim", "wait 2");
+		Assert.Equal(coins + 10, GameController.Coins);
+		Assert.Equal("4;2", PlayerPrefs.GetString("RewardCollectedStatus"));
+		Assert.Equal("Your reward has been added. Enjoy!", Text("p_CommonPopup/PopupBox/txt-main-msg"));
+		Boot.Stop();
+		Boot.Start(dir);
+		Boot.Run(2f);
+		Assert.Null(GameObject.Find("p_claimReward"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A reward day saved later than the clock's time (the clock set back) gives nothing and marks that day as taken.
+	[Fact]
+	public void C14_AClockSetBackGivesNoDailyReward()
+	{
+		Launch(1, () =>
+		{
+			PlayerPrefs.SetInt("LastRewardShowDay", 10);
+			PlayerPrefs.SetString("LastRewardShowDayTime", (Now() + 2 * 86400).ToString());
+			PlayerPrefs.SetString("RewardCollectedStatus", "10;0");
+		});
+		Assert.Null(GameObject.Find("p_claimReward"));
+		Assert.Equal("10;2", PlayerPrefs.GetString("RewardCollectedStatus"));
+	}
+
+	// A day after the last pick (past level 10) the launch offers the balloons: one fills the dragon bar, a tweet adds 5 coins.
+	[Fact]
+	public void C15_TheDailyBalloonPickFillsTheDragonBarAndATweetGivesFiveCoins()
+	{
+		Launch(12, () => PlayerPrefs.SetString("DailySpinTimeStamp", (Now() - 86400 - 60).ToString()));
+		Assert.Equal("0%", Text("p_DailySpin/PopupBox/Dragon/txt-DragonBar"));
+		int coins = GameController.Coins;
+		Do("tap p_DailySpin/PopupBox/BalloonContainer/balloon_4/enable", "wait 4");
+		int count = int.Parse(Text("balloon_4/disable/txt-count"));
+		float bar = 1f - Constants.onFireBarFillValue[1] * count;
+		Assert.Equal(bar, PlayerPrefs.GetFloat("dragonBar"), 4);
+		Assert.Equal(Mathf.FloorToInt(100f - bar * 100f) + "%", Text("p_DailySpin/PopupBox/Dragon/txt-DragonBar"));
+		Do("tap p_DailySpin/PopupBox/BalloonContainer/balloon_5/enable", "wait 1");
+		Assert.Equal(bar, PlayerPrefs.GetFloat("dragonBar"), 4);
+		Do("tap btn-TWShare", "wait 3");
+		Assert.Equal(coins + 5, GameController.Coins);
+		Assert.Equal(1, PlayerPrefs.GetInt("TWDailySpinShare"));
+		Assert.Null(GameObject.Find("p_DailySpin"));
+		// once a day
+		Boot.Stop();
+		Boot.Start(dir);
+		Boot.Run(2f);
+		Assert.Null(GameObject.Find("p_DailySpin"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A week after the first launch the mega bonus opens at launch and gives 15 coins.
+	[Fact]
+	public void C17_TheSeventhDayMegaBonusGivesFifteenCoins()
+	{
+		Launch(1, () => PlayerPrefs.SetString("retentionLaunchTimeStamp1", (Now() - 60).ToString()));
+		int coins = GameController.Coins;
+		Assert.Null(GameObject.Find("p_RetentionReward/PopupBox/btn-close-reward"));
+		Do("wait 4", "tap p_RetentionReward/Reward1/PopupBox/background/btnClaim", "wait 2");
+		Assert.Equal(coins + 15, GameController.Coins);
+		Assert.Equal(1, PlayerPrefs.GetInt("isDoneStatus1"));
+		Assert.Null(GameObject.Find("p_RetentionReward"));
+	}
+
+	// Back only on day 30: the missed days are marked, a picked balloon gives a power, and unlimited lives run for 2 hours.
+	[Fact]
+	public void C17_TheThirtiethDayGivesAPickedPowerAndUnlimitedLives()
+	{
+		Launch(1, () =>
+		{
+			foreach (int i in new int[] { 1, 2, 3 })
+				PlayerPrefs.SetString("retentionLaunchTimeStamp" + i, (Now() - 60).ToString());
+		});
+		int powers = GameController.WrapPowerCount + GameController.ScissorPowerCount + GameController.SwapPowerCount;
+		Do("wait 4");
+		Assert.Contains("no active object", Do("tap p_RetentionReward/Reward3/PopupBox/background/btnClaim"));
+		Do("tap balloon2", "wait 1", "tap p_RetentionReward/Reward3/PopupBox/background/btnClaim", "wait 2");
+		Assert.Equal(powers + 1, GameController.WrapPowerCount + GameController.ScissorPowerCount + GameController.SwapPowerCount);
+		Assert.Equal(2, PlayerPrefs.GetInt("isDoneStatus1"));
+		Assert.Equal(2, PlayerPrefs.GetInt("isDoneStatus2"));
+		Assert.Equal(1, PlayerPrefs.GetInt("isDoneStatus3"));
+		Assert.True(GameController.instance.CheckForInfiniteEnergy());
+		Assert.InRange(GameController.instance.GetInfinteEnergyEndTime(), 2 * 3600 - 30, 2 * 3600);
+		Assert.Null(GameObject.Find("p_RetentionReward"));
+		Do("tap btn-Play", "wait 2");
+		Assert.Null(GameObject.Find("btn-MegaBonus"));
+		Assert.NotNull(GameObject.Find("EnergyRoot/InfiniteEnergy"));
+	}
+
+	// The ads stand-in has no video: the shop asks for one and shows no video button.
+	[Fact]
+	public void C19_TheShopShowsNoVideoButtonWithoutAVideo()
+	{
+		OnTheMap();
+		FrequencyManager.calls.Clear();
+		Do("tap btn-Shop", "wait 1");
+		Assert.Contains("IsVideoAvailable False", FrequencyManager.calls);
+		Assert.NotNull(GameObject.Find("ShopScreen"));
+		Assert.Null(GameObject.Find("btn-watchvideo"));
+	}
+
+	// Saved values go to the cloud mirror as they are written: the launch timestamps and the coins spent on lives.
+	[Fact]
+	public void K8_SavedValuesAreMirroredThroughWebCallBack()
+	{
+		OnTheMap(() => PlayerPrefs.SetInt("Energy", 0));
+		Do("tap EnergyRoot", "wait 1", "tap p_NoLifeLeft/PopupBox/Buttons/btn-reload", "wait 2");
+		foreach (string key in new string[] { "FirstLaunchTimeStamp", "retentionLaunchTimeStamp1", "DailySpinTimeStamp", "LaunchDayTimer" })
+			Assert.Equal(PlayerPrefs.GetString(key), WebCallBack.instance.storedData[key]);
+		Assert.Equal("10", WebCallBack.instance.storedData["SpentCoinStatus"]);
+	}
 }

@@ -46,10 +46,10 @@ public class EditorTests : IDisposable
 			Assert.Equal("", Player.Do(command));
 	}
 
-	// Level 7: a 4x4 board with an empty cell and a set candy, 12 moves, 3 colours (always a move to make), a score goal.
-	static void MakeLevel7()
+	// Level 4: a 4x4 board with an empty cell and a set candy, 12 moves, 3 colours (always a move to make), a score goal.
+	static void MakeLevel4()
 	{
-		Do("gui Level", "type 7", "gui Rows", "type 4", "gui Cols", "type 4", "gui Generate",
+		Do("gui Level", "type 4", "gui Rows", "type 4", "gui Cols", "type 4", "gui Generate",
 			"gui 47 Empty", "gui Block_0_0",
 			"gui Candy", "gui 3 Purple", "gui Candy_1_2", "gui Menu",
 			"gui Objective", "gui Score", "gui Target Score", "type 500", "gui Moves", "type 12", "gui Colors", "type 3", "gui Stars", "type 400",
@@ -61,9 +61,9 @@ public class EditorTests : IDisposable
 	{
 		Boot.Start(dir);
 		OpenEditor();
-		MakeLevel7();
+		MakeLevel4();
 
-		XElement level = XDocument.Load(Path.Combine(dir, "Level-7.xml")).Root;
+		XElement level = XDocument.Load(Path.Combine(dir, "Level-4.xml")).Root;
 		Assert.Equal(new[] { "47,46,46,46", "46,46,46,46", "46,46,46,46", "46,46,46,46" }, level.Descendants("BlockTag").Select(e => e.Value));
 		Assert.Equal(new[] { "0,0,0,0", "0,0,3,0", "0,0,0,0", "0,0,0,0" }, level.Descendants("CandyTag").Select(e => e.Value));
 		Assert.Equal("Moves", level.Element("Mode").Value);
@@ -72,15 +72,15 @@ public class EditorTests : IDisposable
 		Assert.Equal("True,False,False,False,False,False,False", level.Element("Objectives").Value);
 		Assert.Equal("500", level.Element("TargetScore").Value);
 
-		// cleared and loaded back, the board shows the level; saved again as level 8, every setting is the same
+		// cleared and loaded back, the board shows the level; saved again as level 5, every setting is the same
 		Do("gui Clear", "gui Load");
 		string screen = Player.Show();
 		Assert.Contains("Block_0_0 sprite Empty", screen);
 		Assert.Contains("Candy_1_2 sprite Purple", screen);
 		Assert.Contains("Block_3_3 sprite Normal", screen);
 		Assert.DoesNotContain("Block_4_0", screen);
-		Do("gui Level", "type 8", "gui Save");
-		Assert.Equal(File.ReadAllText(Path.Combine(dir, "Level-7.xml")), File.ReadAllText(Path.Combine(dir, "Level-8.xml")));
+		Do("gui Level", "type 5", "gui Save");
+		Assert.Equal(File.ReadAllText(Path.Combine(dir, "Level-4.xml")), File.ReadAllText(Path.Combine(dir, "Level-5.xml")));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -89,20 +89,19 @@ public class EditorTests : IDisposable
 	{
 		Boot.Start(dir);
 		OpenEditor();
-		MakeLevel7();
+		MakeLevel4();
 
-		// the game starts again and plays level 1; the creator selector in play switches to level 7
+		// the game starts again and plays level 1; the creator selector in play switches to level 4
 		Boot.Start(dir);
 		Constants.LevelNo = "1";
 		GameController.instance.SpawnUIScreen("GamePlay");
 		GameController.instance.PushScreen("GamePlay");
 		Boot.Run(3f);
-		Do("gui", "gui Level Selector", "type 7", "gui Play", "wait 2");
+		Do("gui", "gui Level Selector", "type 4", "gui Play", "wait 2");
 
 		// the saved board: 4x4 cells, no candy in the empty cell, the set candy at 1_2, 12 moves (the level's first play had the 3 extra)
 		Transform blocks = GameObject.Find("GamePlay/Board/_BlockRoot").transform;
 		Transform candies = GameObject.Find("GamePlay/Board/_CandyRoot").transform;
-		Console.WriteLine("DBG " + Time.timeScale + " " + Constants.loadAlternative + " exc=" + string.Join(";", Engine.Exceptions) + "\n" + Player.Show());
 		Assert.Equal(16, blocks.childCount);
 		Assert.NotNull(blocks.FindChild("3_3"));
 		Assert.Equal(15, candies.childCount);

@@ -14,17 +14,13 @@ public class PowerDebugTests
 	public void Dbg()
 	{
 		string dataDir = Path.Combine(Path.GetTempPath(), "pdbg-" + Guid.NewGuid().ToString("N"));
-		Boot.Start(dataDir);
-		Constants.LevelNo = Environment.GetEnvironmentVariable("PLEVEL");
-		GameController.instance.SpawnUIScreen("GamePlay", false);
-		GameController.instance.PushScreen("GamePlay");
-		GameController.instance.DespawnUIScreen(GameObject.Find("MainScreen").transform);
-		GamePlay gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
-		Boot.Run(3f);
-		o.WriteLine("swipe " + gp.canBeSwiped() + " paused " + GameController.instance.isGamePaused + " inuse " + GameController.instance.isPowerInUse + " touch " + GameController.instance.isTouchAvailable() + " help " + GameController.instance.isHelpOnScreen);
-		foreach (string c in Environment.GetEnvironmentVariable("PDBG").Split('|')) o.WriteLine(c + " -> " + Player.Do(c));
-		foreach (var e in Engine.Exceptions) o.WriteLine(e.ToString());
-		if (Environment.GetEnvironmentVariable("PSHOW") != null) o.WriteLine(Player.Show());
-		Boot.Stop();
+		Directory.CreateDirectory(dataDir);
+		foreach (string n in new[] { "7", "13" }) File.Copy(Path.Combine(Engine.ResourcesRoot, "Xmls/Levels/Level-" + n + ".xml"), Path.Combine(dataDir, "Level-" + n + ".xml"));
+		GameEditor.withCreator = true;
+		try {
+			Boot.Start(dataDir);
+			foreach (string c in "tap btn-Play|wait 2|gui |type 13|gui Play|wait 4|gui X|gui |type 7|gui Play|wait 4".Split('|')) o.WriteLine(c + " -> " + Player.Do(c));
+			foreach (var e in Engine.Exceptions) o.WriteLine(e.ToString());
+		} finally { GameEditor.withCreator = false; Boot.Stop(); }
 	}
 }

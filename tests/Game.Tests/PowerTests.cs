@@ -195,16 +195,40 @@ public class PowerTests : IDisposable
 		Assert.Equal(0, GameController.WrapPowerCount);
 	}
 
+	static bool Disabled(string button) { return GameObject.Find("img-PowerBack/" + button).transform.FindChild("disableBG").gameObject.activeSelf; }
+
 	[Fact]
-	public void P8_AnUnlockLevelEnablesItsPowerButton()
+	public void P8_AnUnlockLevelEnablesItsPowerButtonForGood()
 	{
+		Play("7");
+		Assert.Equal(1, GameDataManager.instance.getPowerStatus(4));
+		Assert.False(Disabled("btn9"));
+		Assert.Equal("3", Count("btn9"));
+		// the swap comes at level 13: its button is disabled until then
+		Assert.Equal(0, GameDataManager.instance.getPowerStatus(2));
+		Assert.True(Disabled("btn7"));
+
 		Play("13");
-		Assert.Equal(1, GameDataManager.instance.getPowerStatus(2));
-		Assert.False(GameObject.Find("img-PowerBack/btn7").transform.FindChild("disableBG").gameObject.activeSelf);
-		Assert.Equal("3", Count("btn7"));
-		// the bomb comes at level 24: its button stays disabled here
-		Assert.Equal(0, GameDataManager.instance.getPowerStatus(1));
-		Assert.True(GameObject.Find("img-PowerBack/btn2").transform.FindChild("disableBG").gameObject.activeSelf);
+		Assert.False(Disabled("btn7"));
+		Assert.False(Disabled("btn9"));
+		Assert.True(Disabled("btn2"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H4_APowerWithNothingToWorkOnShowsAHelpAndIsNotSpent()
+	{
+		// scissors (unlocked at level 7) in a level with no gift
+		Play("13", () => GameDataManager.instance.setPowerStatus(4, 1));
+		// the OK button grows in after a second
+		Do("tap btn9", "wait 1");
+		Assert.Contains("HelpText text \"You can't use a power right now.\"", Player.Show());
+		Assert.Equal("3", Count("btn9"));
+		Assert.False(GameController.instance.isPowerInUse);
+
+		Do("tap btnPurple(Clone)", "wait 1");
+		Assert.Null(GameObject.Find("HelpPowerBtn"));
+		Assert.Equal(3, GameDataManager.instance.getPowerCount(4));
 		Assert.Empty(Engine.Exceptions);
 	}
 

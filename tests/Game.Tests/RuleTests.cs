@@ -176,13 +176,17 @@ public class RuleTests : IDisposable
 		Assert.Equal("", Player.Do("tap btn-menu"));
 		Assert.NotNull(GameObject.Find("p_QuitConfirm"));
 		Assert.Null(GameObject.Find("p_Pause"));
+		Boot.Run(1f);
 
 		Assert.Equal("", Player.Do("tap btn-no"));
 		Assert.Null(GameObject.Find("p_QuitConfirm"));
 		Assert.NotNull(GameObject.Find("GamePlay"));
+		Boot.Run(1f);
 
 		Player.Do("tap btn-Pause");
+		Boot.Run(0.5f);
 		Player.Do("tap btn-menu");
+		Boot.Run(1f);
 		Assert.Equal("", Player.Do("tap btn-yes"));
 		Boot.Run(2f);
 		Assert.Null(GameObject.Find("GamePlay"));
@@ -192,23 +196,53 @@ public class RuleTests : IDisposable
 	}
 
 	[Fact]
-	public void G20_ReplayStartsTheLevelAgain()
+	public void G20_ReplayAsksFirstThenStartsTheLevelAgain()
 	{
 		Play("901");
-		Move("2 2 down");
-		Boot.Run(2f);
-		Assert.Equal("", Player.Do("tap btn-Pause"));
-		Assert.True(GameObject.Find("p_Pause") != null, "pause after a move");
-		Player.Do("tap btn-resume");
-		Boot.Run(1f);
+		GamePlay first = gp;
+		int lives = s_Energy.Energy;
 		Player.Do("tap btn-Pause");
+		Boot.Run(0.5f);
 		Assert.Equal("", Player.Do("tap btn-replay"));
+		Assert.True(GameObject.Find("p_QuitConfirm").GetComponent<s_quitConfirm>().IsRetryCalled);
+		Boot.Run(1f);
 		Assert.Equal("", Player.Do("tap btn-yes"));
-		Boot.Run(5f);
+		// back at the level's start popup, whose Play starts it again
+		Boot.Run(2f);
+		Assert.Null(GameObject.Find("GamePlay"));
+		Assert.Equal("", Player.Do("tap btn-Play"));
+		Boot.Run(3f);
 		gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
+		Assert.NotSame(first, gp);
 		Settle();
-		Assert.Equal(0, gp.levelScore);
 		Assert.Equal(23, gp.moveCounter);
+		Assert.Equal(lives - 1, s_Energy.Energy);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void G8_AnIdleBoardHintsItsMoveAndABoardWithNoMoveIsShuffled()
+	{
+		Play("901");
+		Boot.Run(4f);
+		// the one move: (2,2) down lines up with (3,0) and (3,1)
+		Assert.Equal("CandyHightLight", Cell(3, 0)._Candy.GetComponent<Animation>().Playing);
+		Assert.Equal("CandyHightLight", Cell(3, 1)._Candy.GetComponent<Animation>().Playing);
+
+		Move("2 2 down");
+		// the refilled board of fixed colours has no move left: the game says so and shuffles
+		GameObject said = null;
+		for (float t = 0f; t < 6f && said == null; t += Engine.FrameTime)
+		{
+			Engine.Step();
+			said = GameObject.Find("noPossibleMove_en(Clone)");
+		}
+		Assert.NotNull(said);
+		Assert.False(gp.canBeSwiped());
+		Boot.Run(6f);
+		Assert.Null(GameObject.Find("noPossibleMove_en(Clone)"));
+		Assert.True(gp.canBeSwiped());
+		Assert.False(gp.gameOver);
 		NoExceptions();
 	}
 
@@ -219,5 +253,68 @@ public class RuleTests : IDisposable
 		Play("915", 21);
 		Assert.Equal(33, gp.moveCounter);
 		NoExceptions();
+	}
+
+	// The special candy a shape makes stays at the cell swiped into, (3,2): a line of five a colour bomb (tag 4),
+	// an L a wrapped candy (3), a T of four a plus candy (27).
+	[Fact]
+	public void G5_LongerShapesMakeSpecialCandies()
+	{
+		foreach (string[] made in new[] { new[] { "920", "4" }, new[] { "921", "3" }, new[] { "922", "27" } })
+		{
+			Play(made[0]);
+			Move("2 2 down");
+			Assert.Equal(made[1], Cell(3, 2)._Candy.tag);
+			Assert.StartsWith("Candy_6", Cell(3, 2)._Candy.name);
+			Assert.Equal(22, gp.moveCounter);
+			Boot.Stop();
+		}
+	}
+
+	[Fact]
+	public void G6_AStripedCandyInALineClearsItsRow()
+	{
+		Play("923");
+		Assert.Equal("1", Cell(3, 0)._Candy.tag);
+		GameObject[] row = Enumerable.Range(0, 7).Select(c => Cell(3, c)._Candy).ToArray();
+		Move("2 2 down");
+		for (int c = 0; c < 7; c++)
+			Assert.NotSame(row[c], Cell(3, c)._Candy);
+		Assert.True(gp.levelScore >= 7 * 60);
+	}
+
+	[Fact]
+	public void G6_AColourBombSwappedWithACandyClearsItsColour()
+	{
+		Play("924");
+		GameObject[] yellow = gp._BlockList.SelectMany(r => r).Select(b => b._Candy).Where(c => c.name.StartsWith("Candy_4")).ToArray();
+		Assert.Equal(10, yellow.Length);
+		Move("2 2 down");
+		foreach (GameObject candy in yellow)
+			Assert.DoesNotContain(gp._BlockList.SelectMany(r => r), b => b._Candy == candy);
+		Assert.Equal(22, gp.moveCounter);
+	}
+
+	[Fact]
+	public void G6_TwoStripedCandiesSwappedClearARowAndAColumn()
+	{
+		Play("925");
+		GameObject[] cross = Enumerable.Range(0, 7).Select(i => Cell(3, i)._Candy).Concat(Enumerable.Range(0, 7).Select(i => Cell(i, 2)._Candy)).ToArray();
+		Move("2 2 down");
+		foreach (GameObject candy in cross)
+			Assert.DoesNotContain(gp._BlockList.SelectMany(r => r), b => b._Candy == candy);
+	}
+
+	[Fact]
+	public void G7_TappingAStripedCandyFiresItForAMove()
+	{
+		Play("923");
+		GameObject[] row = Enumerable.Range(0, 7).Select(c => Cell(3, c)._Candy).ToArray();
+		Assert.Equal("", Player.Do("tap GamePlay/Board/_BlockRoot/3_0"));
+		Settle();
+		NoExceptions();
+		for (int c = 0; c < 7; c++)
+			Assert.NotSame(row[c], Cell(3, c)._Candy);
+		Assert.Equal(22, gp.moveCounter);
 	}
 }

@@ -149,4 +149,35 @@ public class SettingsTests : IDisposable
 		Assert.Equal(ScreenOrientation.Portrait, OrientationDetector.instance.currentOrientation);
 		Assert.Empty(Engine.Exceptions);
 	}
+	[Fact]
+	public void F15_TheBragSwitchTurnsBraggingOffAndBackOn()
+	{
+		BootAtTheMap();
+		Do("tap btn-Setting", "tap btn-bragFriends", "wait 1");
+		Assert.Equal(1, PlayerPrefs.GetInt("AllowBrag"));
+		Assert.Null(GameObject.Find("Container-bragtofriends/btn-bragFriends/img-uncheck"));
+		Do("tap btn-close-settings", "wait 1", "tap btn-Setting");
+		Assert.Null(GameObject.Find("Container-bragtofriends/btn-bragFriends/img-uncheck"));
+		Do("tap btn-bragFriends", "wait 1");
+		Assert.Equal(0, PlayerPrefs.GetInt("AllowBrag"));
+		Assert.NotNull(GameObject.Find("Container-bragtofriends/btn-bragFriends/img-uncheck"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// F10 in settings: signing in to Play Games, then the achievements screen.
+	[Fact]
+	public void F10_SigningInToPlayGamesInSettingsThenOpeningTheAchievements()
+	{
+		BootAtTheMap();
+		GameServices.calls.Clear();
+		Do("tap btn-Setting");
+		Console.WriteLine(Player.Show());
+		Do("tap btn-googleSignIn", "wait 1");
+		Assert.True(PlayGameServices.isSignedIn());
+		Assert.Contains("RequestManager settingscreen", GameServices.calls);
+		Assert.Contains("btn-googleSignIn sprite btn-google [tap]\n      status text \"Log out\"", Player.Show());
+		Do("tap btn-achievements", "wait 1");
+		Assert.Contains("OnAchievementClick", GameServices.calls);
+		Assert.Empty(Engine.Exceptions);
+	}
 }

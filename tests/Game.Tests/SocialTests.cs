@@ -152,4 +152,118 @@ public class SocialTests : IDisposable
 		Do("tap FB_FriendsContainer_0/btn_select", "wait 1", "tap btn_invite", "wait 2");
 		Assert.Contains("logEvent Social 3_Invite_Friends=Popup", FlurryAndroid.calls);
 	}
+	// The won board (LevelEnd/Win.xml, see LevelEndTests) stands in for level n's file while the level loads.
+	static string Here([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
+
+	// A player who has reached level n on the map (the levels before it done).
+	static void Reach(int n)
+	{
+		for (int i = 2; i <= n; i++)
+			if (GameDataManager.instance.getlevelNode(i) == null)
+				GameDataManager.instance.CreateNode(i, 1);
+		GameController.LastUnlockedLevel = n;
+	}
+
+	// From the main screen: the map, level n's start screen (with its friends' panel), Play; the won board is played to the level-complete screen.
+	static GameObject WinLevel(int n)
+	{
+		Reach(n);
+		string file = Path.Combine(Engine.ResourcesRoot, "Xmls", "Levels", "Level-" + n + ".xml");
+		string kept = File.ReadAllText(file);
+		File.Copy(Path.Combine(Here(), "LevelEnd", "Win.xml"), file, true);
+		try
+		{
+			UnityEngine.Random.InitState(7);
+			PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+			Do("tap btn-Play", "wait 3", "tap level-" + n, "wait 3", "tap Loading_indicator/PopUpBox/btn-Play", "wait 3");
+		}
+		finally
+		{
+			File.WriteAllText(file, kept);
+		}
+		Do("swipe 2 2 down");
+		for (float t = 0f; t < 30f && GameObject.Find("LevelComplete") == null; t += Engine.FrameTime)
+			Engine.Step();
+		Boot.Run(8f);
+		return GameObject.Find("LevelComplete");
+	}
+
+	[Fact]
+	public void F2_LoggingOutInSettingsBringsBackTheConnectButton()
+	{
+		Boot_(Phone("alex"), Alex);
+		LogIn();
+		Reach(12);
+		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+		Do("tap btn-Play", "wait 3", "tap btn-slider", "wait 1", "tap btn-Setting", "wait 1");
+		Assert.Contains("status text \"Log out\"", Player.Show());
+
+		Do("tap btn-facebooksettings", "wait 2");
+		Assert.Equal(0, PlayerPrefs.GetInt("isUserLoggedin", 0));
+		Assert.Equal("", PlayerPrefs.GetString("FBLoginId", ""));
+		Assert.Contains("status text \"Connect\"", Player.Show());
+		Do("tap btn-close-settings", "wait 1", "tap btn-Home", "wait 2");
+		Assert.NotNull(GameObject.Find("btn-connect"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// K1, K4, F11, K5: the finished level's score and start time reach the server; the share posts the result with its star image registered.
+	[Fact]
+	public void K1_F11_K5_AWonLevelIsSavedOnTheServerAndSharedWithItsStarImage()
+	{
+		Boot_(Phone("alex"), Alex);
+		LogIn();
+		FBManager.calls.Clear();
+		GameObject screen = WinLevel(5);
+		Assert.NotNull(screen);
+		int score = screen.GetComponent<LevelComplete>().levelCompletedData.score;
+		Boot.Run(2f);
+		Assert.Equal(score, server.GetUser(Alex).Scores[5]);
+		Assert.True(server.GetUser(Alex).StartTimes.ContainsKey(5));
+
+		Do("tap btn-FBShare", "wait 4");
+		Assert.Contains(FBManager.calls, c => c.StartsWith("PostDialog Level 5 Completed: I've completed Level 5"));
+		Assert.Equal(1, PlayerPrefs.GetInt("FBLevelCompletedShare"));
+		Assert.Contains(server.ImagePosts, f => f["type"] == "star_2" && f["fbid1"] == Alex);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// issue 18: the score Alex made comes back to Bea on that level's start screen.
+	[Fact]
+	public void AFriendsScoreShowsOnTheLevelStartScreen()
+	{
+		Boot_(Phone("alex"), Alex);
+		LogIn();
+		int score = WinLevel(5).GetComponent<LevelComplete>().levelCompletedData.score;
+		Boot.Run(2f);
+
+		Boot_(Phone("bea"), Bea);
+		LogIn();
+		Reach(6);
+		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+		Do("tap btn-Play", "wait 3", "tap level-5", "wait 4");
+		string shown = Player.Show();
+		Console.WriteLine(shown);
+		Assert.Contains("Alex", shown);
+		Assert.Contains(score.ToString("##,#", System.Globalization.CultureInfo.InvariantCulture), shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// F12: passing every friend offers a brag, which posts on publish with its image.
+	[Fact]
+	public void F12_PassingAllFriendsOffersABragThatPosts()
+	{
+		server.GetUser(Bea).Name = "Bea Local";
+		server.GetUser(Bea).Scores[1] = 100;
+		Boot_(Phone("alex"), Alex);
+		LogIn();
+		FBManager.calls.Clear();
+		Assert.NotNull(WinLevel(5));
+		Console.WriteLine(Player.Show());
+		Assert.NotNull(GameObject.Find("p_FB_AheadAll"));
+		Do("tap btn-fbbragfriend", "wait 3");
+		Assert.Contains(FBManager.calls, c => c.Contains("Passed level 5 and got ahead of all friends."));
+		Assert.Null(GameObject.Find("p_FB_AheadAll"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }

@@ -73,4 +73,82 @@ public class TutorialTests : IDisposable
 		Assert.Null(GameObject.Find("Cameras").GetComponent<HelpAll>());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// Opens level N as the loading indicator does from the map, for a player who has reached it.
+	GamePlay Play(string levelNo)
+	{
+		Boot.Start(dataDir);
+		UnityEngine.Random.InitState(7);
+		Constants.LevelNo = levelNo;
+		GameController.instance.SpawnUIScreen("GamePlay", false);
+		GameController.instance.PushScreen("GamePlay");
+		GameController.instance.DespawnUIScreen(GameObject.Find("MainScreen").transform);
+		Do("wait 3");
+		return GameObject.Find("GamePlay").GetComponent<GamePlay>();
+	}
+
+	static string Cell(int row, int col) { return "GamePlay/Board/_BlockRoot/" + row + "_" + col; }
+
+	[Fact]
+	public void H1_LevelTwoTeachesTheLShapeBombAndEnds()
+	{
+		GamePlay gp = Play("2");
+		Assert.Equal("Match balloons in an L or T shape to make a bomb balloon.", Text("HelpMatchLT/HelpBox1(Clone)/HelpText"));
+		Assert.NotNull(GameObject.Find("HelpMatchLT/Hand(Clone)"));
+
+		Do("swipe 0 8 down", "wait 4");
+		Assert.Equal("3", gp._BlockList[3][8]._Candy.tag);
+		Assert.Equal("The bomb pops all balloons around it.", Text("HelpMatchLT/HelpBox2(Clone)/HelpText"));
+
+		Do("tap " + Cell(3, 8), "wait 5");
+		Assert.Equal("Bombs are great for clearing tight spots.", Text("HelpMatchLT/HelpBox(Clone)/HelpText"));
+		Do("tap btnPurple(Clone)", "wait 2");
+		Assert.Null(GameObject.Find("HelpMatchLT"));
+		Assert.Null(gp.GetComponent<HelpMatchLT>());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H1_LevelThreeShowsTheJellyAndOkEndsIt()
+	{
+		GamePlay gp = Play("3");
+		Assert.Equal("Pop balloons on the jelly to clear it.", Text("HelpJelly/HelpBox2(Clone)/HelpText"));
+		Do("tap btnPurple(Clone)", "wait 1");
+		Assert.Null(GameObject.Find("HelpJelly"));
+		Assert.Null(gp.GetComponent<HelpJelly>());
+		Assert.NotNull(gp._BlockList[2][2]._Block.GetComponent<BoxCollider2D>());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H1_LevelSevenTeachesTheScissorsOnceOnItsGift()
+	{
+		GamePlay gp = Play("7");
+		File.WriteAllText("/tmp/t2/show7.txt", Player.Show() + string.Join("\n", Engine.Exceptions));
+		Assert.Equal("Use this power to open a gift.", Text("HelpPowerOpenGift/HelpBox1(Clone)/HelpText"));
+		Do("tap btn9", "wait 1");
+		Assert.Equal("Tap a gift to open it.", Text("HelpPowerOpenGift/HelpBox2(Clone)/HelpText"));
+		Assert.Equal(1, PlayerPrefs.GetInt("scissorPowerHelpDone"));
+
+		GameObject gift = gp._BlockList[5][4]._Candy;
+		Do("tap " + Cell(5, 4), "wait 3");
+		Assert.Null(GameObject.Find("HelpPowerOpenGift"));
+		Assert.Null(gp.GetComponent<HelpPowerOpenGift>());
+		Assert.NotNull(gift.transform.FindChild("fromGiftTear"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H1_LevelThirtyThreeTeachesKeysAndLocks()
+	{
+		GamePlay gp = Play("33");
+		Assert.Equal("Locked balloons can't move until you open them with a key.", Text("HelpKeyLock/HelpBox3(Clone)/HelpText"));
+		Do("swipe 1 1 down", "wait 4");
+		Assert.Equal("Match the key to open the lock of the same colour.", Text("HelpKeyLock/HelpBox1(Clone)/HelpText"));
+		Do("swipe 7 5 down", "wait 3");
+		Assert.Null(GameObject.Find("HelpKeyLock"));
+		Assert.Null(gp.GetComponent<HelpKeyLock>());
+		File.WriteAllText("/tmp/t2/show33.txt", Player.Show());
+		Assert.Empty(Engine.Exceptions);
+	}
 }
