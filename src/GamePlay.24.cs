@@ -93,7 +93,7 @@ public partial class GamePlay : MonoBehaviour
 	// The guided tutorials, each in the level that first brings its mechanic (the level files hold the
 	// cells each one points at). Level 1 (stripes are allowed from level 1 on, AddPowerEffectToProperCandy)
 	// teaches the match of 3, HelpMatch3 goes on to HelpMatch4; bombs come at 2, jelly at 3, the scissors
-	// at 7 (once: scissorPowerHelpDone), keys and locks at 33.
+	// at 7 (once: scissorPowerHelpDone), keys and locks at 33, the clown boss at 362.
 	void StartLevelHelp(string levelNo)
 	{
 		if (levelNo == "1") {
@@ -110,6 +110,9 @@ public partial class GamePlay : MonoBehaviour
 		} else if (levelNo == "33") {
 			helpKeyLockStage = 1;
 			gameObject.AddComponent<HelpKeyLock>();
+		} else if (levelNo == "362") {
+			helpBossStage = 1;
+			gameObject.AddComponent<HelpBoss>();
 		}
 	}
 
@@ -199,6 +202,14 @@ public partial class GamePlay : MonoBehaviour
 		yield return StartCoroutine(FindMatches(pivots, false));
 		if (matchFoundInStep) {
 			yield return new WaitForSeconds(BlockMoveTime / 3f);
+			yield return StartCoroutine(UpdateMatchBlocks(0, false));
+			ResetMatchStep();
+			yield return StartCoroutine(CheckAllAffectedColumns(finishMove, fromTapTeddy));
+			yield break;
+		}
+
+		OpenReadyLocks();
+		if (BlastReadyColourBlasts()) {
 			yield return StartCoroutine(UpdateMatchBlocks(0, false));
 			ResetMatchStep();
 			yield return StartCoroutine(CheckAllAffectedColumns(finishMove, fromTapTeddy));
@@ -394,6 +405,51 @@ public partial class GamePlay : MonoBehaviour
 				return side;
 		}
 		return null;
+	}
+
+	// Colour blasts whose count went down to zero (queued in generateColorBlast) pop every candy
+	// of their colour; as tag 5 the blast itself is taken off with them.
+	bool BlastReadyColourBlasts()
+	{
+		List<BlockManager> blastList = new List<BlockManager>();
+		foreach (GameObject g in generateColorBlast) {
+			BlockManager b = g == null ? null : GetBlockFromCandy(g);
+			if (b == null)
+				continue;
+			colorBlastContainer.Remove(g);
+			g.tag = "5";
+			foreach (BlockManager same in GetAllSameTypedObject(g.name.Substring(0, 7))) {
+				if (!blastList.Contains(same))
+					blastList.Add(same);
+			}
+			blastList.Add(b);
+		}
+		generateColorBlast.Clear();
+		if (blastList.Count == 0)
+			return false;
+		AddScore(100 * blastList.Count, blastList[blastList.Count - 1]._Block.position);
+		addToMatchedBlock(blastList, false, 0);
+		return true;
+	}
+
+	// Locks whose keys are all in (queued in locksReadyToBlast) open: the candy under the lock is
+	// a plain candy again.
+	void OpenReadyLocks()
+	{
+		foreach (GameObject g in locksReadyToBlast) {
+			if (g == null)
+				continue;
+			LockContainer.Remove(g);
+			foreach (string part in new string[] { "main", "hide", "total", "extraMove(Clone)" }) {
+				if (g.transform.FindChild(part) != null)
+					Destroy(g.transform.FindChild(part).gameObject);
+			}
+			g.tag = "0";
+			tk2dSprite sprite = g.GetComponent<tk2dSprite>();
+			sprite.spriteId = sprite.GetSpriteIdByName(g.name.Substring(0, 7));
+			AddScore(500, g.transform.position, g.name.Substring(6, 1));
+		}
+		locksReadyToBlast.Clear();
 	}
 
 	// Ingredients that reached an exit cell leave the board.

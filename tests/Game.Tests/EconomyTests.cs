@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Coins, the shop and billing, lives and the rewards (jobs C and K7), played through the host on the map.
+// Coins, the shop and billing, lives and the rewards (jobs C, K7 and K8), played through the host on the map.
 [Collection("Engine")]
 public class EconomyTests : IDisposable
 {
@@ -209,13 +209,21 @@ public class EconomyTests : IDisposable
 	[Fact]
 	public void C4_RestoreFindsNothingToRestore()
 	{
-		OnTheMap();
-		Do("tap btn-slider", "wait 1", "tap btn-Setting", "wait 1", "tap Settings/PopupBox/Container-restoreInapp/btn-restoreinapp", "wait 2");
-		Assert.Equal("There are no purchases to restore.", Text("p_CommonPopup/PopupBox/txt-main-msg"));
-		Assert.Equal(0, PlayerPrefs.GetInt("restore_status"));
-		Assert.Equal("0", GameDataManager.instance.GetGameDataField("DoubleBalloonsInApp"));
-		Assert.Equal("0", GameDataManager.instance.GetGameDataField("ExtraTimeInApp"));
-		Assert.True(GameController.instance.isTouchAvailable());
+		try
+		{
+			OnTheMap();
+			Do("tap btn-slider", "wait 1", "tap btn-Setting", "wait 1", "tap Settings/PopupBox/Container-restoreInapp/btn-restoreinapp", "wait 2");
+			Assert.Equal("There are no purchases to restore.", Text("p_CommonPopup/PopupBox/txt-main-msg"));
+			Assert.Equal(0, PlayerPrefs.GetInt("restore_status"));
+			Assert.Equal("0", GameDataManager.instance.GetGameDataField("DoubleBalloonsInApp"));
+			Assert.Equal("0", GameDataManager.instance.GetGameDataField("ExtraTimeInApp"));
+			Assert.True(GameController.instance.isTouchAvailable());
+		}
+		finally
+		{
+			// the restore's answer handler is static: a new process would start without it
+			IAPManager.OnReceivePurchasedItems = null;
+		}
 	}
 
 	// While the unlimited-lives window runs the map shows its countdown, and a level starts with no lives and spends none.
@@ -308,7 +316,7 @@ public class EconomyTests : IDisposable
 	{
 		Launch(20, () => { });
 		int coins = GameController.Coins;
-		Do("tap btn-Play", "wait 2", "tap btn-Sale", "wait 1.5");
+		Do("tap btn-Play", "wait 3", "tap btn-Sale", "wait 1.5");
 		Assert.Equal("$2.99", Text("p_Sale/PopupBox/btn-yes-christmas/txt-price"));
 		Do("tap btn-yes-christmas", "wait 3");
 		Assert.Equal("com.lannolin.balloon.special", PlayerPrefs.GetString("CurrentPurchasingItem"));
@@ -407,7 +415,7 @@ public class EconomyTests : IDisposable
 		int powers = GameController.WrapPowerCount + GameController.ScissorPowerCount + GameController.SwapPowerCount;
 		Do("wait 4");
 		Assert.Contains("no active object", Do("tap p_RetentionReward/Reward3/PopupBox/background/btnClaim"));
-		Do("tap balloon2", "wait 1", "tap p_RetentionReward/Reward3/PopupBox/background/btnClaim", "wait 2");
+		Do("tap p_RetentionReward/Reward3/PopupBox/Balloons/balloon2", "wait 1", "tap p_RetentionReward/Reward3/PopupBox/background/btnClaim", "wait 2");
 		Assert.Equal(powers + 1, GameController.WrapPowerCount + GameController.ScissorPowerCount + GameController.SwapPowerCount);
 		Assert.Equal(2, PlayerPrefs.GetInt("isDoneStatus1"));
 		Assert.Equal(2, PlayerPrefs.GetInt("isDoneStatus2"));

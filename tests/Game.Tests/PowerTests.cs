@@ -6,7 +6,7 @@ using Xunit;
 
 // The power-ups of the level's bottom bar (P1-P10), played through the host: a tap on a power button,
 // then a tap on a board cell. The levels are the ones that unlock each power (7 scissors, 13 swap,
-// 24 bomb, 406 plus): a 7x7 board of fixed colours with no line (level 7 holds a gift at 3_4); the
+// 24 bomb, 406 plus): a 7x7 board of fixed colours with no line (level 7 holds gifts at 3_4 and 5_4); the
 // dart's boss level is a file beside this one (Levels/Level-930.xml).
 [Collection("Engine")]
 public class PowerTests : IDisposable
@@ -158,11 +158,9 @@ public class PowerTests : IDisposable
 	[Fact]
 	public void P7_APowerWithNoneLeftIsBoughtWithCoins()
 	{
-		Play("24");
-		GameController.WrapPowerCount = 0;
-		GameDataManager.instance.setPowerCount(1, 0, 1);
-		gp.GetComponent<GameProcess>().UpdatePowerCount();
-		GameController.Coins = 100;
+		// no bombs left and 100 coins
+		Play("24", () => { GameController.WrapPowerCount = 0; GameController.Coins = 100; });
+		Assert.Equal("add-power", GameObject.Find("img-PowerBack/btn2/countBg").GetComponent<tk2dSprite>().spriteName);
 
 		Do("tap btn2", "wait 1");
 		string screen = Player.Show();
@@ -184,9 +182,7 @@ public class PowerTests : IDisposable
 	[Fact]
 	public void P7_WithTooFewCoinsBuyOpensTheShop()
 	{
-		Play("24");
-		GameController.WrapPowerCount = 0;
-		GameController.Coins = 10;
+		Play("24", () => { GameController.WrapPowerCount = 0; GameController.Coins = 10; });
 		Do("tap btn2", "wait 1", "tap btn-buy", "wait 1");
 
 		Assert.Null(GameObject.Find("PowerPurchase"));

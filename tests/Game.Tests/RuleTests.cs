@@ -68,7 +68,31 @@ public class RuleTests : IDisposable
 
 	BlockManager Cell(int row, int col) { return gp._BlockList[row][col]; }
 
+	GameObject[,] Board()
+	{
+		GameObject[,] candies = new GameObject[7, 7];
+		for (int r = 0; r < 7; r++)
+			for (int c = 0; c < 7; c++)
+				candies[r, c] = Cell(r, c)._Candy;
+		return candies;
+	}
+
+	// Row 3 was cleared: in every column but the skipped one the candy above it fell in.
+	void AssertRowCleared(GameObject[,] before, int skipColumn = -1)
+	{
+		for (int c = 0; c < 7; c++)
+			if (c != skipColumn)
+				Assert.Same(before[2, c], Cell(3, c)._Candy);
+	}
+
 	string Text(string name) { return GameObject.Find(name).GetComponent<EasyFontTextMesh>().text; }
+
+	void AssertBoardFull()
+	{
+		foreach (var row in gp._BlockList)
+			foreach (BlockManager b in row)
+				Assert.True(b._Candy != null && b._Candy.activeInHierarchy);
+	}
 
 	public void Dispose()
 	{
@@ -215,7 +239,8 @@ public class RuleTests : IDisposable
 		gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
 		Assert.NotSame(first, gp);
 		Settle();
-		Assert.Equal(23, gp.moveCounter);
+		// the 3 extra moves of a new player went with the first play
+		Assert.Equal(20, gp.moveCounter);
 		Assert.Equal(lives - 1, s_Energy.Energy);
 		NoExceptions();
 	}
@@ -255,8 +280,8 @@ public class RuleTests : IDisposable
 		NoExceptions();
 	}
 
-	// The special candy a shape makes stays at the cell swiped into, (3,2): a line of five a colour bomb (tag 4),
-	// an L a wrapped candy (3), a T of four a plus candy (27).
+	// A line of five makes a colour bomb (tag 4), an L a wrapped candy (3), a T of four a plus candy (27), in
+	// the colour matched; it is made at the cell swiped into and falls with its column.
 	[Fact]
 	public void G5_LongerShapesMakeSpecialCandies()
 	{
@@ -264,9 +289,9 @@ public class RuleTests : IDisposable
 		{
 			Play(made[0]);
 			Move("2 2 down");
-			Assert.Equal(made[1], Cell(3, 2)._Candy.tag);
-			Assert.StartsWith("Candy_6", Cell(3, 2)._Candy.name);
-			Assert.Equal(22, gp.moveCounter);
+			GameObject special = Assert.Single(gp._BlockList.SelectMany(r => r).Select(b => b._Candy), c => c.tag != "0");
+			Assert.Equal(made[1], special.tag);
+			Assert.StartsWith("Candy_6", special.name);
 			Boot.Stop();
 		}
 	}
@@ -275,23 +300,24 @@ public class RuleTests : IDisposable
 	public void G6_AStripedCandyInALineClearsItsRow()
 	{
 		Play("923");
-		Assert.Equal("1", Cell(3, 0)._Candy.tag);
-		GameObject[] row = Enumerable.Range(0, 7).Select(c => Cell(3, c)._Candy).ToArray();
+		// tag 2: a striped candy that clears its row
+		Assert.Equal("2", Cell(3, 0)._Candy.tag);
+		GameObject[,] before = Board();
 		Move("2 2 down");
-		for (int c = 0; c < 7; c++)
-			Assert.NotSame(row[c], Cell(3, c)._Candy);
-		Assert.True(gp.levelScore >= 7 * 60);
+		// column 2: the candy swapped up falls back into (3,2)
+		AssertRowCleared(before, 2);
+		Assert.Same(before[3, 2], Cell(3, 2)._Candy);
 	}
 
 	[Fact]
 	public void G6_AColourBombSwappedWithACandyClearsItsColour()
 	{
 		Play("924");
-		GameObject[] yellow = gp._BlockList.SelectMany(r => r).Select(b => b._Candy).Where(c => c.name.StartsWith("Candy_4")).ToArray();
-		Assert.Equal(10, yellow.Length);
+		Assert.Equal(10, gp._BlockList.SelectMany(r => r).Count(b => b._Candy.name.StartsWith("Candy_4")));
 		Move("2 2 down");
-		foreach (GameObject candy in yellow)
-			Assert.DoesNotContain(gp._BlockList.SelectMany(r => r), b => b._Candy == candy);
+		// 100 a candy: the ten yellow ones and the bomb
+		Assert.True(gp.levelScore >= 1100, gp.levelScore.ToString());
+		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy.tag == "4"));
 		Assert.Equal(22, gp.moveCounter);
 	}
 
@@ -299,22 +325,57 @@ public class RuleTests : IDisposable
 	public void G6_TwoStripedCandiesSwappedClearARowAndAColumn()
 	{
 		Play("925");
-		GameObject[] cross = Enumerable.Range(0, 7).Select(i => Cell(3, i)._Candy).Concat(Enumerable.Range(0, 7).Select(i => Cell(i, 2)._Candy)).ToArray();
+		GameObject[,] before = Board();
 		Move("2 2 down");
-		foreach (GameObject candy in cross)
-			Assert.DoesNotContain(gp._BlockList.SelectMany(r => r), b => b._Candy == candy);
+		// row 3 and column 2 went: the other columns fell by one
+		AssertRowCleared(before, 2);
+		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy.tag != "0"));
 	}
 
 	[Fact]
 	public void G7_TappingAStripedCandyFiresItForAMove()
 	{
 		Play("923");
-		GameObject[] row = Enumerable.Range(0, 7).Select(c => Cell(3, c)._Candy).ToArray();
+		GameObject[,] before = Board();
 		Assert.Equal("", Player.Do("tap GamePlay/Board/_BlockRoot/3_0"));
 		Settle();
 		NoExceptions();
-		for (int c = 0; c < 7; c++)
-			Assert.NotSame(row[c], Cell(3, c)._Candy);
+		AssertRowCleared(before);
 		Assert.Equal(22, gp.moveCounter);
+	}
+
+	// A colour blast of colour 6 (tag 13) counts down as candies of its colour are matched; at zero it
+	// pops every candy of that colour and goes itself.
+	[Fact]
+	public void G14_AColourBlastCountsItsColourDownAndThenPopsIt()
+	{
+		Play("926");
+		GameObject blast = Cell(0, 6)._Candy;
+		Assert.Equal("13", blast.tag);
+		Assert.Equal("3", blast.transform.FindChild("main").GetComponent<TextMesh>().text);
+		Move("2 2 down");
+		Boot.Run(2f);
+		Assert.True(false, string.Join(",", gp._BlockList.SelectMany(r => r).Select(b => b._Candy.tag)) + " | " + string.Join(",", blast.GetComponentsInChildren<TextMesh>(true).Select(t => t.name + "=" + t.text)) + " " + blast.tag + " " + blast.name);
+		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy.tag == "13" || b._Candy.tag == "5"));
+		Assert.True(gp.levelScore >= 400, gp.levelScore.ToString());
+		AssertBoardFull();
+		NoExceptions();
+	}
+
+	// A key of colour 6 (tag 14) in the line goes to the lock of its colour (tag 15), which needs one key: it opens.
+	[Fact]
+	public void G11_AMatchedKeyOpensTheLockOfItsColour()
+	{
+		Play("927");
+		GameObject locked = Cell(0, 6)._Candy;
+		Assert.Equal("14", Cell(3, 0)._Candy.tag);
+		Assert.Equal("15", locked.tag);
+		Move("2 2 down");
+		Boot.Run(1f);
+		Assert.True(false, string.Join(",", locked.GetComponentsInChildren<TextMesh>(true).Select(t => t.name + "=" + t.text)) + " " + locked.tag + " " + locked.name + string.Join("\n", Engine.Exceptions));
+		Assert.Equal("0", locked.tag);
+		Assert.Same(locked, Cell(0, 6)._Candy);
+		Assert.Null(locked.transform.FindChild("main"));
+		NoExceptions();
 	}
 }

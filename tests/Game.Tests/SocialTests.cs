@@ -164,23 +164,45 @@ public class SocialTests : IDisposable
 		GameController.LastUnlockedLevel = n;
 	}
 
-	// From the main screen: the map, level n's start screen (with its friends' panel), Play; the won board is played to the level-complete screen.
-	static GameObject WinLevel(int n)
+	// Level n's start screen (with its friends' panel) over the map, opened as the map's level tap does (s_episodeScreen.StartGameplay).
+	// (The map is not tapped: logged in, the friends' photos' colliders cover it; see the report.)
+	static void OpenLevelStart(int n)
 	{
-		Reach(n);
+		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+		Do("tap btn-Play", "wait 3");
+		Constants.LevelNo = n.ToString();
+		GameObject loading = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/LoadingTips/Loading_indicator", false);
+		loading.GetComponent<LoadingIndicator>().LoadingDelay = 0.1f;
+		GameController.instance.PushWindow(loading);
+		Boot.Run(4f);
+	}
+
+	// Starts level n from its start screen's Play, the board file given (beside this file) standing in for the level's file while it loads.
+	static void StartLevel(int n, string board)
+	{
 		string file = Path.Combine(Engine.ResourcesRoot, "Xmls", "Levels", "Level-" + n + ".xml");
-		string kept = File.ReadAllText(file);
-		File.Copy(Path.Combine(Here(), "LevelEnd", "Win.xml"), file, true);
+		string kept = File.Exists(file) ? File.ReadAllText(file) : null;
+		File.Copy(Path.Combine(Here(), board), file, true);
 		try
 		{
 			UnityEngine.Random.InitState(7);
-			PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
-			Do("tap btn-Play", "wait 3", "tap level-" + n, "wait 3", "tap Loading_indicator/PopUpBox/btn-Play", "wait 3");
+			OpenLevelStart(n);
+			Do("tap Loading_indicator/PopUpBox/btn-Play", "wait 3");
 		}
 		finally
 		{
-			File.WriteAllText(file, kept);
+			if (kept == null)
+				File.Delete(file);
+			else
+				File.WriteAllText(file, kept);
 		}
+	}
+
+	// Plays level n (LevelEnd/Win.xml makes a line with one swap and wins) to the level-complete screen; the player stands one level further on.
+	static GameObject WinLevel(int n, string board = "LevelEnd/Win.xml")
+	{
+		Reach(n + 1);
+		StartLevel(n, board);
 		Do("swipe 2 2 down");
 		for (float t = 0f; t < 30f && GameObject.Find("LevelComplete") == null; t += Engine.FrameTime)
 			Engine.Step();
@@ -222,7 +244,7 @@ public class SocialTests : IDisposable
 		Assert.True(server.GetUser(Alex).StartTimes.ContainsKey(5));
 
 		Do("tap btn-FBShare", "wait 4");
-		Assert.Contains(FBManager.calls, c => c.StartsWith("PostDialog Level 5 Completed: I've completed Level 5"));
+		Assert.Contains(FBManager.calls, c => c.StartsWith("PostDialog I've completed Level 5"));
 		Assert.Equal(1, PlayerPrefs.GetInt("FBLevelCompletedShare"));
 		Assert.Contains(server.ImagePosts, f => f["type"] == "star_2" && f["fbid1"] == Alex);
 		Assert.Empty(Engine.Exceptions);
@@ -239,9 +261,8 @@ public class SocialTests : IDisposable
 
 		Boot_(Phone("bea"), Bea);
 		LogIn();
-		Reach(6);
-		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
-		Do("tap btn-Play", "wait 3", "tap level-5", "wait 4");
+		Reach(7);
+		OpenLevelStart(5);
 		string shown = Player.Show();
 		Console.WriteLine(shown);
 		Assert.Contains("Alex", shown);
@@ -264,6 +285,80 @@ public class SocialTests : IDisposable
 		Do("tap btn-fbbragfriend", "wait 3");
 		Assert.Contains(FBManager.calls, c => c.Contains("Passed level 5 and got ahead of all friends."));
 		Assert.Null(GameObject.Find("p_FB_AheadAll"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// F10 on the level-complete screen: signing in shows the Play Games board of the level with the player's score.
+	[Fact]
+	public void F10_TheLevelCompleteBoardSignsInAndShowsTheScore()
+	{
+		Boot_(Phone("alex"), Alex);
+		GameObject screen = WinLevel(9);
+		int score = screen.GetComponent<LevelComplete>().levelCompletedData.score;
+		// the stand-in's Play Games session lasts the whole process: a test before may have signed in
+		if (GameObject.Find("server_leaderboard/Dafault_container/btn-googleSignIn") != null)
+			Do("tap server_leaderboard/Dafault_container/btn-googleSignIn", "wait 3");
+		Boot.Run(3f);
+		Assert.True(PlayGameServices.isSignedIn());
+		Assert.Contains(PlayGameServices.scores("leaderboard_level_9"), s => s.playerId == PlayGameServices.LocalPlayerId && s.value == score);
+		Assert.Equal(score.ToString("##,#", System.Globalization.CultureInfo.InvariantCulture), GameObject.Find("server_leaderboard/Data_container/scroll_container/GoogleContainer_0/score").GetComponent<TextMesh>().text);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// F7: Alex sends Bea moves from her photo on the map; Bea accepts them in her message box.
+	[Fact]
+	public void F7_MovesSentFromAFriendsPhotoAreAcceptedInTheMessageBox()
+	{
+		Boot_(Phone("bea"), Bea);
+		LogIn();
+		Boot_(Phone("alex"), Alex);
+		LogIn();
+		Reach(3);
+		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+		Do("tap btn-Play", "wait 3", "tap FBLevelFRImg_1_0", "wait 1");
+		Assert.Contains("txt-name text \"Bea\"", Player.Show());
+		Do("tap btn_sendmoves", "wait 2");
+		Assert.Null(GameObject.Find("p_FB_EpisodeGift"));
+
+		Boot_(Phone("bea"), Bea);
+		LogIn();
+		Open("p_FBMessageBox");
+		Console.WriteLine(Player.Show());
+		Assert.Contains("Alex sent you", Player.Show());
+		Do("tap btn_msg_0", "wait 2");
+		Assert.Equal(1, PlayerPrefs.GetInt("GetExtraMoves"));
+		Assert.Null(GameObject.Find("btn_msg_0"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// K4: starting an unbeaten level and leaving it report the times to the server.
+	[Fact]
+	public void K4_StartingAndLeavingAnUnbeatenLevelReportTheTimes()
+	{
+		Boot_(Phone("alex"), Alex);
+		LogIn();
+		Reach(8);
+		StartLevel(8, "LevelEnd/OutOfMoves.xml");
+		Assert.True(server.GetUser(Alex).StartTimes.ContainsKey(8));
+		Assert.False(server.GetUser(Alex).QuitTimes.ContainsKey(8));
+		Console.WriteLine("K4 " + Do("tap btn-Pause", "tap btn-menu", "tap btn-yes", "wait 2") + Player.Show());
+		Assert.NotNull(GameObject.Find("EpisodeScreen"));
+		Assert.True(server.GetUser(Alex).QuitTimes.ContainsKey(8));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// K12: the stones broken in a level count towards their achievement, kept in the saved achievements.
+	[Fact]
+	public void K12_BrokenStonesCountTowardsTheirAchievement()
+	{
+		Boot_(Phone("alex"), Alex);
+		Assert.NotNull(WinLevel(9, "Levels/Level-912.xml"));
+		Achievements_Class stones = GameDataManager.instance.GetAchievement_List().Find(a => a.Id == 5);
+		Assert.Equal(2, stones.TotalCount);
+		Assert.Equal(0, stones.Status);
+		Boot.Stop();
+		Boot_(dirs[0], Alex);
+		Assert.Equal(2, GameDataManager.instance.GetAchievement_List().Find(a => a.Id == 5).TotalCount);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -124,7 +124,6 @@ public class TutorialTests : IDisposable
 	public void H1_LevelSevenTeachesTheScissorsOnceOnItsGift()
 	{
 		GamePlay gp = Play("7");
-		File.WriteAllText("/tmp/t2/show7.txt", Player.Show() + string.Join("\n", Engine.Exceptions));
 		Assert.Equal("Use this power to open a gift.", Text("HelpPowerOpenGift/HelpBox1(Clone)/HelpText"));
 		Do("tap btn9", "wait 1");
 		Assert.Equal("Tap a gift to open it.", Text("HelpPowerOpenGift/HelpBox2(Clone)/HelpText"));
@@ -148,7 +147,62 @@ public class TutorialTests : IDisposable
 		Do("swipe 7 5 down", "wait 3");
 		Assert.Null(GameObject.Find("HelpKeyLock"));
 		Assert.Null(gp.GetComponent<HelpKeyLock>());
-		File.WriteAllText("/tmp/t2/show33.txt", Player.Show());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The map, for a player who has reached level N and whose saved state the action sets.
+	void OnTheMap(int level, Action set)
+	{
+		Boot.Start(dataDir);
+		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+		set();
+		PlayerPrefs.Save();
+		Boot.Stop();
+		Boot.Start(dataDir);
+		for (int n = 2; n <= level; n++)
+			GameDataManager.instance.CreateNode(n, 1);
+		GameController.LastUnlockedLevel = level;
+		Do("tap btn-Play", "wait 2");
+	}
+
+	[Fact]
+	public void H3_WithTheOnFireBarFullAnOnFireLevelShowsTheOnFireTip()
+	{
+		OnTheMap(9, () => PlayerPrefs.SetFloat("dragonBar", 0f));
+		Do("tap Episode-Container-1/EpisodeContainer/level-9", "wait 1.5");
+		Assert.Contains("HelpTip_12 sprite HelpTip_12", Player.Show());
+		Assert.Null(GameObject.Find("HelpTip_1"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H5_TheLivesButtonShowsTheLivesInstructionAndContinueClosesIt()
+	{
+		OnTheMap(1, () => PlayerPrefs.SetInt("Energy", 3));
+		Do("tap EnergyRoot", "wait 1");
+		Assert.Equal("Each level you start takes a life. A new life comes every 30 minutes.", Text("p_WantMoreEnergy/PopupBox/txt-main-msg"));
+		Do("tap p_WantMoreEnergy/PopupBox/text_Continue", "wait 1");
+		Assert.Null(GameObject.Find("p_WantMoreEnergy"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Energy_Instuction"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H1_LevelThreeSixtyTwoTeachesTheClownBoss()
+	{
+		GamePlay gp = Play("362");
+		Assert.True(gp.bossMode);
+		Assert.Contains("text \"The clown is here! Pop balloons to hit him.\"", Player.Show());
+		Do("swipe 0 5 down", "wait 4");
+		Assert.Contains("text \"Every hit lowers the clown's health.\"", Player.Show());
+		Do("swipe 2 6 up", "wait 4");
+		Assert.Contains("text \"Watch out, the clown attacks every few moves.\"", Player.Show());
+		Do("swipe 5 1 left", "wait 5");
+		Assert.Contains("text \"Beat the clown before you run out of moves.\"", Player.Show());
+		Do("tap btnPurple(Clone)", "wait 2");
+		Assert.Null(GameObject.Find("HelpBoss"));
+		Assert.Null(gp.GetComponent<HelpBoss>());
+		Assert.True(gp.bossHealthCounter < 100);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
