@@ -11,6 +11,8 @@ public static class Boot
 {
 	// The device's country as the native plugin reports it (host option --country XX); empty: none.
 	public static string CountryCode = "";
+	// The reward data ("id|TAG") of the local notification the app is launched from; empty: an ordinary launch.
+	public static string LaunchNotification = "";
 
 	// Resets the engine on the data folder, registers the scenes in build order and loads the first one (MainScreen unless atScene0); runs the first second.
 	public static void Start(string dataDir, bool atScene0 = false)
@@ -25,6 +27,11 @@ public static class Boot
 		Engine.AndroidReturns["requestForAudioAvailablePermenant"] = true;
 		if (!string.IsNullOrEmpty(CountryCode))
 			Engine.AndroidReturns["getCountryCode"] = CountryCode;
+		// XDocument.Load of http URLs (the creator level files) goes through .NET's HttpClient: the same proxy as WWW, or without one a closed local port (offline)
+		string proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
+		System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(string.IsNullOrEmpty(proxy) ? "http://127.0.0.1:9" : proxy);
+		Engine.AndroidReturns["onStart"] = LaunchNotification.Length > 0;
+		Engine.AndroidReturns["getRewardData"] = LaunchNotification;
 		Engine.RegisterScene("LoadingScreen", BuildLoadingScreen);
 		Engine.RegisterScene("MainScreen", BuildMainScreen);
 		Engine.RegisterScene("GameEditor", EditorScene.Build);

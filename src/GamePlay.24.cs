@@ -11,6 +11,7 @@ public partial class GamePlay : MonoBehaviour
 		gamePlayUI = transform.FindChild("GamePlayUI");
 		ObjectiveRootContainer = gamePlayUI.FindChild("ObjectiveContainer");
 		scoreProgress = gamePlayUI.FindChild("StarBar");
+		girlInBalloon = gamePlayUI.FindChild("TopUI/img-ballonBack");
 		if (aspectDiff == 0f)
 			aspectDiff = 1f;
 
@@ -93,7 +94,8 @@ public partial class GamePlay : MonoBehaviour
 	// The guided tutorials, each in the level that first brings its mechanic (the level files hold the
 	// cells each one points at). Level 1 (stripes are allowed from level 1 on, AddPowerEffectToProperCandy)
 	// teaches the match of 3, HelpMatch3 goes on to HelpMatch4; bombs come at 2, jelly at 3, the scissors
-	// at 7 (once: scissorPowerHelpDone), keys and locks at 33, the clown boss at 362.
+	// at 7 (once: scissorPowerHelpDone), the colour bomb with a wrapped balloon at 15 (after the walnut
+	// video, HelpVideoWallNut), keys and locks at 33, stones at 37, the clown boss at 362.
 	void StartLevelHelp(string levelNo)
 	{
 		if (levelNo == "1") {
@@ -107,9 +109,13 @@ public partial class GamePlay : MonoBehaviour
 		} else if (levelNo == "7" && PlayerPrefs.GetInt("scissorPowerHelpDone", 0) == 0) {
 			helpPowerOpenGiftStage = 1;
 			gameObject.AddComponent<HelpPowerOpenGift>();
+		} else if (levelNo == "15") {
+			gameObject.AddComponent<HelpVideoWallNut>();
 		} else if (levelNo == "33") {
 			helpKeyLockStage = 1;
 			gameObject.AddComponent<HelpKeyLock>();
+		} else if (levelNo == "37") {
+			gameObject.AddComponent<HelpVideo3>();
 		} else if (levelNo == "362") {
 			helpBossStage = 1;
 			gameObject.AddComponent<HelpBoss>();

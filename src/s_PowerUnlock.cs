@@ -106,7 +106,7 @@ public class s_PowerUnlock : MonoBehaviour
 
     private void FBLogin()
     {
-        GameController.instance.GetComponent<FacebookHelper>().Login(delegate(bool IsUserLogedIn)
+        FacebookHelper.instance.Login(delegate(bool IsUserLogedIn)
         {
             if (IsUserLogedIn)
             {

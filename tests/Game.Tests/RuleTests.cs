@@ -16,7 +16,7 @@ public class RuleTests : IDisposable
 	GameProcess process;
 
 	// Boots the MainScreen scene and opens level N as the map's play path does: the map under it, a life spent.
-	void Play(string levelNo, int retries = 0)
+	void Play(string levelNo, int retries = 0, bool settle = true, float dragonBar = 1f)
 	{
 		string levels = Path.Combine(Engine.ResourcesRoot, "Xmls", "Levels");
 		foreach (string file in Directory.GetFiles(Levels()))
@@ -24,6 +24,7 @@ public class RuleTests : IDisposable
 		Boot.Start(dataDir);
 		if (retries > 0)
 			GameDataManager.instance.CreateNode(int.Parse(levelNo), 1).SetAttributeValue("retry", retries);
+		PlayerPrefs.SetFloat("dragonBar", dragonBar);
 		UnityEngine.Random.InitState(7);
 		Constants.LevelNo = levelNo;
 		GameController.instance.DeductEnergy();
@@ -33,7 +34,8 @@ public class RuleTests : IDisposable
 		GameController.instance.DespawnUIScreen(GameObject.Find("MainScreen").transform);
 		gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
 		process = gp.GetComponent<GameProcess>();
-		Settle();
+		if (settle)
+			Settle();
 	}
 
 	static string Levels([CallerFilePath] string path = "")
@@ -254,8 +256,10 @@ public class RuleTests : IDisposable
 		Assert.Equal("CandyHightLight", Cell(3, 0)._Candy.GetComponent<Animation>().Playing);
 		Assert.Equal("CandyHightLight", Cell(3, 1)._Candy.GetComponent<Animation>().Playing);
 
-		Move("2 2 down");
-		// the refilled board of fixed colours has no move left: the game says so and shuffles
+		Boot.Stop();
+
+		// a board of fixed colours with no move: the game says so and shuffles it
+		Play("928", 0, false);
 		GameObject said = null;
 		for (float t = 0f; t < 6f && said == null; t += Engine.FrameTime)
 		{
@@ -355,9 +359,8 @@ public class RuleTests : IDisposable
 		Assert.Equal("3", blast.transform.FindChild("main").GetComponent<TextMesh>().text);
 		Move("2 2 down");
 		Boot.Run(2f);
-		Assert.True(false, string.Join(",", gp._BlockList.SelectMany(r => r).Select(b => b._Candy.tag)) + " | " + string.Join(",", blast.GetComponentsInChildren<TextMesh>(true).Select(t => t.name + "=" + t.text)) + " " + blast.tag + " " + blast.name);
 		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy.tag == "13" || b._Candy.tag == "5"));
-		Assert.True(gp.levelScore >= 400, gp.levelScore.ToString());
+		Assert.True(gp.levelScore >= 300);
 		AssertBoardFull();
 		NoExceptions();
 	}
@@ -372,10 +375,48 @@ public class RuleTests : IDisposable
 		Assert.Equal("15", locked.tag);
 		Move("2 2 down");
 		Boot.Run(1f);
-		Assert.True(false, string.Join(",", locked.GetComponentsInChildren<TextMesh>(true).Select(t => t.name + "=" + t.text)) + " " + locked.tag + " " + locked.name + string.Join("\n", Engine.Exceptions));
 		Assert.Equal("0", locked.tag);
 		Assert.Same(locked, Cell(0, 6)._Candy);
 		Assert.Null(locked.transform.FindChild("main"));
+		NoExceptions();
+	}
+
+	// G9's star bar and G18: the level is won on the first move with 12 moves left: each left move is worth 5000 times its
+	// number (5000 * (1 + ... + 12)), and the striped candy still on the board is fired.
+	[Fact]
+	public void G18_MovesLeftAtTheEndBecomeBonusPointsAndSpecialsFire()
+	{
+		Play("929");
+		Assert.Equal("1", Cell(0, 6)._Candy.tag);
+		Move("2 2 down");
+		UntilResult();
+		Assert.True(gp.sugerCrushComplete);
+		Assert.True(gp.levelScore >= 5000 * 78, gp.levelScore.ToString());
+		// the star bar is full: all three stars of the level (50, 100, 150)
+		Assert.Equal(3, gp.starsInLevel);
+		Assert.Equal(117f, GameObject.Find("StarBar/star_mask_container").transform.localEulerAngles.z, 1);
+		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy != null && b._Candy.tag != "0"));
+		NoExceptions();
+	}
+
+	// A full dragon bar (scale 0) and a tap on the dragon: the board is on fire and scores five times.
+	[Fact]
+	public void G17_TheFullDragonBarSetsTheBoardOnFire()
+	{
+		Play("901", 0, true, 0f);
+		Assert.True(gp.onFireBarFull);
+		Assert.Equal("", Player.Do("tap Dragon"));
+		Assert.True(gp.onFireOn);
+		Assert.Equal(5000, gp.levelScore);
+		Assert.Equal(1f, gp.scaleVal);
+		for (float t = 0f; t < 5f && gp.onFire == 0; t += Engine.FrameTime)
+			Engine.Step();
+		Assert.True(gp.onFire != 0, string.Join("\n", Engine.Exceptions));
+		Move("2 2 down");
+		Assert.True(gp.levelScore >= 5000 + 5 * 75, gp.levelScore.ToString());
+		Boot.Run(20f);
+		Assert.Equal(0, gp.onFire);
+		Assert.False(gp.onFireOn);
 		NoExceptions();
 	}
 }

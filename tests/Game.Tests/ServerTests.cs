@@ -73,4 +73,39 @@ public class ServerTests : IDisposable
 		Assert.Equal(4200, server.GetUser(id).Scores[3]);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	// issue 18: in a creator build with a designer's folder chosen, the level file asked for at the code's level address comes from the stand-in.
+	[Fact]
+	public void ACreatorLevelFileIsServedByTheStandIn()
+	{
+		server.LevelsFolder = Path.Combine(dir, "levels");
+		Directory.CreateDirectory(server.LevelsFolder);
+		File.Copy(Path.Combine(Here(), "LevelEnd", "OutOfMoves.xml"), Path.Combine(server.LevelsFolder, "Level-5.xml"));
+		GameEditor.withCreator = true;
+		GameEditor.localPath = false;
+		Constants.currentUser = "Alexlead";
+		try
+		{
+			Boot.Start(Path.Combine(dir, "data"));
+			PlayerPrefs.SetInt("isExtraMovesClaimed", 0);
+			Constants.LevelNo = "5";
+			GameController.instance.DeductEnergy();
+			GameController.instance.PushScreen("EpisodeScreen");
+			GameController.instance.SpawnUIScreen("GamePlay", false);
+			GameController.instance.PushScreen("GamePlay");
+			GameController.instance.DespawnUIScreen(GameObject.Find("MainScreen").transform);
+			Boot.Run(2f);
+			// the served file has one move; the game's own Level-5 has 24
+			Assert.Equal(1, GameObject.Find("GamePlay").GetComponent<GamePlay>().moveCounter);
+			Assert.Empty(Engine.Exceptions);
+		}
+		finally
+		{
+			GameEditor.withCreator = false;
+			GameEditor.localPath = true;
+			Constants.currentUser = "DemoUser";
+		}
+	}
+
+	static string Here([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
 }

@@ -170,14 +170,51 @@ public class SettingsTests : IDisposable
 	{
 		BootAtTheMap();
 		GameServices.calls.Clear();
-		Do("tap btn-Setting");
-		Console.WriteLine(Player.Show());
-		Do("tap btn-googleSignIn", "wait 1");
+		Do("tap btn-Setting", "tap btn-googleSignIn", "wait 1");
 		Assert.True(PlayGameServices.isSignedIn());
 		Assert.Contains("RequestManager settingscreen", GameServices.calls);
 		Assert.Contains("btn-googleSignIn sprite btn-google [tap]\n      status text \"Log out\"", Player.Show());
 		Do("tap btn-achievements", "wait 1");
 		Assert.Contains("OnAchievementClick", GameServices.calls);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// K9: leaving the app with a life missing schedules the lives notification; a launch from the stuck-player notification offers extra moves.
+	[Fact]
+	public void K9_PausingSchedulesTheLivesNotificationAndItsLaunchOffersExtraMoves()
+	{
+		BootAtTheMap();
+		GameController.instance.DeductEnergy();
+		Engine.ApplicationPause(true);
+		Assert.Contains(Engine.AndroidCalls, c => c.ClassName == "com.lannolin.androidunityplugin.LocalNotification" && c.Method == "SetLocalNotification" && (string)c.Args[3] == "ENERGY");
+		Boot.Stop();
+
+		Boot.LaunchNotification = "1|RETENTIONREWARD_EPI1";
+		try
+		{
+			Boot.Start(dir);
+			Boot.Run(2f);
+		}
+		finally
+		{
+			Boot.LaunchNotification = "";
+		}
+		Assert.NotNull(GameObject.Find("p_ExtraMoves"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// K11: the analytics sessions start at launch; screens and settings choices are logged.
+	[Fact]
+	public void K11_AnalyticsRecordTheSessionTheScreenAndTheChoice()
+	{
+		FlurryAndroid.calls.Clear();
+		GoogleAnalyticsV3.calls.Clear();
+		BootAtTheMap();
+		Assert.Contains("onStartSession", FlurryAndroid.calls);
+		Assert.Contains("StartSession", GoogleAnalyticsV3.calls);
+		Do("tap btn-Setting", "tap Settings/PopupBox/CommonButtons/btn-sound", "wait 1");
+		Assert.Contains("LogScreen Settings", GoogleAnalyticsV3.calls);
+		Assert.Contains("logEvent Setting_Screen 1_Sound=Off", FlurryAndroid.calls);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -23,6 +23,7 @@ public class SocialTests : IDisposable
 	{
 		Boot.Stop();
 		FBManager.LocalUserId = null;
+		FBManager.ClearRequests();
 		Environment.SetEnvironmentVariable("HTTP_PROXY", null);
 		server.Stop();
 		foreach (string dir in dirs)
@@ -264,7 +265,6 @@ public class SocialTests : IDisposable
 		Reach(7);
 		OpenLevelStart(5);
 		string shown = Player.Show();
-		Console.WriteLine(shown);
 		Assert.Contains("Alex", shown);
 		Assert.Contains(score.ToString("##,#", System.Globalization.CultureInfo.InvariantCulture), shown);
 		Assert.Empty(Engine.Exceptions);
@@ -280,7 +280,6 @@ public class SocialTests : IDisposable
 		LogIn();
 		FBManager.calls.Clear();
 		Assert.NotNull(WinLevel(5));
-		Console.WriteLine(Player.Show());
 		Assert.NotNull(GameObject.Find("p_FB_AheadAll"));
 		Do("tap btn-fbbragfriend", "wait 3");
 		Assert.Contains(FBManager.calls, c => c.Contains("Passed level 5 and got ahead of all friends."));
@@ -323,8 +322,7 @@ public class SocialTests : IDisposable
 		Boot_(Phone("bea"), Bea);
 		LogIn();
 		Open("p_FBMessageBox");
-		Console.WriteLine(Player.Show());
-		Assert.Contains("Alex sent you", Player.Show());
+		Assert.Contains("txt-message text \"Alex sent you extra moves.\"", Player.Show());
 		Do("tap btn_msg_0", "wait 2");
 		Assert.Equal(1, PlayerPrefs.GetInt("GetExtraMoves"));
 		Assert.Null(GameObject.Find("btn_msg_0"));
@@ -341,7 +339,7 @@ public class SocialTests : IDisposable
 		StartLevel(8, "LevelEnd/OutOfMoves.xml");
 		Assert.True(server.GetUser(Alex).StartTimes.ContainsKey(8));
 		Assert.False(server.GetUser(Alex).QuitTimes.ContainsKey(8));
-		Console.WriteLine("K4 " + Do("tap btn-Pause", "tap btn-menu", "tap btn-yes", "wait 2") + Player.Show());
+		Do("wait 3", "tap btn-Pause", "wait 1", "tap btn-menu", "wait 1", "tap btn-yes", "wait 2");
 		Assert.NotNull(GameObject.Find("EpisodeScreen"));
 		Assert.True(server.GetUser(Alex).QuitTimes.ContainsKey(8));
 		Assert.Empty(Engine.Exceptions);
@@ -359,6 +357,44 @@ public class SocialTests : IDisposable
 		Boot.Stop();
 		Boot_(dirs[0], Alex);
 		Assert.Equal(2, GameDataManager.instance.GetAchievement_List().Find(a => a.Id == 5).TotalCount);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// K10: logging in registers the user for pushes with the native push plugin, once.
+	[Fact]
+	public void K10_LoggingInRegistersTheUserForPushes()
+	{
+		Boot_(Phone("alex"), Alex);
+		LogIn();
+		Assert.Single(Engine.AndroidCalls, c => c.ClassName == "com.lannolin.parsepushnotification.ParsePushNotification" && c.Method == "UpdateUserData" && (string)c.Args[0] == Alex && (string)c.Args[1] == "Alex Local");
+		Assert.Equal(Alex, PlayerPrefs.GetString("ParseUserId", ""));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// F14: the power-added popup shares the unlock on Facebook and closes.
+	[Fact]
+	public void F14_APowerUnlockIsSharedOnFacebook()
+	{
+		Boot_(Phone("alex"), Alex);
+		LogIn();
+		FBManager.calls.Clear();
+		Open("p_PowerAdded");
+		Do("tap p_PowerAdded/PopupBox/btn-share", "wait 2");
+		Assert.Contains(FBManager.calls, c => c.StartsWith("PostDialog Area  Cleared!: I've just completed level"));
+		Assert.Null(GameObject.Find("p_PowerAdded"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Sharing while logged out logs in first, then posts.
+	[Fact]
+	public void F14_SharingLoggedOutLogsInFirst()
+	{
+		Boot_(Phone("alex"), Alex);
+		FBManager.calls.Clear();
+		Open("p_PowerAdded");
+		Do("tap p_PowerAdded/PopupBox/btn-share", "wait 6");
+		Assert.Equal(Alex, PlayerPrefs.GetString("FBLoginId", ""));
+		Assert.Contains(FBManager.calls, c => c.StartsWith("PostDialog Area  Cleared!"));
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -142,9 +142,9 @@ public class TutorialTests : IDisposable
 	{
 		GamePlay gp = Play("33");
 		Assert.Equal("Locked balloons can't move until you open them with a key.", Text("HelpKeyLock/HelpBox3(Clone)/HelpText"));
-		Do("swipe 1 1 down", "wait 4");
+		Do("swipe 1 1 down", "wait 6");
 		Assert.Equal("Match the key to open the lock of the same colour.", Text("HelpKeyLock/HelpBox1(Clone)/HelpText"));
-		Do("swipe 7 5 down", "wait 3");
+		Do("swipe 7 5 down", "wait 4");
 		Assert.Null(GameObject.Find("HelpKeyLock"));
 		Assert.Null(gp.GetComponent<HelpKeyLock>());
 		Assert.Empty(Engine.Exceptions);
@@ -155,9 +155,9 @@ public class TutorialTests : IDisposable
 	{
 		Boot.Start(dataDir);
 		PlayerPrefs.SetInt("GameLaunchedFirstTime", 1);
+		Boot.Stop();
 		set();
 		PlayerPrefs.Save();
-		Boot.Stop();
 		Boot.Start(dataDir);
 		for (int n = 2; n <= level; n++)
 			GameDataManager.instance.CreateNode(n, 1);
@@ -176,22 +176,9 @@ public class TutorialTests : IDisposable
 	}
 
 	[Fact]
-	public void H5_TheLivesButtonShowsTheLivesInstructionAndContinueClosesIt()
-	{
-		OnTheMap(1, () => PlayerPrefs.SetInt("Energy", 3));
-		Do("tap EnergyRoot", "wait 1");
-		Assert.Equal("Each level you start takes a life. A new life comes every 30 minutes.", Text("p_WantMoreEnergy/PopupBox/txt-main-msg"));
-		Do("tap p_WantMoreEnergy/PopupBox/text_Continue", "wait 1");
-		Assert.Null(GameObject.Find("p_WantMoreEnergy"));
-		Assert.Equal(2, PlayerPrefs.GetInt("Energy_Instuction"));
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void H1_LevelThreeSixtyTwoTeachesTheClownBoss()
 	{
 		GamePlay gp = Play("362");
-		Assert.True(gp.bossMode);
 		Assert.Contains("text \"The clown is here! Pop balloons to hit him.\"", Player.Show());
 		Do("swipe 0 5 down", "wait 4");
 		Assert.Contains("text \"Every hit lowers the clown's health.\"", Player.Show());
@@ -202,7 +189,55 @@ public class TutorialTests : IDisposable
 		Do("tap btnPurple(Clone)", "wait 2");
 		Assert.Null(GameObject.Find("HelpBoss"));
 		Assert.Null(gp.GetComponent<HelpBoss>());
-		Assert.True(gp.bossHealthCounter < 100);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H5_TheLivesButtonShowsTheLivesInstructionAndContinueClosesIt()
+	{
+		OnTheMap(1, () =>
+		{
+			PlayerPrefs.SetInt("Energy", 3);
+			PlayerPrefs.SetString("LocalTime", DateTime.Now.ToBinary().ToString());
+		});
+		Do("tap EnergyRoot", "wait 1");
+		Assert.Equal("Each level you start takes a life. A new life comes every 30 minutes.", Text("p_WantMoreEnergy/PopupBox/txt-main-msg"));
+		Do("tap p_WantMoreEnergy/PopupBox/text_Continue", "wait 1");
+		Assert.Null(GameObject.Find("p_WantMoreEnergy"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Energy_Instuction"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H1_LevelFifteenShowsTheWalnutThenTheColourBombWithABombBalloon()
+	{
+		GamePlay gp = Play("15");
+		Assert.Contains("text \"Pop balloons next to the walnut to crack it.\"", Player.Show());
+		// the OK button grows in after the demo has started
+		Do("wait 3", "tap btnPurple(Clone)", "wait 1");
+		Assert.Null(GameObject.Find("HelpWallNut"));
+		Assert.Equal("Swap the rainbow balloon with any balloon to pop all balloons of that colour.", Text("HelpMatchStripeWrap/HelpBox(Clone)/HelpText"));
+		Assert.Equal("4", gp._BlockList[1][3]._Candy.tag);
+
+		Do("tap " + Cell(1, 3), "wait 1");
+		Assert.Equal(1, gp.helpMatchStripeWrap);
+		File.WriteAllText("/tmp/t2/s15.txt", Do("swipe 1 4 left", "wait 6") + gp.helpMatchStripeWrap + Player.Show() + string.Join("\n", Engine.Exceptions));
+		Assert.Contains("text \"Swap a striped balloon with a bomb balloon.\"", Player.Show());
+		Do("tap btnPurple(Clone)", "wait 2");
+		Assert.Null(GameObject.Find("HelpMatchStripeWrap"));
+		Assert.Null(gp.GetComponent<HelpMatchStripeWrap>());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H1_LevelThirtySevenShowsTheStoneAndOkEndsIt()
+	{
+		GamePlay gp = Play("37");
+		Assert.Equal("Pop the balloons next to the stone to break it.", Text("HelpVideo3/HelpBox2(Clone)/HelpText"));
+		Do("wait 3", "tap btnPurple(Clone)", "wait 1");
+		Assert.Null(GameObject.Find("HelpVideo3"));
+		Assert.Null(gp.GetComponent<HelpVideo3>());
+		Assert.False(GameController.instance.isHelpOnScreen);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -181,6 +181,12 @@ public class FBManager
 		PluginCallbacks.Later(() => callback(sentTo.Length > 0, sentTo));
 	}
 
+	// Forgets every app request: each test starts with Facebook's side empty, as it starts with a new game server.
+	public static void ClearRequests()
+	{
+		requests.Clear();
+	}
+
 	public void DeleteRequests(string requestId)
 	{
 		requests.RemoveAll(r => r.request.reqId == requestId);
