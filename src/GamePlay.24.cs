@@ -94,8 +94,9 @@ public partial class GamePlay : MonoBehaviour
 	// The guided tutorials, each in the level that first brings its mechanic (the level files hold the
 	// cells each one points at). Level 1 (stripes are allowed from level 1 on, AddPowerEffectToProperCandy)
 	// teaches the match of 3, HelpMatch3 goes on to HelpMatch4; bombs come at 2, jelly at 3, the scissors
-	// at 7 (once: scissorPowerHelpDone), the colour bomb with a wrapped balloon at 15 (after the walnut
-	// video, HelpVideoWallNut), keys and locks at 33, stones at 37, the clown boss at 362.
+	// at 7 (once: scissorPowerHelpDone), the party bar (on fire) at 9, the colour bomb with a wrapped balloon at 15 (after the walnut
+	// video, HelpVideoWallNut), keys and locks at 33, stones at 37, the good beetle at 91 (its
+	// loading tip comes from 91 on), the clown boss at 362.
 	void StartLevelHelp(string levelNo)
 	{
 		if (levelNo == "1") {
@@ -109,6 +110,9 @@ public partial class GamePlay : MonoBehaviour
 		} else if (levelNo == "7" && PlayerPrefs.GetInt("scissorPowerHelpDone", 0) == 0) {
 			helpPowerOpenGiftStage = 1;
 			gameObject.AddComponent<HelpPowerOpenGift>();
+		} else if (levelNo == "9") {
+			helpDragonStage = 1;
+			gameObject.AddComponent<HelpDragon>();
 		} else if (levelNo == "15") {
 			gameObject.AddComponent<HelpVideoWallNut>();
 		} else if (levelNo == "33") {
@@ -116,6 +120,9 @@ public partial class GamePlay : MonoBehaviour
 			gameObject.AddComponent<HelpKeyLock>();
 		} else if (levelNo == "37") {
 			gameObject.AddComponent<HelpVideo3>();
+		} else if (levelNo == "91") {
+			helpBugStage = 1;
+			gameObject.AddComponent<HelpBug>();
 		} else if (levelNo == "362") {
 			helpBossStage = 1;
 			gameObject.AddComponent<HelpBoss>();
@@ -214,8 +221,7 @@ public partial class GamePlay : MonoBehaviour
 			yield break;
 		}
 
-		OpenReadyLocks();
-		if (BlastReadyColourBlasts()) {
+		if (BlastReadyItems()) {
 			yield return StartCoroutine(UpdateMatchBlocks(0, false));
 			ResetMatchStep();
 			yield return StartCoroutine(CheckAllAffectedColumns(finishMove, fromTapTeddy));
@@ -413,11 +419,26 @@ public partial class GamePlay : MonoBehaviour
 		return null;
 	}
 
-	// Colour blasts whose count went down to zero (queued in generateColorBlast) pop every candy
-	// of their colour; as tag 5 the blast itself is taken off with them.
-	bool BlastReadyColourBlasts()
+	// Item candies whose count went down to zero in this move go off: a lock whose keys are all in
+	// (locksReadyToBlast) pops with its candy; a colour blast (generateColorBlast) pops every candy
+	// of its colour and, as tag 5, itself.
+	bool BlastReadyItems()
 	{
 		List<BlockManager> blastList = new List<BlockManager>();
+		foreach (GameObject g in locksReadyToBlast) {
+			BlockManager b = g == null ? null : GetBlockFromCandy(g);
+			if (b == null)
+				continue;
+			LockContainer.Remove(g);
+			foreach (string part in new string[] { "hide", "total", "extraMove(Clone)" }) {
+				if (g.transform.FindChild(part) != null)
+					Destroy(g.transform.FindChild(part).gameObject);
+			}
+			g.tag = "0";
+			blastList.Add(b);
+			AddScore(500, b._Block.position, g.name.Substring(6, 1));
+		}
+		locksReadyToBlast.Clear();
 		foreach (GameObject g in generateColorBlast) {
 			BlockManager b = g == null ? null : GetBlockFromCandy(g);
 			if (b == null)
@@ -429,33 +450,13 @@ public partial class GamePlay : MonoBehaviour
 					blastList.Add(same);
 			}
 			blastList.Add(b);
+			AddScore(100 * blastList.Count, b._Block.position);
 		}
 		generateColorBlast.Clear();
 		if (blastList.Count == 0)
 			return false;
-		AddScore(100 * blastList.Count, blastList[blastList.Count - 1]._Block.position);
 		addToMatchedBlock(blastList, false, 0);
 		return true;
-	}
-
-	// Locks whose keys are all in (queued in locksReadyToBlast) open: the candy under the lock is
-	// a plain candy again.
-	void OpenReadyLocks()
-	{
-		foreach (GameObject g in locksReadyToBlast) {
-			if (g == null)
-				continue;
-			LockContainer.Remove(g);
-			foreach (string part in new string[] { "main", "hide", "total", "extraMove(Clone)" }) {
-				if (g.transform.FindChild(part) != null)
-					Destroy(g.transform.FindChild(part).gameObject);
-			}
-			g.tag = "0";
-			tk2dSprite sprite = g.GetComponent<tk2dSprite>();
-			sprite.spriteId = sprite.GetSpriteIdByName(g.name.Substring(0, 7));
-			AddScore(500, g.transform.position, g.name.Substring(6, 1));
-		}
-		locksReadyToBlast.Clear();
 	}
 
 	// Ingredients that reached an exit cell leave the board.

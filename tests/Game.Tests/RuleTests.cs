@@ -317,7 +317,7 @@ public class RuleTests : IDisposable
 	public void G6_AColourBombSwappedWithACandyClearsItsColour()
 	{
 		Play("924");
-		Assert.Equal(10, gp._BlockList.SelectMany(r => r).Count(b => b._Candy.name.StartsWith("Candy_4")));
+		Assert.Equal(10, gp._BlockList.SelectMany(r => r).Count(b => b._Candy.tag == "0" && b._Candy.name.StartsWith("Candy_4")));
 		Move("2 2 down");
 		// 100 a candy: the ten yellow ones and the bomb
 		Assert.True(gp.levelScore >= 1100, gp.levelScore.ToString());
@@ -365,19 +365,20 @@ public class RuleTests : IDisposable
 		NoExceptions();
 	}
 
-	// A key of colour 6 (tag 14) in the line goes to the lock of its colour (tag 15), which needs one key: it opens.
+	// A key of colour 6 (tag 14) in the line goes to the lock of its colour (tag 15), which needs one key:
+	// the lock pops with its candy and the column above falls.
 	[Fact]
 	public void G11_AMatchedKeyOpensTheLockOfItsColour()
 	{
 		Play("927");
-		GameObject locked = Cell(0, 6)._Candy;
 		Assert.Equal("14", Cell(3, 0)._Candy.tag);
-		Assert.Equal("15", locked.tag);
+		Assert.Equal("15", Cell(0, 6)._Candy.tag);
+		Assert.Equal("1", Cell(0, 6)._Candy.transform.FindChild("main").GetComponent<TextMesh>().text);
 		Move("2 2 down");
 		Boot.Run(1f);
-		Assert.Equal("0", locked.tag);
-		Assert.Same(locked, Cell(0, 6)._Candy);
-		Assert.Null(locked.transform.FindChild("main"));
+		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy.tag == "15" || b._Candy.tag == "14"));
+		Assert.True(gp.levelScore >= 500);
+		AssertBoardFull();
 		NoExceptions();
 	}
 

@@ -221,8 +221,10 @@ public class TutorialTests : IDisposable
 
 		Do("tap " + Cell(1, 3), "wait 1");
 		Assert.Equal(1, gp.helpMatchStripeWrap);
-		File.WriteAllText("/tmp/t2/s15.txt", Do("swipe 1 4 left", "wait 6") + gp.helpMatchStripeWrap + Player.Show() + string.Join("\n", Engine.Exceptions));
 		Assert.Contains("text \"Swap a striped balloon with a bomb balloon.\"", Player.Show());
+		// the colour bomb fires every balloon of the bomb's colour as a bomb: a long cascade
+		Do("swipe 1 4 left", "wait 12");
+		Assert.Equal("They make a giant blast that clears three rows and columns.", Text("HelpMatchStripeWrap/HelpBox(Clone)/HelpText"));
 		Do("tap btnPurple(Clone)", "wait 2");
 		Assert.Null(GameObject.Find("HelpMatchStripeWrap"));
 		Assert.Null(gp.GetComponent<HelpMatchStripeWrap>());
@@ -238,6 +240,46 @@ public class TutorialTests : IDisposable
 		Assert.Null(GameObject.Find("HelpVideo3"));
 		Assert.Null(gp.GetComponent<HelpVideo3>());
 		Assert.False(GameController.instance.isHelpOnScreen);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H1_LevelNineTeachesThePartyBarAndGoingOnFire()
+	{
+		GamePlay gp = Play("9");
+		Assert.Contains("text \"Pop balloons to fill the party bar.\"", Player.Show());
+		Do("swipe 3 1 down", "wait 4");
+		Assert.Contains("text \"The bar is full! Tap it to start the party.\"", Player.Show());
+		Do("tap " + Cell(1, 6), "wait 4");
+		Assert.Contains("text \"The party pops balloons all over the board.\"", Player.Show());
+
+		Do("tap Dragon", "wait 6");
+		Assert.True(gp.onFireOn);
+		Assert.Contains("text \"Fill the bar again for another party.\"", Player.Show());
+		Do("swipe 2 3 right", "wait 4", "swipe 5 3 right", "wait 4");
+		Assert.Equal(6, gp.helpDragonStage);
+		Assert.Null(GameObject.Find("HelpDragon/HelpBox1(Clone)"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void H1_LevelNinetyOneTeachesTheGoodBeetle()
+	{
+		GamePlay gp = Play("91");
+		Assert.Equal("Good beetles bring you gifts.", Text("HelpBug/HelpBox1(Clone)/HelpText"));
+		Do("swipe 4 5 down", "wait 4", "swipe 6 2 right", "wait 5");
+		// the beetle's move after two moves brings the last box
+		Assert.Contains("text \"Match balloons next to the good beetle to wake it.\"", Player.Show());
+		Do("tap btnPurple(Clone)", "wait 3");
+		Assert.Null(GameObject.Find("HelpBug"));
+		Assert.Equal(5, gp.helpBugStage);
+
+		// the next move brings the beetle's video; its OK comes after the demo
+		Do("swipe 2 1 left", "wait 6");
+		Assert.Equal("Match balloons next to the good beetle to collect its gift.", Text("HelpVideoPosBug/HelpBox5(Clone)/HelpText"));
+		Do("wait 8", "tap btnPurple(Clone)", "wait 2");
+		Assert.Null(GameObject.Find("HelpVideoPosBug"));
+		Assert.Null(gp.GetComponent<HelpVideoPosBug>());
 		Assert.Empty(Engine.Exceptions);
 	}
 }
