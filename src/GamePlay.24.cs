@@ -32,9 +32,12 @@ public partial class GamePlay : MonoBehaviour
 		stoneCounter = totalStone;
 
 		// The boss only plays in boss levels; afterMove attacks whenever joker is set.
+		// It waits inactive in the prefab and comes on (its Start runs the entry) here.
 		bossMode = objectives.Length > 6 && objectives[6];
 		if (bossMode && joker == null)
 			joker = transform.FindChild("joker");
+		if (bossMode && joker != null)
+			joker.gameObject.SetActive(true);
 		if (!bossMode && joker != null) {
 			joker.gameObject.SetActive(false);
 			joker = null;
@@ -226,6 +229,18 @@ public partial class GamePlay : MonoBehaviour
 			ResetMatchStep();
 			yield return StartCoroutine(CheckAllAffectedColumns(finishMove, fromTapTeddy));
 			yield break;
+		}
+
+		// A gift whose count ran out (generateSurprisePower) opens now; tearing it refills the board
+		// and ends the move itself.
+		while (generateSurprisePower.Count > 0) {
+			GameObject gift = generateSurprisePower[0];
+			generateSurprisePower.RemoveAt(0);
+			BlockManager giftBlock = gift == null ? null : GetBlockFromCandy(gift);
+			if (giftBlock != null && gift.tag == "12") {
+				yield return StartCoroutine(tearSurprisePower(giftBlock));
+				yield break;
+			}
 		}
 
 		yield return StartCoroutine(checkForPrincessObjectiveCompletion());

@@ -14,6 +14,7 @@ public class MapTests : IDisposable
 	public void Dispose()
 	{
 		Boot.Stop();
+		Constants.showHelp = true;
 		Boot.CountryCode = "";
 		spotAdmanager.SpotAdStatus = 0;
 		s_episodeScreen.IsSpecialMode = false;
@@ -123,6 +124,8 @@ public class MapTests : IDisposable
 		Assert.Null(GameObject.Find("Loading_indicator"));
 
 		int lives = s_Energy.Energy;
+		// level 2 teaches the bomb balloon: this play goes without the tutorial
+		Constants.showHelp = false;
 		Do("tap Episode-Container-1/EpisodeContainer/level-2", "wait 1.5", "tap btn-Play", "wait 2");
 		Assert.Equal(lives - 1, s_Energy.Energy);
 		Assert.Equal("2", Constants.LevelNo);

@@ -420,4 +420,56 @@ public class RuleTests : IDisposable
 		Assert.False(gp.onFireOn);
 		NoExceptions();
 	}
+
+	// G16: the boss comes on only in a boss level. Each candy of its hit colour (6) that is matched takes 5 off
+	// its health (15): the line of three beats it, it falls and the level is won.
+	[Fact]
+	public void G16_MatchesOfTheHitColourBeatTheBoss()
+	{
+		Play("940");
+		Transform joker = gp.joker;
+		Assert.True(gp.bossMode);
+		Assert.True(joker.gameObject.activeInHierarchy);
+		Move("2 2 down");
+		Assert.True(gp.bossHealthCounter <= 0, gp.bossHealthCounter.ToString());
+		Boot.Run(3f);
+		Assert.True(joker.GetComponent<jokerScript>().jokerLose);
+		UntilResult();
+		Assert.True(joker == null);
+		Assert.True(gp.sugerCrushComplete);
+		Assert.Contains("BossMode sprite boss_defeated", Player.Show());
+		NoExceptions();
+	}
+
+	[Fact]
+	public void G16_TheBossStaysOffInOtherLevels()
+	{
+		Play("901");
+		Assert.False(gp.bossMode);
+		Assert.Null(gp.joker);
+		Assert.False(gp.transform.FindChild("joker").gameObject.activeSelf);
+		NoExceptions();
+	}
+
+	// G14's gift box (tag 12) of colour 6 with a count of 1 in the line: the match counts it down to zero and it
+	// opens at the end of the move, giving its power (1) to its candy; the move is counted once.
+	[Fact]
+	public void G14_AGiftWhoseCountRunsOutOpensAtTheEndOfTheMove()
+	{
+		Play("941");
+		GameObject gift = Cell(3, 0)._Candy;
+		Assert.Equal("12", gift.tag);
+		Assert.Equal("1", gift.transform.FindChild("main").GetComponent<TextMesh>().text);
+		int moves = gp.moveCounter;
+		Move("2 2 down");
+		Boot.Run(2f);
+		Assert.Null(gift.transform.FindChild("main"));
+		Assert.NotNull(gift.transform.FindChild("fromGiftTear"));
+		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy.tag == "12"));
+		Assert.True(gp.levelScore >= 3000 + 75, gp.levelScore.ToString());
+		Assert.Equal(moves - 1, gp.moveCounter);
+		Assert.True(gp.canBeSwiped());
+		AssertBoardFull();
+		NoExceptions();
+	}
 }

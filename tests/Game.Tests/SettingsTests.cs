@@ -168,6 +168,8 @@ public class SettingsTests : IDisposable
 	[Fact]
 	public void F10_SigningInToPlayGamesInSettingsThenOpeningTheAchievements()
 	{
+		// a new phone: no Play Games session left over from a test before (the stand-in's session lasts the process)
+		typeof(PlayGameServices).GetField("signedIn", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		BootAtTheMap();
 		GameServices.calls.Clear();
 		Do("tap btn-Setting", "tap btn-googleSignIn", "wait 1");

@@ -186,12 +186,15 @@ public class SocialTests : IDisposable
 		File.Copy(Path.Combine(Here(), board), file, true);
 		try
 		{
+			// level 9 teaches the party bar: these plays go without the tutorials
+			Constants.showHelp = false;
 			UnityEngine.Random.InitState(7);
 			OpenLevelStart(n);
 			Do("tap Loading_indicator/PopUpBox/btn-Play", "wait 3");
 		}
 		finally
 		{
+			Constants.showHelp = true;
 			if (kept == null)
 				File.Delete(file);
 			else

@@ -3,8 +3,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The help jobs (H1-H5) played through the host: the guided tutorial of level 1, the help gallery
-// of the map's slider.
+// The help jobs (H1-H5) played through the host: the guided tutorial of each mechanic in the level that
+// brings it (the level files hold the cells each tutorial points at), the help gallery of the map's
+// slider, the loading tip, the lives instruction. (H4, a power with no target, is PowerTests.H4.)
 [Collection("Engine")]
 public class TutorialTests : IDisposable
 {
@@ -18,8 +19,23 @@ public class TutorialTests : IDisposable
 		return output;
 	}
 
+	// Runs frames (up to 15 simulated seconds) until the condition holds: the cascades after a move
+	// refill the board at random, so a box may come a little later.
+	static bool Until(Func<bool> done)
+	{
+		for (float t = 0f; t < 15f && !done(); t += 0.1f)
+			Boot.Run(0.1f);
+		return done();
+	}
+
+	static bool Shows(string text)
+	{
+		return Until(() => Player.Show().Contains("text \"" + text + "\""));
+	}
+
 	static string Text(string path)
 	{
+		Until(() => GameObject.Find(path) != null);
 		GameObject go = GameObject.Find(path);
 		Assert.True(go != null, "nothing at " + path);
 		return go.GetComponent<TextMesh>().text;
@@ -179,13 +195,13 @@ public class TutorialTests : IDisposable
 	public void H1_LevelThreeSixtyTwoTeachesTheClownBoss()
 	{
 		GamePlay gp = Play("362");
-		Assert.Contains("text \"The clown is here! Pop balloons to hit him.\"", Player.Show());
+		Assert.True(Shows("The clown is here! Pop balloons to hit him."));
 		Do("swipe 0 5 down", "wait 4");
-		Assert.Contains("text \"Every hit lowers the clown's health.\"", Player.Show());
+		Assert.True(Shows("Every hit lowers the clown's health."));
 		Do("swipe 2 6 up", "wait 4");
-		Assert.Contains("text \"Watch out, the clown attacks every few moves.\"", Player.Show());
+		Assert.True(Shows("Watch out, the clown attacks every few moves."));
 		Do("swipe 5 1 left", "wait 5");
-		Assert.Contains("text \"Beat the clown before you run out of moves.\"", Player.Show());
+		Assert.True(Shows("Beat the clown before you run out of moves."));
 		Do("tap btnPurple(Clone)", "wait 2");
 		Assert.Null(GameObject.Find("HelpBoss"));
 		Assert.Null(gp.GetComponent<HelpBoss>());
@@ -212,7 +228,7 @@ public class TutorialTests : IDisposable
 	public void H1_LevelFifteenShowsTheWalnutThenTheColourBombWithABombBalloon()
 	{
 		GamePlay gp = Play("15");
-		Assert.Contains("text \"Pop balloons next to the walnut to crack it.\"", Player.Show());
+		Assert.True(Shows("Pop balloons next to the walnut to crack it."));
 		// the OK button grows in after the demo has started
 		Do("wait 3", "tap btnPurple(Clone)", "wait 1");
 		Assert.Null(GameObject.Find("HelpWallNut"));
@@ -221,7 +237,7 @@ public class TutorialTests : IDisposable
 
 		Do("tap " + Cell(1, 3), "wait 1");
 		Assert.Equal(1, gp.helpMatchStripeWrap);
-		Assert.Contains("text \"Swap a striped balloon with a bomb balloon.\"", Player.Show());
+		Assert.True(Shows("Swap a striped balloon with a bomb balloon."));
 		// the colour bomb fires every balloon of the bomb's colour as a bomb: a long cascade
 		Do("swipe 1 4 left", "wait 12");
 		Assert.Equal("They make a giant blast that clears three rows and columns.", Text("HelpMatchStripeWrap/HelpBox(Clone)/HelpText"));
@@ -247,15 +263,16 @@ public class TutorialTests : IDisposable
 	public void H1_LevelNineTeachesThePartyBarAndGoingOnFire()
 	{
 		GamePlay gp = Play("9");
-		Assert.Contains("text \"Pop balloons to fill the party bar.\"", Player.Show());
+		Assert.True(Shows("Pop balloons to fill the party bar."));
 		Do("swipe 3 1 down", "wait 4");
-		Assert.Contains("text \"The bar is full! Tap it to start the party.\"", Player.Show());
-		Do("tap " + Cell(1, 6), "wait 4");
-		Assert.Contains("text \"The party pops balloons all over the board.\"", Player.Show());
+		Assert.True(Shows("The bar is full! Tap it to start the party."));
+		// the striped balloon fires down its column; the box comes 3 seconds after the board settles
+		Do("tap " + Cell(1, 6), "wait 8");
+		Assert.True(Shows("The party pops balloons all over the board."));
 
 		Do("tap Dragon", "wait 6");
 		Assert.True(gp.onFireOn);
-		Assert.Contains("text \"Fill the bar again for another party.\"", Player.Show());
+		Assert.True(Shows("Fill the bar again for another party."));
 		Do("swipe 2 3 right", "wait 4", "swipe 5 3 right", "wait 4");
 		Assert.Equal(6, gp.helpDragonStage);
 		Assert.Null(GameObject.Find("HelpDragon/HelpBox1(Clone)"));
@@ -269,7 +286,7 @@ public class TutorialTests : IDisposable
 		Assert.Equal("Good beetles bring you gifts.", Text("HelpBug/HelpBox1(Clone)/HelpText"));
 		Do("swipe 4 5 down", "wait 4", "swipe 6 2 right", "wait 5");
 		// the beetle's move after two moves brings the last box
-		Assert.Contains("text \"Match balloons next to the good beetle to wake it.\"", Player.Show());
+		Assert.True(Shows("Match balloons next to the good beetle to wake it."));
 		Do("tap btnPurple(Clone)", "wait 3");
 		Assert.Null(GameObject.Find("HelpBug"));
 		Assert.Equal(5, gp.helpBugStage);
