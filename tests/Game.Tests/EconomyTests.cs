@@ -365,15 +365,17 @@ public class EconomyTests : IDisposable
 	}
 
 	// A day after the last pick (past level 10) the launch offers the balloons: one fills the dragon bar, a tweet adds 5 coins.
+	// Level 16 is in episode 2, whose fill per balloon (1/30) keeps even the largest count (15) below a full bar: the balloons are
+	// shuffled at random, and in episode 1 (1/15 a balloon) a 15 would fill the bar past full (held at full).
 	[Fact]
 	public void C15_TheDailyBalloonPickFillsTheDragonBarAndATweetGivesFiveCoins()
 	{
-		Launch(12, () => PlayerPrefs.SetString("DailySpinTimeStamp", (Now() - 86400 - 60).ToString()));
+		Launch(16, () => PlayerPrefs.SetString("DailySpinTimeStamp", (Now() - 86400 - 60).ToString()));
 		Assert.Equal("0%", Text("p_DailySpin/PopupBox/Dragon/txt-DragonBar"));
 		int coins = GameController.Coins;
 		Do("tap p_DailySpin/PopupBox/BalloonContainer/balloon_4/enable", "wait 4");
 		int count = int.Parse(Text("balloon_4/disable/txt-count"));
-		float bar = 1f - Constants.onFireBarFillValue[1] * count;
+		float bar = 1f - Constants.onFireBarFillValue[2] * count;
 		Assert.Equal(bar, PlayerPrefs.GetFloat("dragonBar"), 4);
 		Assert.Equal(Mathf.FloorToInt(100f - bar * 100f) + "%", Text("p_DailySpin/PopupBox/Dragon/txt-DragonBar"));
 		Do("tap p_DailySpin/PopupBox/BalloonContainer/balloon_5/enable", "wait 1");

@@ -268,7 +268,10 @@ public class RuleTests : IDisposable
 		}
 		Assert.NotNull(said);
 		Assert.False(gp.canBeSwiped());
-		Boot.Run(6f);
+		// the shuffle itself is random: lines it makes cascade (and a board left with no move is shuffled again) before the
+		// board takes a swipe, so wait (up to 20 simulated seconds) for the board to be back
+		for (float t = 0f; t < 20f && !(GameObject.Find("noPossibleMove_en(Clone)") == null && gp.canBeSwiped()); t += Engine.FrameTime)
+			Engine.Step();
 		Assert.Null(GameObject.Find("noPossibleMove_en(Clone)"));
 		Assert.True(gp.canBeSwiped());
 		Assert.False(gp.gameOver);
