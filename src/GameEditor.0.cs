@@ -563,26 +563,31 @@ public partial class GameEditor : MonoBehaviour {
 		if (GUI.Button(new Rect(360, 285, 58, 20), "Save")) {
 			saveDialog = true;
 		}
-		// Same return to the block screen as the Menu button of the other windows.
 		if (GUI.Button(new Rect(420, 285, 58, 20), "Menu")) {
-			candyScreen = false;
-			blockScreen = true;
-			moveCandyScreen = false;
-			stickScreen = false;
-			bugScreen = false;
-			objectiveScreen = false;
-			personScreen = false;
-			blockScroll.transform.localPosition = new Vector3(0, 0, 0);
-			candyScroll.transform.localPosition = new Vector3(10, 0, 0);
-			BlockContainer.transform.localPosition = new Vector3(0, 0, 0);
-			CandyContainer.transform.localPosition = new Vector3(0, 0, 0);
-			ExtraContainer.transform.localPosition = new Vector3(0, 0, 0);
-			layer = 256;
-			objectRoot = objectRoot1;
-			scrollLimit = 21;
-			SelectedObjectText = SelectedObjectText1;
-			idsTxt.transform.localPosition = new Vector3(0, 0, 0);
+			BackToBlockScreen();
 		}
+	}
+
+	// Same return to the block screen as the Menu button of the other windows.
+	void BackToBlockScreen()
+	{
+		candyScreen = false;
+		blockScreen = true;
+		moveCandyScreen = false;
+		stickScreen = false;
+		bugScreen = false;
+		objectiveScreen = false;
+		personScreen = false;
+		blockScroll.transform.localPosition = new Vector3(0, 0, 0);
+		candyScroll.transform.localPosition = new Vector3(10, 0, 0);
+		BlockContainer.transform.localPosition = new Vector3(0, 0, 0);
+		CandyContainer.transform.localPosition = new Vector3(0, 0, 0);
+		ExtraContainer.transform.localPosition = new Vector3(0, 0, 0);
+		layer = 256;
+		objectRoot = objectRoot1;
+		scrollLimit = 21;
+		SelectedObjectText = SelectedObjectText1;
+		idsTxt.transform.localPosition = new Vector3(0, 0, 0);
 	}
 
 	//-----------------------------------Objectives------------------------------
@@ -761,23 +766,7 @@ public partial class GameEditor : MonoBehaviour {
 			bossScreen = true;
 		}
 		if (GUI.Button(new Rect(340, 285, 80, 20), "Menu")) {
-			candyScreen = false;
-			blockScreen = true;
-			moveCandyScreen = false;
-			stickScreen = false;
-			bugScreen = false;
-			objectiveScreen = false;
-			personScreen = false;
-			blockScroll.transform.localPosition = new Vector3(0, 0, 0);
-			candyScroll.transform.localPosition = new Vector3(10, 0, 0);
-			BlockContainer.transform.localPosition = new Vector3(0, 0, 0);
-			CandyContainer.transform.localPosition = new Vector3(0, 0, 0);
-			ExtraContainer.transform.localPosition = new Vector3(0, 0, 0);
-			layer = 256;
-			objectRoot = objectRoot1;
-			scrollLimit = 21;
-			SelectedObjectText = SelectedObjectText1;
-			idsTxt.transform.localPosition = new Vector3(0, 0, 0);
+			BackToBlockScreen();
 		}
 	}
 }
