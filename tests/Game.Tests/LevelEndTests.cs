@@ -215,17 +215,23 @@ public class LevelEndTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Level 5, saved with this best score and rating, won again with the same board.
+	void WinLevel5After(string score, string ratings)
+	{
+		Boot.Start(dataDir);
+		Reach(6);
+		GameDataManager.instance.getlevelNode(5).Attribute("score").Value = score;
+		GameDataManager.instance.getlevelNode(5).Attribute("ratings").Value = ratings;
+		StartLevel("5", "Win.xml");
+		Player.Do("swipe 2 2 down");
+		Assert.NotNull(RunUntil("LevelComplete", 30f, 8f));
+	}
+
 	// E4: a better score is a new best and raises the stars, which the map shows afterwards.
 	[Fact]
 	public void ABetterScoreIsANewBestAndTheMapShowsItsStars()
 	{
-		Boot.Start(dataDir);
-		Reach(6);
-		GameDataManager.instance.getlevelNode(5).Attribute("score").Value = "10";
-		GameDataManager.instance.getlevelNode(5).Attribute("ratings").Value = "1";
-		StartLevel("5", "Win.xml");
-		Player.Do("swipe 2 2 down");
-		Assert.NotNull(RunUntil("LevelComplete", 30f, 8f));
+		WinLevel5After("10", "1");
 		Assert.NotNull(GameObject.Find("LevelComplete/PopUpBox/text_container/img-newScore/NewBestText"));
 		Assert.Equal("2", GameDataManager.instance.getlevelNode(5).Attribute("ratings").Value);
 
@@ -241,13 +247,7 @@ public class LevelEndTests : IDisposable
 	[Fact]
 	public void ALowerScoreKeepsTheBestScoreAndStars()
 	{
-		Boot.Start(dataDir);
-		Reach(6);
-		GameDataManager.instance.getlevelNode(5).Attribute("score").Value = "999999";
-		GameDataManager.instance.getlevelNode(5).Attribute("ratings").Value = "3";
-		StartLevel("5", "Win.xml");
-		Player.Do("swipe 2 2 down");
-		Assert.NotNull(RunUntil("LevelComplete", 30f, 8f));
+		WinLevel5After("999999", "3");
 		Assert.Null(GameObject.Find("LevelComplete/PopUpBox/text_container/img-newScore"));
 		Assert.Equal("999999", GameDataManager.instance.getlevelNode(5).Attribute("score").Value);
 		Assert.Equal("3", GameDataManager.instance.getlevelNode(5).Attribute("ratings").Value);
