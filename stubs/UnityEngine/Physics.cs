@@ -46,22 +46,8 @@ namespace UnityEngine
 			Vector2 c = Center, h = Half;
 			float tMin = 0f, tMax = distance;
 			hit = 0f;
-			for (int axis = 0; axis < 2; axis++)
-			{
-				float o = axis == 0 ? origin.x : origin.y;
-				float d = axis == 0 ? dir.x : dir.y;
-				float lo = (axis == 0 ? c.x - h.x : c.y - h.y), hi = (axis == 0 ? c.x + h.x : c.y + h.y);
-				if (Math.Abs(d) < 1e-8f)
-				{
-					if (o < lo || o > hi) return false;
-					continue;
-				}
-				float t1 = (lo - o) / d, t2 = (hi - o) / d;
-				if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
-				tMin = Math.Max(tMin, t1);
-				tMax = Math.Min(tMax, t2);
-				if (tMin > tMax) return false;
-			}
+			if (!Physics.Slab(origin.x, dir.x, c.x - h.x, c.x + h.x, ref tMin, ref tMax)) return false;
+			if (!Physics.Slab(origin.y, dir.y, c.y - h.y, c.y + h.y, ref tMin, ref tMax)) return false;
 			hit = tMin;
 			return true;
 		}
@@ -165,19 +151,7 @@ namespace UnityEngine
 			float tMin = 0f, tMax = distance;
 			hit = 0f;
 			for (int axis = 0; axis < 3; axis++)
-			{
-				float o = ray.origin[axis], d = ray.direction[axis], lo = c[axis] - h[axis], hi = c[axis] + h[axis];
-				if (Math.Abs(d) < 1e-8f)
-				{
-					if (o < lo || o > hi) return false;
-					continue;
-				}
-				float t1 = (lo - o) / d, t2 = (hi - o) / d;
-				if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
-				tMin = Math.Max(tMin, t1);
-				tMax = Math.Min(tMax, t2);
-				if (tMin > tMax) return false;
-			}
+				if (!Physics.Slab(ray.origin[axis], ray.direction[axis], c[axis] - h[axis], c[axis] + h[axis], ref tMin, ref tMax)) return false;
 			hit = tMin;
 			return true;
 		}
@@ -193,6 +167,17 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		// One axis of a ray-box test: narrows [tMin, tMax] to where the ray is between lo and hi on that axis.
+		internal static bool Slab(float o, float d, float lo, float hi, ref float tMin, ref float tMax)
+		{
+			if (Math.Abs(d) < 1e-8f) return o >= lo && o <= hi;
+			float t1 = (lo - o) / d, t2 = (hi - o) / d;
+			if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+			tMin = Math.Max(tMin, t1);
+			tMax = Math.Min(tMax, t2);
+			return tMin <= tMax;
+		}
+
 		public const int DefaultRaycastLayers = -5;
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
