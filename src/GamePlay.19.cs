@@ -377,7 +377,7 @@ public partial class GamePlay : MonoBehaviour {
 				transform.gameObject.AddComponent<HelpDevil>();
 			}
 			Candy.GetComponent<Renderer>().enabled = false;
-			GameObject bug = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/Devil");
+			GameObject bug = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/Devil", true);
 			bug.transform.localPosition = new Vector3(0,0,0);
 		    bug.transform.parent = Candy.transform;
 			bug.transform.localPosition = new Vector3(0,0,-2);
@@ -397,7 +397,7 @@ public partial class GamePlay : MonoBehaviour {
 			types.GetComponent<TextMesh>().text = "0";
 		}else if(type == 1){
 			Candy.GetComponent<Renderer>().enabled = false;
-			GameObject bug = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/Angle");
+			GameObject bug = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/Angle", true);
 			bug.transform.localPosition = new Vector3(0,0,0);
 		    bug.transform.parent = Candy.transform;
 			bug.transform.localPosition = new Vector3(0,0,-2);
@@ -415,7 +415,7 @@ public partial class GamePlay : MonoBehaviour {
 			types.GetComponent<TextMesh>().text = "1";
 		}else if(type == 2){
 			Candy.GetComponent<Renderer>().enabled = false;
-			GameObject bug = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/Devil");
+			GameObject bug = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/Devil", true);
 			bug.transform.localPosition = new Vector3(0,0,0);
 		    bug.transform.parent = Candy.transform;
 			bug.transform.localPosition = new Vector3(0,0,-2);

@@ -100,6 +100,10 @@ public partial class GamePlay : MonoBehaviour
 	// at 7 (once: scissorPowerHelpDone), the party bar (on fire) at 9, the colour bomb with a wrapped balloon at 15 (after the walnut
 	// video, HelpVideoWallNut), keys and locks at 33, stones at 37, the good beetle at 91 (its
 	// loading tip comes from 91 on), the clown boss at 362.
+	// The later tutorials: layered blocks at 136, rockets at 196, the big bomb at 271 (where their loading
+	// tips begin); those that no level in the code names start in 103-117.
+	// Colour bombs from 4, the surprise gift at 6, the instant on-fire at 10, the free powers once each at
+	// 13 (after the stick video, HelpVideo5), 24 and 406; the moves counter and the moves-add balloon at 80-81.
 	void StartLevelHelp(string levelNo)
 	{
 		if (levelNo == "1") {
@@ -110,6 +114,27 @@ public partial class GamePlay : MonoBehaviour
 			gameObject.AddComponent<HelpMatchLT>();
 		} else if (levelNo == "3") {
 			gameObject.AddComponent<HelpJelly>();
+		} else if (levelNo == "4") {
+			helpMatch5Stage = 1;
+			gameObject.AddComponent<HelpMatch5>();
+		} else if (levelNo == "6") {
+			helpSurprisePowerStage = 1;
+			gameObject.AddComponent<HelpSurprisePower>();
+		} else if (levelNo == "10") {
+			helpPowerOnFireStage = 1;
+			gameObject.AddComponent<HelpPowerOnFire>();
+		} else if (levelNo == "13" && PlayerPrefs.GetInt("swapPowerHelpDone", 0) == 0) {
+			gameObject.AddComponent<HelpVideo5>();
+		} else if (levelNo == "24" && PlayerPrefs.GetInt("wrapPowerHelpDone", 0) == 0) {
+			helpPowerWrapStage = 1;
+			gameObject.AddComponent<HelpPowerWrap>();
+		} else if (levelNo == "80") {
+			gameObject.AddComponent<HelpMove>();
+		} else if (levelNo == "81") {
+			gameObject.AddComponent<HelpMoveAdd>();
+		} else if (levelNo == "406" && PlayerPrefs.GetInt("plusPowerHelpDone", 0) == 0) {
+			helpPowerPlusStage = 1;
+			gameObject.AddComponent<HelpPowerPlus>();
 		} else if (levelNo == "7" && PlayerPrefs.GetInt("scissorPowerHelpDone", 0) == 0) {
 			helpPowerOpenGiftStage = 1;
 			gameObject.AddComponent<HelpPowerOpenGift>();
@@ -126,6 +151,55 @@ public partial class GamePlay : MonoBehaviour
 		} else if (levelNo == "91") {
 			helpBugStage = 1;
 			gameObject.AddComponent<HelpBug>();
+		} else if (levelNo == "136") {
+			helpSixLayerStage = 1;
+			gameObject.AddComponent<HelpSixLayer>();
+		} else if (levelNo == "196") {
+			helpRocketStage = 1;
+			gameObject.AddComponent<HelpRocket>();
+		} else if (levelNo == "271") {
+			helpBigBombStage = 1;
+			gameObject.AddComponent<HelpBigBomb>();
+		} else if (levelNo == "103") {
+			helpGlassBreakStage = 1;
+			gameObject.AddComponent<HelpGlassBreak>();
+		} else if (levelNo == "104") {
+			helpColorBlastStage = 1;
+			gameObject.AddComponent<HelpColorBlast>();
+		} else if (levelNo == "110") {
+			helpObjectBreakStage = 1;
+			gameObject.AddComponent<HelpObjectBreak>();
+		} else if (levelNo == "113") {
+			helpMatchSpecialWrap = 1;
+			gameObject.AddComponent<HelpMatchSpecialWrap>();
+		} else if (levelNo == "111") {
+			helpRainbowMatchStage = 1;
+			gameObject.AddComponent<HelpRainbowMatch>();
+		} else if (levelNo == "108") {
+			gameObject.AddComponent<HelpApple>();
+		} else if (levelNo == "105") {
+			helpTeddyStage = 1;
+			gameObject.AddComponent<HelpTeddy>();
+		} else if (levelNo == "106") {
+			helpTeddyPopUpStage = 1;
+			gameObject.AddComponent<HelpTeddyPopUp>();
+		} else if (levelNo == "107") {
+			helpTeddySecondStage = 1;
+			gameObject.AddComponent<HelpTeddySecond>();
+		} else if (levelNo == "109") {
+			helpMatchToyStage = 1;
+			gameObject.AddComponent<HelpMatchToy>();
+		} else if (levelNo == "112") {
+			helpMatchPlusPowerStage = 1;
+			gameObject.AddComponent<HelpMatchPlusPower>();
+		} else if (levelNo == "114") {
+			gameObject.AddComponent<HelpVideo2>();
+		} else if (levelNo == "115") {
+			gameObject.AddComponent<HelpVideo4>();
+		} else if (levelNo == "116") {
+			gameObject.AddComponent<HelpVideoDart>();
+		} else if (levelNo == "117") {
+			gameObject.AddComponent<HelpBossAttack>();
 		} else if (levelNo == "362") {
 			helpBossStage = 1;
 			gameObject.AddComponent<HelpBoss>();

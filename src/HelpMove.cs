@@ -59,6 +59,7 @@ public class HelpMove : MonoBehaviour {
 		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpMoves", 4f );
 
 		GameObject btnPurple = Instantiate(Resources.Load("Prefabs/GamePlay/btnPurple")) as GameObject ;
+		btnPurple.layer = 9;
 		btnPurple.transform.parent = helpRoot.transform;
 		btnPurple.transform.localPosition = new Vector3(-1.25f, 0.35f, -8f);
 

@@ -25,6 +25,9 @@ public class dragonParticles : MonoBehaviour
 
 	public void MoveBarParticle(float scaleVal)
 	{
+		// the bar and its percentage follow the new value (GamePlay.saveDragonBar keeps the bar's scale)
+		transform.FindChild("DragonBar").localScale = new Vector3(scaleVal, 1f, 1f);
+		transform.FindChild("txt-DragonBar").GetComponent<TextMesh>().text = Mathf.FloorToInt(100f - scaleVal * 100f) + "%";
 		if (ParticleBar == null)
 			return;
 

@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
+using System.Collections.Generic;
+using Amazon.DynamoDBv2;
+using Amazon.DynamoDBv2.Model;
 using UnityEngine;
 using Xunit;
 
@@ -451,5 +455,37 @@ public class EconomyTests : IDisposable
 		foreach (string key in new string[] { "FirstLaunchTimeStamp", "retentionLaunchTimeStamp1", "DailySpinTimeStamp", "LaunchDayTimer" })
 			Assert.Equal(PlayerPrefs.GetString(key), WebCallBack.instance.storedData[key]);
 		Assert.Equal("10", WebCallBack.instance.storedData["SpentCoinStatus"]);
+	}
+
+	// K7 at launch: a ledger entry saved without the flag that marks it sent (the first launch sets the flag for an empty
+	// ledger, a purchase when it is uploaded) goes to the DynamoDB table.
+	[Fact]
+	public void K7_ALedgerEntryLeftFromAnEarlierLaunchIsUploadedAtLaunch()
+	{
+		OnTheMap(() =>
+		{
+			XDocument ledger = XMLParser.ParseXML("PurchaseDetails.dat", XMLParser.FileLocation.PersistantResource, true);
+			ledger.Root.Add(new XElement("PurchasedProduct", new XAttribute("id", 1), new XAttribute("sku", "com.lannolin.balloon.coin03"),
+				new XAttribute("price", "$4.99"), new XAttribute("date", "3/14/2026"), new XAttribute("levelNumber", 12), new XAttribute("balance", 540),
+				new XAttribute("reason", -1), new XAttribute("fbLogin", false), new XAttribute("currentEpisode", 1), new XAttribute("levelRetry", 2)));
+			XMLParser.SaveXML(ledger, "PurchaseDetails.dat", true);
+			PlayerPrefs.DeleteKey("PurcahseDataSubmitted");
+		});
+		Assert.Equal(1, PlayerPrefs.GetInt("PurcahseDataSubmitted"));
+
+		List<Dictionary<string, AttributeValue>> items = null;
+		new AmazonDynamoDBClient(null, Amazon.RegionEndpoint.USEast1).QueryAsync(new QueryRequest
+		{
+			TableName = "purchasedetails_balloon_paradise",
+			KeyConditionExpression = "Unique_Id = :id",
+			ExpressionAttributeValues = new Dictionary<string, AttributeValue> { { ":id", new AttributeValue { S = PlayerPrefs.GetString("UserUniqueId") } } }
+		}, result => items = result.Response.Items);
+		Boot.Run(0.1f);
+		Dictionary<string, AttributeValue> item = Assert.Single(items, i => i["Purchase_Date"].S == "3/14/2026");
+		Assert.Equal("com.lannolin.balloon.coin03", item["Sku"].S);
+		Assert.Equal("$4.99", item["Price"].S);
+		Assert.Equal("540", item["Balance"].N);
+		Assert.Equal("2", item["LevelRetry"].N);
+		Assert.Empty(Engine.Exceptions);
 	}
 }

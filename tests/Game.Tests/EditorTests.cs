@@ -25,6 +25,7 @@ public class EditorTests : IDisposable
 		GameEditor.withCreator = false;
 		Constants.LevelNo = "1";
 		Constants.toggle = false;
+		Constants.showHelp = true;
 		if (Directory.Exists(dir))
 			Directory.Delete(dir, true);
 	}
@@ -92,7 +93,9 @@ public class EditorTests : IDisposable
 		MakeLevel4();
 
 		// the game starts again and plays level 1; the creator selector in play switches to level 4
+		// (with the in-level help off: the map's level 4 teaches the colour bomb on its own board)
 		Boot.Start(dir);
+		Constants.showHelp = false;
 		Constants.LevelNo = "1";
 		GameController.instance.SpawnUIScreen("GamePlay");
 		GameController.instance.PushScreen("GamePlay");

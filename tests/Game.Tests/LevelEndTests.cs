@@ -7,7 +7,8 @@ using Xunit;
 
 // The end of a level, played through the game's own handlers: the board files beside this one
 // (LevelEnd/) stand in for the level being played. Win.xml makes a line with one swap and reaches its
-// target; OutOfMoves.xml has one move and a target that one swap can't reach.
+// target; OutOfMoves.xml has one move, a target that one swap can't reach and an order of a colour that neither
+// the board nor the refills hold (so what is left of it never depends on the refill).
 [Collection("Engine")]
 public class LevelEndTests : IDisposable
 {

@@ -9,7 +9,7 @@ using Xunit;
 // through the game's own touch handlers. The boards build on MatchTests' one: a 7x7 board of fixed colours 1-5
 // with no line and three candies of colour 6 planted so that "swipe 2 2 down" makes a line in row 3, columns 0-2.
 [Collection("Engine")]
-public class RuleTests : IDisposable
+public partial class RuleTests : IDisposable
 {
 	readonly string dataDir = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N"));
 	GamePlay gp;
@@ -307,7 +307,8 @@ public class RuleTests : IDisposable
 	public void G6_AStripedCandyInALineClearsItsRow()
 	{
 		Play("923");
-		// tag 2: a striped candy that clears its row
+		// tag 2: a striped candy that clears its row. The top row has no cells in columns 2 and 5, so the refills
+		// can't line up and set off more than the stripe does.
 		Assert.Equal("2", Cell(3, 0)._Candy.tag);
 		GameObject[,] before = Board();
 		Move("2 2 down");

@@ -295,6 +295,8 @@ public class SocialTests : IDisposable
 	public void F10_TheLevelCompleteBoardSignsInAndShowsTheScore()
 	{
 		Boot_(Phone("alex"), Alex);
+		// the stand-in's boards also last the whole process: a test before may have put a better level-9 score there
+		PlayGameServices.scores("leaderboard_level_9").Clear();
 		GameObject screen = WinLevel(9);
 		int score = screen.GetComponent<LevelComplete>().levelCompletedData.score;
 		// the stand-in's Play Games session lasts the whole process: a test before may have signed in

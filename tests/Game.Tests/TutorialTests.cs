@@ -7,7 +7,7 @@ using Xunit;
 // brings it (the level files hold the cells each tutorial points at), the help gallery of the map's
 // slider, the loading tip, the lives instruction. (H4, a power with no target, is PowerTests.H4.)
 [Collection("Engine")]
-public class TutorialTests : IDisposable
+public partial class TutorialTests : IDisposable
 {
 	readonly string dataDir = Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N"));
 
@@ -31,6 +31,17 @@ public class TutorialTests : IDisposable
 	static bool Shows(string text)
 	{
 		return Until(() => Player.Show().Contains("text \"" + text + "\""));
+	}
+
+	// Taps the tutorial's OK button once it is there and has grown in (it comes a moment after its box, some from nothing).
+	static void TapOk()
+	{
+		Assert.True(Until(() =>
+		{
+			GameObject ok = GameObject.Find("btnPurple(Clone)");
+			return ok != null && ok.GetComponent<iTween>() == null && ok.transform.localScale.x > 0f;
+		}), "no OK button");
+		Do("tap btnPurple(Clone)");
 	}
 
 	static string Text(string path)
@@ -67,8 +78,8 @@ public class TutorialTests : IDisposable
 
 		Do("tap GamePlay/Board/_BlockRoot/5_2", "wait 5");
 		Assert.Equal("Try to make striped balloons to clear the board faster.", Text("HelpMatch4/HelpBox(Clone)/HelpText"));
-		Assert.NotNull(GameObject.Find("btnPurple(Clone)"));
-		Do("tap btnPurple(Clone)", "wait 2");
+		TapOk();
+		Do("wait 2");
 		Assert.Null(GameObject.Find("HelpMatch4"));
 		Assert.Null(GameObject.Find("GamePlay").GetComponent<HelpMatch4>());
 		Assert.Empty(Engine.Exceptions);
@@ -118,7 +129,8 @@ public class TutorialTests : IDisposable
 
 		Do("tap " + Cell(3, 8), "wait 5");
 		Assert.Equal("Bombs are great for clearing tight spots.", Text("HelpMatchLT/HelpBox(Clone)/HelpText"));
-		Do("tap btnPurple(Clone)", "wait 2");
+		TapOk();
+		Do("wait 2");
 		Assert.Null(GameObject.Find("HelpMatchLT"));
 		Assert.Null(gp.GetComponent<HelpMatchLT>());
 		Assert.Empty(Engine.Exceptions);
@@ -230,7 +242,8 @@ public class TutorialTests : IDisposable
 		GamePlay gp = Play("15");
 		Assert.True(Shows("Pop balloons next to the walnut to crack it."));
 		// the OK button grows in after the demo has started
-		Do("wait 3", "tap btnPurple(Clone)", "wait 1");
+		TapOk();
+		Do("wait 1");
 		Assert.Null(GameObject.Find("HelpWallNut"));
 		Assert.Equal("Swap the rainbow balloon with any balloon to pop all balloons of that colour.", Text("HelpMatchStripeWrap/HelpBox(Clone)/HelpText"));
 		Assert.Equal("4", gp._BlockList[1][3]._Candy.tag);
@@ -241,7 +254,8 @@ public class TutorialTests : IDisposable
 		// the colour bomb fires every balloon of the bomb's colour as a bomb: a long cascade
 		Do("swipe 1 4 left", "wait 12");
 		Assert.Equal("They make a giant blast that clears three rows and columns.", Text("HelpMatchStripeWrap/HelpBox(Clone)/HelpText"));
-		Do("tap btnPurple(Clone)", "wait 2");
+		TapOk();
+		Do("wait 2");
 		Assert.Null(GameObject.Find("HelpMatchStripeWrap"));
 		Assert.Null(gp.GetComponent<HelpMatchStripeWrap>());
 		Assert.Empty(Engine.Exceptions);
@@ -273,7 +287,10 @@ public class TutorialTests : IDisposable
 		Do("tap Dragon", "wait 6");
 		Assert.True(gp.onFireOn);
 		Assert.True(Shows("Fill the bar again for another party."));
-		Do("swipe 2 3 right", "wait 4", "swipe 5 3 right", "wait 4");
+		// the second box comes once the cascade of the first move has settled
+		Do("swipe 2 3 right");
+		Assert.True(Until(() => gp.helpDragonStage == 5 && GameObject.Find("HelpDragon/HelpBox1Time(Clone)") != null));
+		Do("swipe 5 3 right", "wait 4");
 		Assert.Equal(6, gp.helpDragonStage);
 		Assert.Null(GameObject.Find("HelpDragon/HelpBox1(Clone)"));
 		Assert.Empty(Engine.Exceptions);
