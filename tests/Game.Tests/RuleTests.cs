@@ -288,7 +288,8 @@ public partial class RuleTests : IDisposable
 	}
 
 	// A line of five makes a colour bomb (tag 4), an L a wrapped candy (3), a T of four a plus candy (27), in
-	// the colour matched; it is made at the cell swiped into and falls with its column.
+	// the colour matched; it is made at the cell swiped into and falls with its column. The top row has no cells in
+	// columns 2 and 5, so the refills can't line up into another special.
 	[Fact]
 	public void G5_LongerShapesMakeSpecialCandies()
 	{
@@ -296,7 +297,7 @@ public partial class RuleTests : IDisposable
 		{
 			Play(made[0]);
 			Move("2 2 down");
-			GameObject special = Assert.Single(gp._BlockList.SelectMany(r => r).Select(b => b._Candy), c => c.tag != "0");
+			GameObject special = Assert.Single(gp._BlockList.SelectMany(r => r).Select(b => b._Candy), c => c != null && c.tag != "0");
 			Assert.Equal(made[1], special.tag);
 			Assert.StartsWith("Candy_6", special.name);
 			Boot.Stop();

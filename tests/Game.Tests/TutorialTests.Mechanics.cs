@@ -16,8 +16,7 @@ public partial class TutorialTests
 		Do("swipe 1 4 right", "wait 4");
 		Assert.Equal("Remove every layer to clear the block.", Text("HelpSixLayer/HelpBox1(Clone)/HelpText"));
 		Do("swipe 1 5 down", "wait 4");
-		Assert.Null(GameObject.Find("HelpSixLayer"));
-		Assert.Null(gp.GetComponent<HelpSixLayer>());
+		Ended<HelpSixLayer>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -30,8 +29,7 @@ public partial class TutorialTests
 		Do("tap " + Cell(3, 4), "wait 3");
 		Assert.Equal("Rockets clear a whole line when they fly.", Text("HelpRocket/HelpBox(Clone)/HelpText"));
 		Do("wait 2", "tap btnPurple(Clone)", "wait 1");
-		Assert.Null(GameObject.Find("HelpRocket"));
-		Assert.Null(gp.GetComponent<HelpRocket>());
+		Ended<HelpRocket>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -43,8 +41,7 @@ public partial class TutorialTests
 		Do("swipe 3 0 right", "wait 4");
 		Assert.Equal("Defuse the bomb before its counter reaches zero!", Text("HelpBigBomb/HelpBox1(Clone)/HelpText"));
 		Do("swipe 5 3 down", "wait 4");
-		Assert.Null(GameObject.Find("HelpBigBomb"));
-		Assert.Null(gp.GetComponent<HelpBigBomb>());
+		Ended<HelpBigBomb>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 	[Fact]
@@ -54,8 +51,7 @@ public partial class TutorialTests
 		Assert.Equal("Pop the balloons on the glass to free the bird underneath.", Text("HelpGlassBreak/HelpBox2(Clone)/HelpText"));
 		Assert.NotNull(GameObject.Find("HelpGlassBreak/Hand(Clone)"));
 		Do("swipe 2 4 up", "wait 4");
-		Assert.Null(GameObject.Find("HelpGlassBreak"));
-		Assert.Null(gp.GetComponent<HelpGlassBreak>());
+		Ended<HelpGlassBreak>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -68,8 +64,7 @@ public partial class TutorialTests
 		Assert.Equal(2, gp.helpColorBlastStage);
 		Assert.Equal("Match it to pop every balloon of its colour.", Text("HelpColorBlast/HelpBox1(Clone)/HelpText"));
 		Do("swipe 7 6 down", "wait 4");
-		Assert.Null(GameObject.Find("HelpColorBlast"));
-		Assert.Null(gp.GetComponent<HelpColorBlast>());
+		Ended<HelpColorBlast>(gp);
 		Assert.Equal(0, gp.helpColorBlastStage);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -80,8 +75,7 @@ public partial class TutorialTests
 		GamePlay gp = Play("110");
 		Assert.Equal("Pop balloons next to the objects to break them.", Text("HelpObjectBreak/HelpBox2(Clone)/HelpText"));
 		Do("swipe 1 3 down", "wait 4");
-		Assert.Null(GameObject.Find("HelpObjectBreak"));
-		Assert.Null(gp.GetComponent<HelpObjectBreak>());
+		Ended<HelpObjectBreak>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -94,8 +88,7 @@ public partial class TutorialTests
 		Assert.Equal(2, gp.helpMatchSpecialWrap);
 		Assert.True(Shows("Combine special balloons for even bigger effects."));
 		Do("tap btnPurple(Clone)", "wait 1");
-		Assert.Null(GameObject.Find("HelpMatchSpecialWrap"));
-		Assert.Null(gp.GetComponent<HelpMatchSpecialWrap>());
+		Ended<HelpMatchSpecialWrap>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 	// The demo boxes: each plays its animation, and OK (which grows in after the demo starts) closes it.
@@ -127,8 +120,7 @@ public partial class TutorialTests
 		Do("swipe 3 4 right", "wait 4");
 		Assert.True(Shows("Keep hitting the clown to win!"));
 		Do("swipe 2 4 up", "wait 4");
-		Assert.Null(GameObject.Find("HelpBossAttack"));
-		Assert.Null(gp.GetComponent<HelpBossAttack>());
+		Ended<HelpBossAttack>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 	[Fact]
@@ -142,8 +134,7 @@ public partial class TutorialTests
 		Assert.Equal(3, gp.helpMatchToyStage);
 		Assert.True(Shows("Collect all the toys to complete the level."));
 		Do("tap " + Cell(3, 5), "wait 2");
-		Assert.Null(GameObject.Find("HelpMatchToy"));
-		Assert.Null(gp.GetComponent<HelpMatchToy>());
+		Ended<HelpMatchToy>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -160,8 +151,7 @@ public partial class TutorialTests
 		Assert.Equal(3, gp.helpMatchPlusPowerStage);
 		Assert.Equal("Use plus blocks to finish the level.", Text("HelpMatchPlusPower/HelpBox1(Clone)/HelpText"));
 		Do("swipe 3 3 down", "wait 3");
-		Assert.Null(GameObject.Find("HelpMatchPlusPower"));
-		Assert.Null(gp.GetComponent<HelpMatchPlusPower>());
+		Ended<HelpMatchPlusPower>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 	[Fact]
@@ -178,8 +168,7 @@ public partial class TutorialTests
 		Do("swipe 2 2 down", "wait 4");
 		Assert.Equal("Match the teddy with balloons of its colour.", Text("HelpTeddy/HelpBox1(Clone)/HelpText"));
 		Do("swipe 3 4 down", "wait 3");
-		Assert.Null(GameObject.Find("HelpTeddy"));
-		Assert.Null(gp.GetComponent<HelpTeddy>());
+		Ended<HelpTeddy>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -189,8 +178,7 @@ public partial class TutorialTests
 		GamePlay gp = Play("106");
 		Assert.Equal("Collect the teddies by popping balloons around them.", Text("HelpTeddyPopUp/HelpBox2(Clone)/HelpText"));
 		Do("wait 2", "tap btnPurple(Clone)", "wait 1");
-		Assert.Null(GameObject.Find("HelpTeddyPopUp"));
-		Assert.Null(gp.GetComponent<HelpTeddyPopUp>());
+		Ended<HelpTeddyPopUp>(gp);
 		Assert.Equal(0, gp.helpTeddyPopUpStage);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -206,8 +194,7 @@ public partial class TutorialTests
 		Assert.True(Shows("Collect the teddies by popping balloons around them."));
 		Do("tap " + Cell(2, 4), "wait 2", "tap " + Cell(2, 4), "wait 3");
 		Assert.Equal(0, gp.helpTeddySecondStage);
-		Assert.Null(GameObject.Find("HelpTeddySecond"));
-		Assert.Null(gp.GetComponent<HelpTeddySecond>());
+		Ended<HelpTeddySecond>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 	[Fact]
@@ -220,8 +207,7 @@ public partial class TutorialTests
 		Assert.Equal("Collect all the fruit to complete the level.", Text("HelpApple/HelpBox(Clone)/HelpText"));
 		Do("tap " + Cell(5, 5), "wait 3");
 		Assert.Equal(6, gp.helpApple);
-		Assert.Null(GameObject.Find("HelpApple"));
-		Assert.Null(gp.GetComponent<HelpApple>());
+		Ended<HelpApple>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 	[Fact]
@@ -241,8 +227,7 @@ public partial class TutorialTests
 		Assert.True(Shows("Keep matching to stay on fire."));
 		Do("wait 2", "tap btnPurple(Clone)", "wait 2");
 		Assert.Equal(0, gp.helpRainbowMatchStage);
-		Assert.Null(GameObject.Find("HelpRainbowMatch"));
-		Assert.Null(gp.GetComponent<HelpRainbowMatch>());
+		Ended<HelpRainbowMatch>(gp);
 		Assert.Equal(float.Parse(Constants.GameSpeed), Time.timeScale);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -27,8 +27,7 @@ public partial class TutorialTests
 		Assert.True(gp.onFireOn);
 		Assert.Equal("Tap the power to go on fire right away.", Text("HelpPowerOnFire/HelpBox2Time(Clone)/HelpText"));
 		Do("wait 1", "tap btnPurpleTime(Clone)", "wait 2");
-		Assert.Null(GameObject.Find("HelpPowerOnFire"));
-		Assert.Null(gp.GetComponent<HelpPowerOnFire>());
+		Ended<HelpPowerOnFire>(gp);
 		Assert.Equal(0, gp.helpPowerOnFireStage);
 		Assert.Equal(coins, GameController.Coins);
 		Assert.Empty(Engine.Exceptions);
@@ -46,8 +45,7 @@ public partial class TutorialTests
 		Do("tap " + Cell(4, 3), "wait 1", "tap " + Cell(4, 3), "wait 1");
 		Assert.Equal("Great! Use rainbow balloons to clear many balloons at once.", Text("HelpMatch5/HelpBox1(Clone)/HelpText"));
 		Do("swipe 4 3 right", "wait 4");
-		Assert.Null(GameObject.Find("HelpMatch5"));
-		Assert.Null(gp.GetComponent<HelpMatch5>());
+		Ended<HelpMatch5>(gp);
 		Assert.Equal(0, gp.helpMatch5Stage);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -73,8 +71,7 @@ public partial class TutorialTests
 		Assert.Same(first, gp._BlockList[6][6]._Candy);
 		Assert.Same(second, gp._BlockList[2][2]._Candy);
 		Do("wait 1", "tap btnPurple(Clone)", "wait 2");
-		Assert.Null(GameObject.Find("HelpPowerSwap"));
-		Assert.Null(gp.GetComponent<HelpPowerSwap>());
+		Ended<HelpPowerSwap>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -92,8 +89,7 @@ public partial class TutorialTests
 		Do("tap " + Cell(6, 4));
 		Assert.Equal("3", gp._BlockList[6][4]._Candy.tag);
 		Do("wait 1");
-		Assert.Null(GameObject.Find("HelpPowerWrap"));
-		Assert.Null(gp.GetComponent<HelpPowerWrap>());
+		Ended<HelpPowerWrap>(gp);
 		Boot.Stop();
 
 		gp = Play("406");
@@ -104,8 +100,7 @@ public partial class TutorialTests
 		Do("tap " + Cell(4, 4));
 		Assert.Equal("27", gp._BlockList[4][4]._Candy.tag);
 		Do("wait 1");
-		Assert.Null(GameObject.Find("HelpPowerPlus"));
-		Assert.Null(gp.GetComponent<HelpPowerPlus>());
+		Ended<HelpPowerPlus>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -128,8 +123,7 @@ public partial class TutorialTests
 		Assert.Equal("3", gift.tag);
 		// the OK button grows in after a second
 		Do("wait 3", "tap btnPurple(Clone)", "wait 2");
-		Assert.Null(GameObject.Find("HelpSurprisePower"));
-		Assert.Null(gp.GetComponent<HelpSurprisePower>());
+		Ended<HelpSurprisePower>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -140,16 +134,14 @@ public partial class TutorialTests
 		Assert.Equal("This is the number of moves you have left.", Text("HelpMove/HelpBox(Clone)/HelpText"));
 		Assert.NotNull(GameObject.Find("HelpMove/Hand(Clone)"));
 		Do("tap btnPurple(Clone)", "wait 1");
-		Assert.Null(GameObject.Find("HelpMove"));
-		Assert.Null(gp.GetComponent<HelpMove>());
+		Ended<HelpMove>(gp);
 		Boot.Stop();
 
 		gp = Play("81");
 		Assert.StartsWith("Match          with same", Text("HelpMoveAdd/HelpBox1(Clone)/HelpText"));
 		// the OK button grows in after a second
 		Do("wait 2", "tap btnPurple(Clone)", "wait 1");
-		Assert.Null(GameObject.Find("HelpMoveAdd"));
-		Assert.Null(gp.GetComponent<HelpMoveAdd>());
+		Ended<HelpMoveAdd>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 

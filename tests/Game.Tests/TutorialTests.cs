@@ -52,6 +52,13 @@ public partial class TutorialTests : IDisposable
 		return go.GetComponent<TextMesh>().text;
 	}
 
+	// The tutorial has ended: its boxes are gone and the board no longer holds it.
+	static void Ended<T>(GamePlay gp) where T : Component
+	{
+		Assert.Null(GameObject.Find(typeof(T).Name));
+		Assert.Null(gp.GetComponent<T>());
+	}
+
 	public void Dispose()
 	{
 		Boot.Stop();
@@ -131,8 +138,7 @@ public partial class TutorialTests : IDisposable
 		Assert.Equal("Bombs are great for clearing tight spots.", Text("HelpMatchLT/HelpBox(Clone)/HelpText"));
 		TapOk();
 		Do("wait 2");
-		Assert.Null(GameObject.Find("HelpMatchLT"));
-		Assert.Null(gp.GetComponent<HelpMatchLT>());
+		Ended<HelpMatchLT>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -142,8 +148,7 @@ public partial class TutorialTests : IDisposable
 		GamePlay gp = Play("3");
 		Assert.Equal("Pop balloons on the jelly to clear it.", Text("HelpJelly/HelpBox2(Clone)/HelpText"));
 		Do("tap btnPurple(Clone)", "wait 1");
-		Assert.Null(GameObject.Find("HelpJelly"));
-		Assert.Null(gp.GetComponent<HelpJelly>());
+		Ended<HelpJelly>(gp);
 		Assert.NotNull(gp._BlockList[2][2]._Block.GetComponent<BoxCollider2D>());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -159,8 +164,7 @@ public partial class TutorialTests : IDisposable
 
 		GameObject gift = gp._BlockList[5][4]._Candy;
 		Do("tap " + Cell(5, 4), "wait 3");
-		Assert.Null(GameObject.Find("HelpPowerOpenGift"));
-		Assert.Null(gp.GetComponent<HelpPowerOpenGift>());
+		Ended<HelpPowerOpenGift>(gp);
 		Assert.NotNull(gift.transform.FindChild("fromGiftTear"));
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -173,8 +177,7 @@ public partial class TutorialTests : IDisposable
 		Do("swipe 1 1 down", "wait 6");
 		Assert.Equal("Match the key to open the lock of the same colour.", Text("HelpKeyLock/HelpBox1(Clone)/HelpText"));
 		Do("swipe 7 5 down", "wait 4");
-		Assert.Null(GameObject.Find("HelpKeyLock"));
-		Assert.Null(gp.GetComponent<HelpKeyLock>());
+		Ended<HelpKeyLock>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -215,8 +218,7 @@ public partial class TutorialTests : IDisposable
 		Do("swipe 5 1 left", "wait 5");
 		Assert.True(Shows("Beat the clown before you run out of moves."));
 		Do("tap btnPurple(Clone)", "wait 2");
-		Assert.Null(GameObject.Find("HelpBoss"));
-		Assert.Null(gp.GetComponent<HelpBoss>());
+		Ended<HelpBoss>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -256,8 +258,7 @@ public partial class TutorialTests : IDisposable
 		Assert.Equal("They make a giant blast that clears three rows and columns.", Text("HelpMatchStripeWrap/HelpBox(Clone)/HelpText"));
 		TapOk();
 		Do("wait 2");
-		Assert.Null(GameObject.Find("HelpMatchStripeWrap"));
-		Assert.Null(gp.GetComponent<HelpMatchStripeWrap>());
+		Ended<HelpMatchStripeWrap>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -267,8 +268,7 @@ public partial class TutorialTests : IDisposable
 		GamePlay gp = Play("37");
 		Assert.Equal("Pop the balloons next to the stone to break it.", Text("HelpVideo3/HelpBox2(Clone)/HelpText"));
 		Do("wait 3", "tap btnPurple(Clone)", "wait 1");
-		Assert.Null(GameObject.Find("HelpVideo3"));
-		Assert.Null(gp.GetComponent<HelpVideo3>());
+		Ended<HelpVideo3>(gp);
 		Assert.False(GameController.instance.isHelpOnScreen);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -312,8 +312,7 @@ public partial class TutorialTests : IDisposable
 		Do("swipe 2 1 left", "wait 6");
 		Assert.Equal("Match balloons next to the good beetle to collect its gift.", Text("HelpVideoPosBug/HelpBox5(Clone)/HelpText"));
 		Do("wait 8", "tap btnPurple(Clone)", "wait 2");
-		Assert.Null(GameObject.Find("HelpVideoPosBug"));
-		Assert.Null(gp.GetComponent<HelpVideoPosBug>());
+		Ended<HelpVideoPosBug>(gp);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
