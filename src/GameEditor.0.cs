@@ -568,7 +568,8 @@ public partial class GameEditor : MonoBehaviour {
 		}
 	}
 
-	// Same return to the block screen as the Menu button of the other windows.
+	// The Menu button of every editor window: back to the block screen, the other screen flags cleared, the
+	// scrolls and containers at their home positions (the candy scroll at x 10), the block screen's own values.
 	void BackToBlockScreen()
 	{
 		candyScreen = false;

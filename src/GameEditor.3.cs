@@ -125,12 +125,7 @@ public partial class GameEditor : MonoBehaviour {
 	     // Clearing personScreen closes this panel. blockScreen becomes the only screen flag that
 	     // is true.
 	     if (GUI.Button (new Rect(250,285, 80,20), "Menu")) {
-            candyScreen = false;blockScreen = true;moveCandyScreen = false; stickScreen = false; bugScreen = false;objectiveScreen = false;personScreen = false;
-            // The candy scroll is placed 10 units along x instead of at the origin. The later
-            // assignments set objectRoot and SelectedObjectText from their "1" fields.
-            blockScroll.transform.localPosition = new Vector3(0f,0f,0f);candyScroll.transform.localPosition = new Vector3(10f,0f,0f);
-			BlockContainer.transform.localPosition = new Vector3(0,0,0);CandyContainer.transform.localPosition = new Vector3(0,0,0); ExtraContainer.transform.localPosition = new Vector3(0,0,0);
-			layer = 256;objectRoot = objectRoot1;scrollLimit = 21f;SelectedObjectText = SelectedObjectText1;idsTxt.transform.localPosition = new Vector3(0f,0f,0f);
+            BackToBlockScreen();
 	     }
     }
 }

@@ -1339,36 +1339,7 @@ public partial class GameEditor : MonoBehaviour {
 		// GUI.Button returns true only on the pass that handles the click, so this block runs once
 		// per click and not on every redraw.
 		if (GUI.Button (new Rect (400, 300, 80, 20), "Menu")) {
-			// Exactly one screen flag ends up true (blockScreen) and all others are cleared. This
-			// includes bugScreen, which is what stops this window from being shown afterwards.
-			candyScreen = false;
-			blockScreen = true;
-			moveCandyScreen = false;
-			stickScreen = false;
-			bugScreen = false;
-			objectiveScreen = false;
-			personScreen= false;
-			// Moves the shared scroll and container objects back to their start positions, so the
-			// block screen does not open at whatever offset was last used.
-			blockScroll.transform.localPosition = new Vector3 (0, 0, 0);
-			// Unlike the other resets, the candy scroll goes back to x 10 instead of 0.
-			candyScroll.transform.localPosition = new Vector3 (10, 0, 0);
-			BlockContainer.transform.localPosition = new Vector3 (0, 0, 0);
-			CandyContainer.transform.localPosition = new Vector3 (0, 0, 0);
-			ExtraContainer.transform.localPosition = new Vector3 (0, 0, 0);
-			// The same value is written on every Menu click, whatever screen was active before.
-			layer = 256;
-			// Points the active objectRoot at objectRoot1. Later code that uses objectRoot then
-			// works on that root until another screen changes it.
-			objectRoot =objectRoot1;
-			// Written together with the block screen flag, so the block screen starts with this
-			// scroll limit.
-			scrollLimit = 21f;
-			// Points the active selected-object text at SelectedObjectText1, the same way
-			// objectRoot is pointed at objectRoot1 just above.
-			SelectedObjectText = SelectedObjectText1;
-			// Resets idsTxt to the local origin, as with the containers above.
-			idsTxt.transform.localPosition= new Vector3(0,0,0);
+			BackToBlockScreen();
 		}
 	}
 }

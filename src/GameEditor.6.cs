@@ -62,27 +62,7 @@ public partial class GameEditor : MonoBehaviour {
 		// container and id-text transforms are moved back to their home positions.
 		if(GUI.Button(new Rect(250, 285, 80, 20 ),"Menu"))
 		{
-			candyScreen = false;
-			blockScreen = true;
-			moveCandyScreen = false;
-			stickScreen = false;
-			bugScreen = false;
-			objectiveScreen = false;
-			personScreen = false;
-			blockScroll.transform.localPosition = new Vector3(0, 0, 0);
-			// candyScroll goes back to x=10, while every other transform here goes back to the
-			// origin.
-			candyScroll.transform.localPosition = new Vector3(10, 0, 0);
-			BlockContainer.transform.localPosition = new Vector3(0, 0, 0);
-			CandyContainer.transform.localPosition = new Vector3(0, 0, 0);
-			ExtraContainer.transform.localPosition = new Vector3(0, 0, 0);
-			// layer, objectRoot, scrollLimit and SelectedObjectText are set together with
-			// blockScreen, so the block screen starts with its own values for all four.
-			layer = 256;
-			objectRoot = objectRoot1;
-			scrollLimit = 21;
-			SelectedObjectText = SelectedObjectText1;
-			idsTxt.transform.localPosition = new Vector3(0, 0, 0);
+			BackToBlockScreen();
 		}
 	} 
 
@@ -472,23 +452,7 @@ public partial class GameEditor : MonoBehaviour {
 		// transforms and field values.
 		if(GUI.Button(new Rect(250, 285, 80, 20 ),"Menu"))
 		{
-			candyScreen = false;
-			blockScreen = true;
-			moveCandyScreen = false;
-			stickScreen = false;
-			bugScreen = false;
-			objectiveScreen = false;
-			personScreen = false;
-			blockScroll.transform.localPosition = new Vector3(0, 0, 0);
-			candyScroll.transform.localPosition = new Vector3(10, 0, 0);
-			BlockContainer.transform.localPosition = new Vector3(0, 0, 0);
-			CandyContainer.transform.localPosition = new Vector3(0, 0, 0);
-			ExtraContainer.transform.localPosition = new Vector3(0, 0, 0);
-			layer = 256;
-			objectRoot = objectRoot1;
-			scrollLimit = 21;
-			SelectedObjectText = SelectedObjectText1;
-			idsTxt.transform.localPosition = new Vector3(0, 0, 0);
+			BackToBlockScreen();
 		}
 	} 
 
