@@ -25,14 +25,6 @@ public class EconomyTests : IDisposable
 			Directory.Delete(dir, true);
 	}
 
-	static string Do(params string[] commands)
-	{
-		string output = "";
-		foreach (string command in commands)
-			output += Player.Do(command);
-		return output;
-	}
-
 	// A player who has pressed Play before, on a launch after the saved values that set() writes; ends on the map.
 	void OnTheMap(Action set = null)
 	{

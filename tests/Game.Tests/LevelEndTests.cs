@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -14,8 +13,6 @@ public class LevelEndTests : IDisposable
 {
 	readonly string dataDir = Path.Combine(Path.GetTempPath(), "levelend-" + Guid.NewGuid().ToString("N"));
 	readonly Dictionary<string, string> installed = new Dictionary<string, string>();
-
-	static string Here([CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
 
 	// Puts a board file in the game's Resources under a level's file name, keeping what was there.
 	void Install(string board, string levelFile)

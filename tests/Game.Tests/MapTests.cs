@@ -24,14 +24,6 @@ public class MapTests : IDisposable
 			Directory.Delete(dir, true);
 	}
 
-	static string Do(params string[] commands)
-	{
-		string output = "";
-		foreach (string command in commands)
-			output += Player.Do(command);
-		return output;
-	}
-
 	// A player who has reached the given level (earlier ones won with 3 stars) and has pressed Play before.
 	void BootAt(int level)
 	{

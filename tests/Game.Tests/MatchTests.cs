@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -28,13 +27,6 @@ public class MatchTests : IDisposable
 		gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
 		Settle();
 		Assert.Equal(7, gp._BlockList.Count);
-	}
-
-	// The level files: copied beside the tests if the project copies them, else beside this source file.
-	static string Levels([CallerFilePath] string path = "")
-	{
-		string copied = Path.Combine(AppContext.BaseDirectory, "Levels");
-		return Directory.Exists(copied) ? copied : Path.Combine(Path.GetDirectoryName(path), "Levels");
 	}
 
 	// Runs frames until the board takes a swipe again.

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -40,15 +39,6 @@ public class PowerTests : IDisposable
 			Engine.Step();
 	}
 
-	static string Here([CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
-
-	static string Do(params string[] commands)
-	{
-		string output = "";
-		foreach (string command in commands)
-			output += Player.Do(command);
-		return output;
-	}
 
 	static string Cell(int row, int col) { return "tap GamePlay/Board/_BlockRoot/" + row + "_" + col; }
 
@@ -231,7 +221,7 @@ public class PowerTests : IDisposable
 	[Fact]
 	public void P5_TheDartHitsTheBossInABossLevel()
 	{
-		File.Copy(Path.Combine(Here(), "Levels", "Level-930.xml"), Path.Combine(Engine.ResourcesRoot, "Xmls", "Levels", "Level-930.xml"), true);
+		File.Copy(Path.Combine(Levels(), "Level-930.xml"), Path.Combine(Engine.ResourcesRoot, "Xmls", "Levels", "Level-930.xml"), true);
 		// a player past level 362, where the dart comes
 		Play("930", () => GameDataManager.instance.setPowerStatus(5, 1));
 		Assert.True(gp.bossMode);

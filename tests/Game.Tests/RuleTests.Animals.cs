@@ -75,8 +75,9 @@ public partial class RuleTests
 
 	// The bee bomb (cross candy, tag 20): a good bug whose surprise is 72 leaves a cross of colour 6 where
 	// it was each time it moves (every move here). Matched in a line, the cross pops its diagonals. The
-	// jelly cells (the diagonal, row 6's 6s and the 7s that keep a move on the board) hold no plain candy,
-	// so the bug never lands there; the jelly the cross takes off its diagonal shows where it popped.
+	// jelly cells (the diagonal, row 6's 6s and the cells of the move that the 7s keep on the board) hold no
+	// plain candy, so the bug never lands there (on 6,2 it would take that move, and the board would be
+	// shuffled); the jelly the cross takes off its diagonal shows where it popped.
 	[Fact]
 	public void G13_TheBugLeavesABeeBombThatPopsItsDiagonals()
 	{

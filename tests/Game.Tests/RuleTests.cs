@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -36,12 +35,6 @@ public partial class RuleTests : IDisposable
 		process = gp.GetComponent<GameProcess>();
 		if (settle)
 			Settle();
-	}
-
-	static string Levels([CallerFilePath] string path = "")
-	{
-		string copied = Path.Combine(AppContext.BaseDirectory, "Levels");
-		return Directory.Exists(copied) ? copied : Path.Combine(Path.GetDirectoryName(path), "Levels");
 	}
 
 	// Runs frames until the board takes a swipe again.
@@ -336,9 +329,10 @@ public partial class RuleTests : IDisposable
 		Play("925");
 		GameObject[,] before = Board();
 		Move("2 2 down");
-		// row 3 and column 2 went: the other columns fell by one
+		// row 3 and column 2 went: the other columns fell by one (the top row has no cells in columns 2 and 5,
+		// so the refills can't line up into another special)
 		AssertRowCleared(before, 2);
-		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy.tag != "0"));
+		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy != null && b._Candy.tag != "0"));
 	}
 
 	[Fact]

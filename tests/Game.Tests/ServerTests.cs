@@ -107,5 +107,4 @@ public class ServerTests : IDisposable
 		}
 	}
 
-	static string Here([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
 }

@@ -18,14 +18,6 @@ public class SettingsTests : IDisposable
 			Directory.Delete(dir, true);
 	}
 
-	static string Do(params string[] commands)
-	{
-		string output = "";
-		foreach (string command in commands)
-			output += Player.Do(command);
-		return output;
-	}
-
 	// A player who has pressed Play before, at the map with its slider open.
 	void BootAtTheMap()
 	{

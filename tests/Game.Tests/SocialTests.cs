@@ -45,14 +45,6 @@ public class SocialTests : IDisposable
 		Boot.Start(dir);
 	}
 
-	static string Do(params string[] commands)
-	{
-		string output = "";
-		foreach (string command in commands)
-			output += Player.Do(command);
-		return output;
-	}
-
 	// Logs in from the main screen's Connect button and lets the sync with the server finish.
 	static void LogIn()
 	{
@@ -154,7 +146,6 @@ public class SocialTests : IDisposable
 		Assert.Contains("logEvent Social 3_Invite_Friends=Popup", FlurryAndroid.calls);
 	}
 	// The won board (LevelEnd/Win.xml, see LevelEndTests) stands in for level n's file while the level loads.
-	static string Here([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
 
 	// A player who has reached level n on the map (the levels before it done).
 	static void Reach(int n)

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -145,12 +144,6 @@ public partial class TutorialTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	static string TestLevel(string name, [CallerFilePath] string path = "")
-	{
-		string copied = Path.Combine(AppContext.BaseDirectory, "Levels", name);
-		return File.Exists(copied) ? copied : Path.Combine(Path.GetDirectoryName(path), "Levels", name);
-	}
-
 	// Level 2 won in English shows the sugar-crush box before the level-complete bonus (here on a board won
 	// in one move, with the in-level help off so that the L/T tutorial stays away).
 	[Fact]
@@ -160,7 +153,7 @@ public partial class TutorialTests
 		string saved = File.ReadAllText(level2);
 		try
 		{
-			File.Copy(TestLevel("Level-980.xml"), level2, true);
+			File.Copy(Path.Combine(Levels(), "Level-980.xml"), level2, true);
 			Constants.showHelp = false;
 			GamePlay gp = Play("2");
 			Do("swipe 2 2 down");

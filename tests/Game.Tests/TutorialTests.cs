@@ -11,14 +11,6 @@ public partial class TutorialTests : IDisposable
 {
 	readonly string dataDir = Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N"));
 
-	static string Do(params string[] commands)
-	{
-		string output = "";
-		foreach (string command in commands)
-			output += Player.Do(command);
-		return output;
-	}
-
 	// Runs frames (up to 15 simulated seconds) until the condition holds: the cascades after a move
 	// refill the board at random, so a box may come a little later.
 	static bool Until(Func<bool> done)
