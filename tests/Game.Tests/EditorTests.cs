@@ -115,6 +115,27 @@ public class EditorTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// L6: a creator build's start copies every bundled level beside the saved ones, and the game plays level 9 from its copy.
+	[Fact]
+	public void CopiesTheLevelsAndPlaysFromTheCopy()
+	{
+		Boot.Start(dir);
+		Boot.Run(1f);
+		Assert.True(File.Exists(Path.Combine(dir, "Level-420.xml")));
+		Assert.True(File.Exists(Path.Combine(dir, "Level-5_SP.xml")));
+		string copy = Path.Combine(dir, "Level-9.xml");
+		File.WriteAllText(copy, File.ReadAllText(copy).Replace("<NoOfMoves>25</NoOfMoves>", "<NoOfMoves>11</NoOfMoves>"));
+
+		Constants.showHelp = false;
+		Constants.LevelNo = "9";
+		PlayerPrefs.SetInt("isExtraMovesClaimed", 0);
+		GameController.instance.SpawnUIScreen("GamePlay");
+		GameController.instance.PushScreen("GamePlay");
+		Boot.Run(3f);
+		Assert.Contains("txt-moves text \"11\"", Player.Show());
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// No typed code unlocks the editor; "Ok, Thanks." leaves it for scene 0, whose bundle check then quits.
 	[Fact]
 	public void TheEditorStaysLocked()

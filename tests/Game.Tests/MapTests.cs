@@ -127,6 +127,83 @@ public class MapTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// Every level of the map has its level file: 8, 25 and 420 open from the map and play, and 420, won, ends the game.
+	[Fact]
+	public void M2_G1_EveryMapLevelPlaysAndWinningTheLastOneCompletesTheGame()
+	{
+		GamePlay gp = null;
+		foreach (int level in new[] { 8, 25, 420 })
+		{
+			Boot.Stop();
+			BootAt(level);
+			Constants.showHelp = false;
+			PlayerPrefs.SetInt("isExtraMovesClaimed", 0);
+			int episode = Mathf.CeilToInt(level / 15f);
+			Do("tap btn-Play", "wait 3", "tap Episode-Container-" + episode + "/EpisodeContainer/level-" + (level - (episode - 1) * 15), "wait 2");
+			Assert.Contains("txt-Title text \"Level " + level + "\"", Player.Show());
+			Do("tap btn-Play", "wait 4");
+			gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
+			Assert.Equal(25, gp.moveCounter);
+			Assert.Empty(Engine.Exceptions);
+		}
+
+		// 420 played on: each time the board takes a swipe, the player makes the lowest swap that lines up three
+		GameProcess process = gp.GetComponent<GameProcess>();
+		for (int move = 0; move < 25 && !process.levelResultCalled; move++)
+		{
+			for (float t = 0f; t < 15f && !gp.canBeSwiped() && !process.levelResultCalled; t += Engine.FrameTime)
+				Engine.Step();
+			string swipe = LineUp(gp);
+			Do(swipe == null ? "wait 3" : "swipe " + swipe, "wait 1");
+		}
+		GameObject popup = null;
+		for (float t = 0f; t < 30f && popup == null; t += Engine.FrameTime)
+		{
+			Engine.Step();
+			popup = GameObject.Find("p_enjoypopup");
+		}
+		Assert.NotNull(GameObject.Find("LevelComplete"));
+		Assert.Null(GameObject.Find("LevelComplete/PopUpBox/Buttons/btn-next"));
+		Assert.Equal("gamecomplete", popup.GetComponent<s_RateUs>().Location);
+		Assert.True(GameDataManager.instance.getlevelNode(420).Attribute("score").Value != "0");
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A swap of two neighbouring candies that lines up three of one colour, the lowest first, as "row col direction".
+	static string LineUp(GamePlay gp)
+	{
+		int rows = gp.TotalRowCount, cols = gp.TotalColumnCount;
+		string[,] colour = new string[rows, cols];
+		for (int r = 0; r < rows; r++)
+			for (int c = 0; c < cols; c++)
+				colour[r, c] = gp._BlockList[r][c]._Candy == null ? null : gp._BlockList[r][c]._Candy.name;
+		Func<int, int, int, int, int> run = (r, c, dr, dc) =>
+		{
+			int n = 0;
+			for (int i = r + dr, j = c + dc; i >= 0 && j >= 0 && i < rows && j < cols && colour[i, j] == colour[r, c]; i += dr, j += dc)
+				n++;
+			return n;
+		};
+		Func<int, int, bool> lined = (r, c) => colour[r, c] != null && (run(r, c, 0, 1) + run(r, c, 0, -1) >= 2 || run(r, c, 1, 0) + run(r, c, -1, 0) >= 2);
+		for (int r = rows - 1; r >= 0; r--)
+			for (int c = 0; c < cols; c++)
+				foreach (int[] d in new[] { new[] { 0, 1 }, new[] { -1, 0 } })
+				{
+					int r2 = r + d[0], c2 = c + d[1];
+					if (r2 < 0 || c2 >= cols || colour[r, c] == null || colour[r2, c2] == null)
+						continue;
+					string kept = colour[r, c];
+					colour[r, c] = colour[r2, c2];
+					colour[r2, c2] = kept;
+					bool lines = lined(r, c) || lined(r2, c2);
+					colour[r2, c2] = colour[r, c];
+					colour[r, c] = kept;
+					if (lines)
+						return r + " " + c + (d[0] == 0 ? " right" : " up");
+				}
+		return null;
+	}
+
 	[Fact]
 	public void M4_TheMarkerWalksToTheNewLevelAndItsStartScreenOpens()
 	{
