@@ -51,6 +51,9 @@ public static class Player
 			case "wait": Boot.Run(float.Parse(arg, CultureInfo.InvariantCulture)); return Errors(exceptions);
 			case "show": return Show();
 			case "turn": result = Turn(arg); break;
+			// the player leaves the app and comes back to it, as the OS tells the game
+			case "pause": Engine.ApplicationPause(true); break;
+			case "resume": Engine.ApplicationPause(false); break;
 			default: return "unknown command: " + a[0] + "\n";
 		}
 		if (result.Length == 0)

@@ -1,4 +1,4 @@
-// The console start: dotnet run --project host -- [--data DIR] [--scene0] [--creator] [--levels DIR] [--editor] [--country XX] [--notification id|TAG] [--reach N] [--update none|available|forced] [script]; commands from the script file or standard input.
+// The console start: dotnet run --project host -- [--data DIR] [--scene0] [--creator] [--levels DIR] [--editor] [--country XX] [--notification id|TAG] [--reach N] [--update none|available|forced] [--spotad] [script]; commands from the script file or standard input.
 using System;
 using System.IO;
 
@@ -29,9 +29,11 @@ public static class Program
 			// the creator level files (Level-N.xml) that the server stand-in serves at the code's level address
 			else if (args[i] == "--levels" && i + 1 < args.Length) levels = args[++i];
 			else if (args[i] == "--editor") atEditor = GameEditor.withCreator = true;
+			// the cross-promotion manager reports its banner ready (btn-spotad and the map's banner open it)
+			else if (args[i] == "--spotad") spotAdmanager.SpotAdStatus = 2;
 			else if (args[i].StartsWith("-"))
 			{
-				Console.Error.WriteLine("usage: host [--data DIR] [--scene0] [--creator] [--levels DIR] [--editor] [--country XX] [--notification id|TAG] [--reach N] [--update none|available|forced] [script]");
+				Console.Error.WriteLine("usage: host [--data DIR] [--scene0] [--creator] [--levels DIR] [--editor] [--country XX] [--notification id|TAG] [--reach N] [--update none|available|forced] [--spotad] [script]");
 				return 2;
 			}
 			else script = args[i];
@@ -74,7 +76,7 @@ public static class Program
 				Console.WriteLine("the game has quit");
 				return 0;
 			}
-			Console.WriteLine("scene " + UnityEngine.Application.loadedLevelName + " is running; commands: tap, drag, swipe, key, gui, type, wait, turn, show, quit");
+			Console.WriteLine("scene " + UnityEngine.Application.loadedLevelName + " is running; commands: tap, drag, swipe, key, gui, type, wait, turn, pause, resume, show, quit");
 			using (TextReader input = script == null ? Console.In : new StreamReader(script))
 				Player.Run(input, Console.Out);
 			Boot.Stop();

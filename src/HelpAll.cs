@@ -106,6 +106,54 @@ public partial class HelpAll : MonoBehaviour
 		SetLayerRecursively(btn_previous,9);
 		btn_previous.SetActive (false);
 	}
+	void EnableOkBtn(GameObject okBtn)
+	{
+		iTween.ScaleTo (okBtn, iTween.Hash ("x", btn_previous.transform.localScale.x, "y", btn_previous.transform.localScale.y, "time", 0.4f, "ignoretimescale", true));
+	}
+	void OnEnable()
+	{
+		Gesture.onTouchUpE += OnTouchUpEvent;
+		Gesture.onMouse1UpE += OnTouchUpEvent;
+	}
+	void OnDisable()
+	{
+		Gesture.onTouchUpE -= OnTouchUpEvent;
+		Gesture.onMouse1UpE -= OnTouchUpEvent;
+	}
+	void OnTouchUpEvent(Vector2 pos)
+	{
+		Ray ray = boardCam.ScreenPointToRay (pos);
+		RaycastHit2D hit = Physics2D.Raycast (ray.origin, ray.direction, 10, 1 << 9);
+		if (hit.collider == null || !GameController.instance.isTouchAvailable ())
+			return;
+		int next = counter;
+		if (hit.transform.name.Equals ("btnHelpNext(Clone)") && counter < helpAnimations.Length - 1)
+			next++;
+		else if (hit.transform.name.Equals ("btnHelpPrevious(Clone)") && counter > 0)
+			next--;
+		else
+			return;
+		GameController.instance.DisableTouchForDelay (0.6f);
+		GameController.instance.AddButtonTouchEffect (hit.transform, true);
+		StopCoroutine (helpAnimations [counter]);
+		// the stopped demo leaves its pieces: clear them as each demo does at its end
+		foreach (Transform child in circle1.transform) {
+			if (child.name.Contains ("(Clone)"))
+				Destroy (child.gameObject);
+			else if (child.name != "FrontBox")
+				child.gameObject.SetActive (false);
+		}
+		foreach (Transform child in helpRoot.transform) {
+			if (child.name.Contains ("Hand"))
+				Destroy (child.gameObject);
+		}
+		counter = next;
+		btn_previous.SetActive (counter > 0);
+		btn_next.SetActive (counter < helpAnimations.Length - 1);
+		StartCoroutine (helpAnimations [counter]);
+	}
+	// the demos in file order (HelpAll.cs, HelpAll.2.cs ... HelpAll.8.cs)
+	string[] helpAnimations = {"startMatch3Animation", "startMatch4Animation", "startTAnimation", "startLAnimation", "startColorAnimation", "startAnimation", "startJellyAnimation", "startWireAnimation", "startStickAnimation", "startLightAnimation"};
 	int temp=0, counter= 0;
 	IEnumerator startMatch3Animation()
 	{

@@ -222,7 +222,7 @@ public class MainScreen : MonoBehaviour
 
     private void AfterLoading()
     {
-        GameController.instance.OnCloseButtonPressed();
+        GameController.instance.OnCloseButtonPressed(true);
         if (PlayerPrefs.GetInt("firstLaunch_Regional", 0) == 0)
         {
             if (LocaleManager.instance.currentLocale != LocaleManager.Locales.EN)

@@ -139,8 +139,9 @@ public class Rescue : MonoBehaviour
 					remainingObjString += '_';
 				}
 			}
-			// Drops the trailing underscore, so this expects at least one active objective row.
-			remainingObjString = remainingObjString.Substring (0, remainingObjString.Length - 1);
+			// Drops the trailing underscore; a score-only level has no objective row.
+			if (remainingObjString.Length > 0)
+				remainingObjString = remainingObjString.Substring (0, remainingObjString.Length - 1);
 		}
 
 		setRescueData (new LevelRescueData (int.Parse (Constants.LevelNo), ccms.levelScore, 0, objList, remainingObjString));

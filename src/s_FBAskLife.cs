@@ -148,6 +148,14 @@ public class s_FBAskLife : MonoBehaviour
 		}
 	}
 
+	private void OnInviteClick ()
+	{
+		GameController.instance.OnCloseButtonPressed (true);
+		GameObject container = GameController.instance.SpawnPrefabFromResources ("Prefabs/Popups/p_FBInviteFriends", false);
+		container.GetComponent<s_FBInviteFriends> ().LoadInviteFriendsData (false);
+		GameController.instance.PushWindow (container);
+	}
+
 	private void OnClosePress ()
 	{
 		GameController.instance.OnCloseButtonPressed (true);

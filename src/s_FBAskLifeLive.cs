@@ -133,6 +133,13 @@ public class s_FBAskLifeLive : MonoBehaviour {
         }
     }
 
+    void OnInviteClick() {
+        GameController.instance.OnCloseButtonPressed( true );
+        GameObject container = GameController.instance.SpawnPrefabFromResources( "Prefabs/Popups/p_FBInviteFriends", false );
+        container.GetComponent<s_FBInviteFriends>().LoadInviteFriendsData( false );
+        GameController.instance.PushWindow( container );
+    }
+
     void OnClosePress() {
         GameController.instance.OnCloseButtonPressed( true );
     }

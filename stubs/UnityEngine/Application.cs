@@ -121,7 +121,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		static float s_Time;
-		static float s_Realtime;
+		static double s_Realtime;
 		static float s_LevelLoadTime;
 		static float s_DeltaTime;
 		static int s_FrameCount;
@@ -130,7 +130,7 @@ namespace UnityEngine
 		public static float time { get { return s_Time; } }
 		public static float deltaTime { get { return s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float realtimeSinceStartup { get { return s_Realtime; } }
+		public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
 		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;
@@ -144,7 +144,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_Time = s_Realtime = s_LevelLoadTime = 0f;
+			s_Realtime = s_Time = s_LevelLoadTime = 0f;
 			s_DeltaTime = 0f;
 			s_FrameCount = 0;
 			s_TimeScale = 1f;

@@ -365,7 +365,7 @@ namespace UnityEngine
 				KillCoroutines(mb);
 			}
 			foreach (Transform child in go.m_Transform.m_Children.ToArray())
-				if (child.m_GameObject.m_ActiveSelf) DeactivateTree(child.m_GameObject);
+				DeactivateTree(child.m_GameObject);
 		}
 
 		static void RunStarts()

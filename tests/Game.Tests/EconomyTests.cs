@@ -120,21 +120,28 @@ public class EconomyTests : IDisposable
 		Assert.Equal("R$ 3.86", Text(Buy50 + "/txt-price"));
 	}
 
-	// Lives: one is spent per level; the next comes 30 minutes after the saved time, counted down on simulated time.
+	// Lives: one is spent per level; the next comes 30 minutes after the saved time, or after the Play that spent it, counted down on simulated time.
 	[Fact]
 	public void C7_ALifeComesBackWhenTheCountdownEnds()
 	{
-		OnTheMap(() =>
+		Launch(31, () =>
 		{
-			PlayerPrefs.SetInt("Energy", 3);
+			PlayerPrefs.SetInt("Energy", 4);
 			PlayerPrefs.SetString("LocalTime", DateTime.Now.AddSeconds(-(30 * 60 - 20)).ToBinary().ToString());
 		});
-		Assert.Equal("3", Text("EnergyRoot/txt-count"));
+		Do("tap btn-Play", "wait 2");
+		Assert.Equal("4", Text("EnergyRoot/txt-count"));
 		Assert.StartsWith("00:1", Text("EnergyRoot/normalEnergy/txt-timer"));
 		Do("wait 25");
-		Assert.Equal(4, s_Energy.Energy);
+		Assert.Equal("5", Text("EnergyRoot/txt-count"));
+		Assert.Equal("Full", Text("EnergyRoot/normalEnergy/txt-timer"));
+		Do("tap Episode-Container-3/EpisodeContainer/level-1", "wait 2", "tap btn-Play", "wait 2", "tap btn-Pause", "wait 1", "tap btn-menu", "wait 1", "tap btn-yes", "wait 3");
 		Assert.Equal("4", Text("EnergyRoot/txt-count"));
 		Assert.StartsWith("29:", Text("EnergyRoot/normalEnergy/txt-timer"));
+		Do("wait 1800");
+		Assert.Equal("5", Text("EnergyRoot/txt-count"));
+		Assert.Equal("Full", Text("EnergyRoot/normalEnergy/txt-timer"));
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// No lives: 10 coins refill them and the "lives refilled" popup follows; without coins the shop opens instead.

@@ -7,7 +7,8 @@ using Xunit;
 // The end of a level, played through the game's own handlers: the board files beside this one
 // (LevelEnd/) stand in for the level being played. Win.xml makes a line with one swap and reaches its
 // target; OutOfMoves.xml has one move, a target that one swap can't reach and an order of a colour that neither
-// the board nor the refills hold (so what is left of it never depends on the refill).
+// the board nor the refills hold (so what is left of it never depends on the refill); ScoreOutOfMoves.xml is the same
+// without the order.
 [Collection("Engine")]
 public class LevelEndTests : IDisposable
 {
@@ -201,7 +202,7 @@ public class LevelEndTests : IDisposable
 	{
 		Boot.Start(dataDir);
 		Reach(8);
-		StartLevel("8", "OutOfMoves.xml");
+		StartLevel("8", "ScoreOutOfMoves.xml");
 		Player.Do("swipe 2 2 down");
 		Assert.NotNull(RunUntil("Rescue", 30f, 1f));
 		GameController.Coins = 11;
@@ -210,6 +211,11 @@ public class LevelEndTests : IDisposable
 		Assert.NotNull(GameObject.Find("ShopScreen"));
 		Assert.Equal(11, GameController.Coins);
 		Assert.Null(GameObject.Find("LevelFailed"));
+
+		// closed, the shop gives the rescue back
+		Do("wait 1", "tap btn-close-shop", "wait 1");
+		Assert.Null(GameObject.Find("ShopScreen"));
+		Assert.Contains("btn-rescue", Player.Show());
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -329,7 +329,14 @@ public class MapTests : IDisposable
 		Do("wait 3");
 		Assert.Contains("btn_HIN", Player.Show());
 		Assert.NotNull(GameObject.Find("p_selectlanguage_ind_new"));
+		Assert.Null(GameObject.Find("LoadingBar_ind"));
 		Assert.Equal(1, PlayerPrefs.GetInt("firstLaunch_Regional"));
+
+		// the store answered in rupees: the next launch is regional too
+		Boot.Stop();
+		Boot.Start(dir);
+		Assert.Equal("in", PlayerPrefs.GetString("inappdetectedCountryCode"));
+		Assert.True(Constants.instance.isRegionalLanugageEnabled);
 	}
 
 	[Fact]

@@ -93,6 +93,14 @@ public partial class TutorialTests : IDisposable
 		Do("tap btn-Play", "wait 2", "tap btn-slider", "wait 1", "tap btn-Help", "wait 4");
 		Assert.NotNull(GameObject.Find("Cameras").GetComponent<HelpAll>());
 		Assert.Equal("Watch how it works.", Text("HelpAll/HelpBox4(Clone)/HelpText"));
+		Assert.Null(GameObject.Find("HelpAll/btnHelpPrevious(Clone)"));
+
+		// Next moves on to the second demo and brings Previous, which goes back to the first
+		Do("tap HelpAll/btnHelpNext(Clone)", "wait 1");
+		Assert.Equal("Match 4 balloons in a row.", Text("HelpAll/HelpBox4(Clone)/HelpText"));
+		Do("tap HelpAll/btnHelpPrevious(Clone)", "wait 1");
+		Assert.Equal("Watch how it works.", Text("HelpAll/HelpBox4(Clone)/HelpText"));
+		Assert.Null(GameObject.Find("HelpAll/btnHelpPrevious(Clone)"));
 
 		Do("key Escape", "wait 1");
 		Assert.Null(GameObject.Find("HelpAll"));

@@ -88,7 +88,8 @@ public static class GoogleIAB
 		PluginCallbacks.Later(GoogleIABManager.BillingSupported);
 	}
 
-	// Answers with the owned items and, for each known sku, the price written in the game's product list.
+	// Answers with the owned items and, for each known sku, the price written in the game's product list, in the
+	// currency of the device's country (the device stand-in's getCountryCode), as the store does on a phone.
 	public static void queryInventory(string[] skus)
 	{
 		List<GooglePurchase> purchases = new List<GooglePurchase>(owned.Values);
@@ -97,7 +98,7 @@ public static class GoogleIAB
 		foreach (string sku in skus)
 		{
 			if (prices.ContainsKey(sku))
-				infos.Add(new GoogleSkuInfo { productId = sku, price = prices[sku], priceCurrencyCode = "USD" });
+				infos.Add(new GoogleSkuInfo { productId = sku, price = prices[sku], priceCurrencyCode = Currency() });
 		}
 		PluginCallbacks.Later(() => GoogleIABManager.QueryInventorySucceeded(purchases, infos));
 	}
@@ -145,6 +146,19 @@ public static class GoogleIAB
 	{
 		foreach (string sku in skus)
 			consumeProduct(sku);
+	}
+
+	static string Currency()
+	{
+		object country;
+		Engine.AndroidReturns.TryGetValue("getCountryCode", out country);
+		switch (("" + country).ToUpperInvariant())
+		{
+			case "IN": return "INR";
+			case "CN": return "CNY";
+			case "VN": return "VND";
+			default: return "USD";
+		}
 	}
 
 	static Dictionary<string, string> ListedPrices()
