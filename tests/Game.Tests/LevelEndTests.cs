@@ -52,15 +52,6 @@ public class LevelEndTests : IDisposable
 		GameController.LastUnlockedLevel = n;
 	}
 
-	// Runs frames until the object is there (and then a little more), or the time is up.
-	static GameObject RunUntil(string name, float seconds = 30f, float after = 0f)
-	{
-		for (float t = 0f; t < seconds && GameObject.Find(name) == null; t += Engine.FrameTime)
-			Engine.Step();
-		Boot.Run(after);
-		return GameObject.Find(name);
-	}
-
 	static string Text(string path)
 	{
 		GameObject go = GameObject.Find(path);

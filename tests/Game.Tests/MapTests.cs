@@ -42,11 +42,13 @@ public class MapTests : IDisposable
 		PlayerPrefs.SetInt("LastUnlockedEpisod", Mathf.CeilToInt(level / 15f));
 	}
 
-	static GameObject Level(int level)
+	static string LevelPath(int level)
 	{
 		int episode = Mathf.CeilToInt(level / 15f);
-		return GameObject.Find("EpisodeContent/Episode-Container-" + episode + "/EpisodeContainer/level-" + (level - (episode - 1) * 15));
+		return "EpisodeContent/Episode-Container-" + episode + "/EpisodeContainer/level-" + (level - (episode - 1) * 15);
 	}
+
+	static GameObject Level(int level) { return GameObject.Find(LevelPath(level)); }
 
 	[Fact]
 	public void S5_PlayOnTheFirstRunStartsLevelOneAndSpendsALife()
@@ -138,8 +140,7 @@ public class MapTests : IDisposable
 			BootAt(level);
 			Constants.showHelp = false;
 			PlayerPrefs.SetInt("isExtraMovesClaimed", 0);
-			int episode = Mathf.CeilToInt(level / 15f);
-			Do("tap btn-Play", "wait 3", "tap Episode-Container-" + episode + "/EpisodeContainer/level-" + (level - (episode - 1) * 15), "wait 2");
+			Do("tap btn-Play", "wait 3", "tap " + LevelPath(level), "wait 2");
 			Assert.Contains("txt-Title text \"Level " + level + "\"", Player.Show());
 			Do("tap btn-Play", "wait 4");
 			gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
@@ -156,12 +157,7 @@ public class MapTests : IDisposable
 			string swipe = LineUp(gp);
 			Do(swipe == null ? "wait 3" : "swipe " + swipe, "wait 1");
 		}
-		GameObject popup = null;
-		for (float t = 0f; t < 30f && popup == null; t += Engine.FrameTime)
-		{
-			Engine.Step();
-			popup = GameObject.Find("p_enjoypopup");
-		}
+		GameObject popup = RunUntil("p_enjoypopup");
 		Assert.NotNull(GameObject.Find("LevelComplete"));
 		Assert.Null(GameObject.Find("LevelComplete/PopUpBox/Buttons/btn-next"));
 		Assert.Equal("gamecomplete", popup.GetComponent<s_RateUs>().Location);

@@ -253,13 +253,7 @@ public partial class RuleTests : IDisposable
 
 		// a board of fixed colours with no move: the game says so and shuffles it
 		Play("928", 0, false);
-		GameObject said = null;
-		for (float t = 0f; t < 6f && said == null; t += Engine.FrameTime)
-		{
-			Engine.Step();
-			said = GameObject.Find("noPossibleMove_en(Clone)");
-		}
-		Assert.NotNull(said);
+		Assert.NotNull(RunUntil("noPossibleMove_en(Clone)", 6f));
 		Assert.False(gp.canBeSwiped());
 		// the shuffle itself is random: lines it makes cascade (and a board left with no move is shuffled again) before the
 		// board takes a swipe, so wait (up to 20 simulated seconds) for the board to be back

@@ -199,10 +199,7 @@ public class SocialTests : IDisposable
 		Reach(n + 1);
 		StartLevel(n, board);
 		Do("swipe 2 2 down");
-		for (float t = 0f; t < 30f && GameObject.Find("LevelComplete") == null; t += Engine.FrameTime)
-			Engine.Step();
-		Boot.Run(8f);
-		return GameObject.Find("LevelComplete");
+		return RunUntil("LevelComplete", 30f, 8f);
 	}
 
 	[Fact]

@@ -1,8 +1,9 @@
 global using static TestHelpers;
 using System.IO;
 using System.Runtime.CompilerServices;
+using UnityEngine;
 
-// What the test classes share: the player's commands given in a row, and the folder of the test sources,
+// What the test classes share: the player's commands given in a row, running until an object is there, and the folder of the test sources,
 // beside which the test levels (Levels/) and boards lie.
 static class TestHelpers
 {
@@ -12,6 +13,15 @@ static class TestHelpers
 		foreach (string command in commands)
 			output += Player.Do(command);
 		return output;
+	}
+
+	// Runs frames until the object is there (and then a little more), or the time is up.
+	public static GameObject RunUntil(string name, float seconds = 30f, float after = 0f)
+	{
+		for (float t = 0f; t < seconds && GameObject.Find(name) == null; t += Engine.FrameTime)
+			Engine.Step();
+		Boot.Run(after);
+		return GameObject.Find(name);
 	}
 
 	public static string Here([CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }

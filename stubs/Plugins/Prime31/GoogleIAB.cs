@@ -95,10 +95,11 @@ public static class GoogleIAB
 		List<GooglePurchase> purchases = new List<GooglePurchase>(owned.Values);
 		List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
 		Dictionary<string, string> prices = ListedPrices();
+		string currency = Currency();
 		foreach (string sku in skus)
 		{
 			if (prices.ContainsKey(sku))
-				infos.Add(new GoogleSkuInfo { productId = sku, price = prices[sku], priceCurrencyCode = Currency() });
+				infos.Add(new GoogleSkuInfo { productId = sku, price = prices[sku], priceCurrencyCode = currency });
 		}
 		PluginCallbacks.Later(() => GoogleIABManager.QueryInventorySucceeded(purchases, infos));
 	}
