@@ -1,4 +1,4 @@
-// Stands in for the game's Facebook boundary FBManager: local users from FBLocalUsers.xml, app requests kept in memory for the whole process, dialogs that succeed.
+// Stands in for the game's Facebook boundary FBManager: local users from FBLocalUsers.xml, app requests kept in FBAppRequests.xml beside it for every later run, dialogs that succeed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,12 +16,6 @@ public class FBManager
 		public bool appUser;
 	}
 
-	class SentRequest
-	{
-		public string to;
-		public AppRequestsClass request;
-	}
-
 	// Which local user signs in next; from FB_LOCAL_USER or set by the host/tests. Empty means the first user of the file.
 	public static string LocalUserId = Environment.GetEnvironmentVariable("FB_LOCAL_USER");
 
@@ -31,8 +25,6 @@ public class FBManager
 	// Posts, scores and events, for tests to read.
 	public static readonly List<string> calls = new List<string>();
 
-	static readonly List<SentRequest> requests = new List<SentRequest>();
-	static int requestCount;
 	static List<LocalUser> users;
 
 	public bool haveReadFriendPermission;
@@ -57,6 +49,22 @@ public class FBManager
 			}
 			return users;
 		}
+	}
+
+	// Facebook's side of the app requests: a file beside the users' file, so a later run of the game finds what an earlier one sent.
+	static string RequestsFile
+	{
+		get { return Path.Combine(Path.GetDirectoryName(UsersFile), "FBAppRequests.xml"); }
+	}
+
+	static XDocument LoadRequests()
+	{
+		return File.Exists(RequestsFile) ? XDocument.Load(RequestsFile) : new XDocument(new XElement("requests", new XAttribute("count", 0)));
+	}
+
+	static AppRequestsClass Read(XElement r)
+	{
+		return new AppRequestsClass { reqId = (string)r.Attribute("reqId"), senderUid = (string)r.Attribute("senderUid"), senderName = (string)r.Attribute("senderName"), data = (string)r.Attribute("data"), message = (string)r.Attribute("message"), createdTime = (string)r.Attribute("createdTime") };
 	}
 
 	static LocalUser CurrentUser
@@ -149,7 +157,7 @@ public class FBManager
 	public void GetAppRequests(Action<List<AppRequestsClass>> callback)
 	{
 		LocalUser me = CurrentUser;
-		List<AppRequestsClass> mine = me == null ? new List<AppRequestsClass>() : requests.FindAll(r => r.to == me.id).Select(r => r.request).ToList();
+		List<AppRequestsClass> mine = me == null ? new List<AppRequestsClass>() : LoadRequests().Root.Elements("request").Where(r => (string)r.Attribute("to") == me.id).Select(Read).ToList();
 		PluginCallbacks.Later(() => callback(mine));
 	}
 
@@ -164,18 +172,16 @@ public class FBManager
 		recipients = recipients.FindAll(id => me != null && Users.Exists(u => u.id == id && u.id != me.id));
 		if (recipients.Count > 0)
 		{
-			requestCount++;
+			XDocument requests = LoadRequests();
+			int requestCount = (int)requests.Root.Attribute("count") + 1;
+			requests.Root.SetAttributeValue("count", requestCount);
 			foreach (string id in recipients)
 			{
-				AppRequestsClass request = new AppRequestsClass();
-				request.reqId = requestCount + "_" + id;
-				request.senderUid = me.id;
-				request.senderName = me.name;
-				request.data = data;
-				request.message = message;
-				request.createdTime = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss") + "+0000";
-				requests.Add(new SentRequest { to = id, request = request });
+				requests.Root.Add(new XElement("request", new XAttribute("to", id), new XAttribute("reqId", requestCount + "_" + id),
+					new XAttribute("senderUid", me.id), new XAttribute("senderName", me.name), new XAttribute("data", data ?? string.Empty),
+					new XAttribute("message", message ?? string.Empty), new XAttribute("createdTime", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss") + "+0000")));
 			}
+			requests.Save(RequestsFile);
 		}
 		string[] sentTo = recipients.ToArray();
 		PluginCallbacks.Later(() => callback(sentTo.Length > 0, sentTo));
@@ -184,12 +190,14 @@ public class FBManager
 	// Forgets every app request: each test starts with Facebook's side empty, as it starts with a new game server.
 	public static void ClearRequests()
 	{
-		requests.Clear();
+		File.Delete(RequestsFile);
 	}
 
 	public void DeleteRequests(string requestId)
 	{
-		requests.RemoveAll(r => r.request.reqId == requestId);
+		XDocument requests = LoadRequests();
+		requests.Root.Elements("request").Where(r => (string)r.Attribute("reqId") == requestId).Remove();
+		requests.Save(RequestsFile);
 	}
 
 	public void SetScore(int score, Action<bool> callback)
