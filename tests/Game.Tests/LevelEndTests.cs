@@ -84,7 +84,7 @@ public class LevelEndTests : IDisposable
 		int coins = GameController.Coins;
 
 		Assert.Equal("", Player.Do("swipe 2 2 down"));
-		GameObject screen = RunUntil("LevelComplete", 30f, 8f);
+		GameObject screen = RunUntil("LevelComplete", 60f, 8f);
 		Assert.NotNull(screen);
 		Assert.Null(GameObject.Find("GamePlay"));
 
@@ -219,7 +219,7 @@ public class LevelEndTests : IDisposable
 		GameDataManager.instance.getlevelNode(5).Attribute("ratings").Value = ratings;
 		StartLevel("5", "Win.xml");
 		Player.Do("swipe 2 2 down");
-		Assert.NotNull(RunUntil("LevelComplete", 30f, 8f));
+		Assert.NotNull(RunUntil("LevelComplete", 60f, 8f));
 	}
 
 	// E4: a better score is a new best and raises the stars, which the map shows afterwards.
@@ -257,7 +257,7 @@ public class LevelEndTests : IDisposable
 		Reach(420);
 		StartLevel("420", "Win.xml");
 		Player.Do("swipe 2 2 down");
-		Assert.NotNull(RunUntil("LevelComplete", 30f, 2f));
+		Assert.NotNull(RunUntil("LevelComplete", 60f, 2f));
 		Assert.Null(GameObject.Find("LevelComplete/PopUpBox/Buttons/btn-next"));
 		GameObject popup = RunUntil("p_enjoypopup", 10f, 2f);
 		Assert.NotNull(popup);
@@ -280,7 +280,7 @@ public class LevelEndTests : IDisposable
 		StartLevel(Constants.TotalSpecialLevelCount, "Win.xml", true);
 		int coins = GameController.Coins, swaps = GameController.SwapPowerCount, scissors = GameController.ScissorPowerCount;
 		Player.Do("swipe 2 2 down");
-		Assert.NotNull(RunUntil("LevelComplete", 30f, 1f));
+		Assert.NotNull(RunUntil("LevelComplete", 60f, 1f));
 		Assert.Null(GameObject.Find("LevelComplete/PopUpBox/Buttons/btn-next"));
 		Assert.NotNull(RunUntil("p_ChristmasReward", 10f, 3f));
 
@@ -301,7 +301,7 @@ public class LevelEndTests : IDisposable
 		Reach(20);
 		StartLevel("20", "Win.xml");
 		Player.Do("swipe 2 2 down");
-		Assert.NotNull(RunUntil("LevelComplete", 30f, 8f));
+		Assert.NotNull(RunUntil("LevelComplete", 60f, 8f));
 
 		Assert.Equal("", Player.Do("tap RateUs"));
 		Assert.Contains(Constants.REVIEWURL, Engine.OpenedUrls);

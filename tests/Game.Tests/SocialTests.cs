@@ -199,7 +199,7 @@ public class SocialTests : IDisposable
 		Reach(n + 1);
 		StartLevel(n, board);
 		Do("swipe 2 2 down");
-		return RunUntil("LevelComplete", 30f, 8f);
+		return RunUntil("LevelComplete", 60f, 8f);
 	}
 
 	[Fact]

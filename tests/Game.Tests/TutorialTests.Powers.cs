@@ -163,7 +163,8 @@ public partial class TutorialTests
 			Do("wait 2", "tap btnPurple(Clone)", "wait 1");
 			Assert.Null(GameObject.Find("HelpSugerCrush"));
 			Assert.True(gp.sugerCrushHelpDone);
-			Assert.True(Until(() => GameObject.Find("LevelComplete") != null));
+			// the last move's powers go off, and their cascades on a random refill can run for half a minute
+			Assert.NotNull(RunUntil("LevelComplete", 60f));
 			Assert.Empty(Engine.Exceptions);
 		}
 		finally
