@@ -26,6 +26,7 @@ public class MatchTests : IDisposable
 		GameController.instance.DespawnUIScreen(GameObject.Find("MainScreen").transform);
 		gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
 		Settle();
+		SameRefills(gp);
 		Assert.Equal(7, gp._BlockList.Count);
 	}
 

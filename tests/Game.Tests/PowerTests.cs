@@ -29,6 +29,7 @@ public class PowerTests : IDisposable
 		GameController.instance.DespawnUIScreen(GameObject.Find("MainScreen").transform);
 		gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
 		Settle();
+		SameRefills(gp);
 	}
 
 	// Runs frames until the board takes a swipe again.

@@ -35,6 +35,7 @@ public partial class RuleTests : IDisposable
 		process = gp.GetComponent<GameProcess>();
 		if (settle)
 			Settle();
+		SameRefills(gp);
 	}
 
 	// Runs frames until the board takes a swipe again.

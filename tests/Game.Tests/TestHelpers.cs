@@ -24,6 +24,13 @@ static class TestHelpers
 		return GameObject.Find(name);
 	}
 
+	// The game deals new candies from a pool that it shuffles, unseeded, as a level starts. Put back in one order,
+	// a run seeded with Random.InitState deals the same ones each time.
+	public static void SameRefills(GamePlay gp)
+	{
+		gp._GarbageList.Sort((a, b) => a.name != b.name ? string.CompareOrdinal(a.name, b.name) : a.GetInstanceID().CompareTo(b.GetInstanceID()));
+	}
+
 	public static string Here([CallerFilePath] string path = "") { return Path.GetDirectoryName(path); }
 
 	public static string Levels() { return Path.Combine(Here(), "Levels"); }

@@ -64,6 +64,7 @@ public partial class TutorialTests : IDisposable
 		Boot.Start(dataDir);
 		UnityEngine.Random.InitState(7);
 		Do("tap btn-Play", "wait 4");
+		SameRefills(GameObject.Find("GamePlay").GetComponent<GamePlay>());
 		Assert.Equal("1", Constants.LevelNo);
 		Assert.Equal("Swap two neighbouring balloons to make a line of 3 of the same colour.", Text("HelpMatch3/HelpBox1(Clone)/HelpText"));
 		Assert.NotNull(GameObject.Find("HelpMatch3/Hand(Clone)"));
@@ -118,7 +119,9 @@ public partial class TutorialTests : IDisposable
 		GameController.instance.PushScreen("GamePlay");
 		GameController.instance.DespawnUIScreen(GameObject.Find("MainScreen").transform);
 		Do("wait 3");
-		return GameObject.Find("GamePlay").GetComponent<GamePlay>();
+		GamePlay gp = GameObject.Find("GamePlay").GetComponent<GamePlay>();
+		SameRefills(gp);
+		return gp;
 	}
 
 	static string Cell(int row, int col) { return "GamePlay/Board/_BlockRoot/" + row + "_" + col; }
