@@ -40,7 +40,7 @@ public class Display_Leaderborad : MonoBehaviour
 			tran_Leaderboard.FindChild ("Data_container").gameObject.SetActive (false);
 
 			Remove_All_Object ();
-			tran_Leaderboard.FindChild ("Dafault_container/txt-score").GetComponent<TextMesh> ().text = CurrentLevelScore.ToString ("##,#", CultureInfo.InvariantCulture);
+			tran_Leaderboard.FindChild ("Dafault_container/txt-score").GetComponent<TextMesh> ().text = CurrentLevelScore.ToString ("#,0", CultureInfo.InvariantCulture);
 			Invoke ("StartLeaderBoardAnimation", 0.001f);
 		} else {
 			this.gameObject.SetActive (false);
