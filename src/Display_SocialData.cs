@@ -103,6 +103,7 @@ public class Display_SocialData : MonoBehaviour
 	/// one real second before allowing per-friend taps.
 	/// </summary>
 	IEnumerator RestData(){
+		isTouchAvailable = false;
 		if(transform.GetComponent<UIAspectUpdator>() != null)
 		{
 			transform.GetComponent<UIAspectUpdator>().enabled = false;
@@ -405,7 +406,7 @@ public class Display_SocialData : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Sends a single invite. The index from the button name selects the id in lstInviteFriendData,
+	/// Sends a single invite. The index from the button name selects the friend in lstFriendSort,
 	/// and the message uses the first word of MeName.
 	/// </summary>
 	void OnInviteButtonClick()
@@ -417,7 +418,7 @@ public class Display_SocialData : MonoBehaviour
 		List<string> filters = new List<string>();
 		// A name like btn_invite_4 splits on '_' into btn, invite, 4, so element 2 is the index 4.
 		int FacebookIndex = int.Parse (HitTransform.name.Split ('_') [2]);
-		invites.Add(FacebookHelper.instance.lstInviteFriendData[FacebookIndex].id);
+		invites.Add(lstFriendSort[FacebookIndex].friendUid);
 		FacebookHelper.instance.SendAppRequest(title, message, invites, "invite", string.Empty,filters,InviteFriend_Callback);
 		filters.Clear ();
 		filters = null;
