@@ -134,7 +134,7 @@ public class FB_LevelsUpdateManager : MonoBehaviour
 
             int playingIndex = FacebookHelper.instance.lstServerFriendData.FindIndex((FacebookHelper.ServerFriendsData f) => f.id == FacebookHelper.instance.MeId);
             int PlayingLastLevelIndex = FacebookHelper.instance.lstPlayingFriendLevelData.FindIndex((FacebookHelper.PlayingFriendsLevelData f) => f.id == FacebookHelper.instance.MeId && f.level == LastLevel - 1);
-            if (PlayingLastLevelIndex > 0)
+            if (PlayingLastLevelIndex >= 0)
             {
                 int playedLevelScore = FacebookHelper.instance.lstPlayingFriendLevelData[PlayingLastLevelIndex].score;
                 if (playedLevelScore > 0)
@@ -221,6 +221,7 @@ public class FB_LevelsUpdateManager : MonoBehaviour
     {
         if (WifiLoadingBar == null)
         {
+            CancelInvoke("DisableWifiLoading");
             Invoke("DisableWifiLoading", 50.0f);
             WifiLoadingBar = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/WifiLoadingBar", true);
             iTween.RotateTo(WifiLoadingBar.transform.FindChild("img-loading").gameObject,
