@@ -110,6 +110,7 @@ public class FB_Login : MonoBehaviour {
 		if(GameController.instance.isInternetAvailable())
 		{
 			// A failed login only removes the loading bar and leaves the popup open.
+			StartLoadingIndicator();
 			FacebookHelper.instance.Login((bool IsUserLogedIn) => {
 				StopLoadingIndicator();
 				if(IsUserLogedIn) {
