@@ -256,7 +256,7 @@ public class FB_MessageBox : MonoBehaviour
 	private IEnumerator Facebook_EmailLoading()
 	{
 		
-		if (FacebookHelper.instance.lstappRequestsData.Count < 0)
+		if (FacebookHelper.instance.lstappRequestsData.Count <= 0)
 		{
 			FacebookHelper.instance.CheckAppRequest(null);
 			yield return new WaitForSeconds(2f);
@@ -397,6 +397,7 @@ public class FB_MessageBox : MonoBehaviour
 	private void Facebook_BtnClickMessage(GameObject hit)
 	{
 		int id = System.Int32.Parse(hit.transform.name.Split('_')[2]);
+		isTap = true;
 
 		if (FacebookHelper.instance.isUserLoggedIn()) {
 
