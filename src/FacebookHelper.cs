@@ -307,6 +307,7 @@ public class FacebookHelper : MonoBehaviour
         {
             if (!isLoggedIn && !isCheckFirstTime && PlayerPrefs.GetInt("isUserLoggedin", 0) == 1)
             {
+                isCheckFirstTime = true;
                 Invoke("CheckAfterSomeTime", 1);                          // RecallCheckTime to cather initialize with user login
             }
             else
@@ -943,6 +944,7 @@ public class FacebookHelper : MonoBehaviour
 
     public IEnumerator fetchServerImageAtUrl()
     {
+        bool anyLoaded = false;
         for (int i = 0; i < lstServerFriendImage.Count; i++)
         {
             WWW www = new WWW(lstServerFriendImage[i].userUrl);
@@ -965,11 +967,12 @@ public class FacebookHelper : MonoBehaviour
                     }
                 }
                 showLog("DownloadImagesTexture( www.texture )");
+                anyLoaded = true;
             }
         }
         lstServerFriendImage.Clear();
         List<ServerFriendsData> data = lstServerFriendData.FindAll(f => f.isImageLoaded == false);
-        if (data.Count > 0)
+        if (data.Count > 0 && anyLoaded)
         {
             foreach (ServerFriendsData friend in data)
             {
@@ -1036,7 +1039,7 @@ public class FacebookHelper : MonoBehaviour
         {
             WWW www = new WWW(lstInviteFriendImage[i].userUrl);
             yield return www;
-            if (string.IsNullOrEmpty(www.error) && lstInviteFriendImage != null && lstInviteFriendData.Count > 0 && lstInviteFriendImage.Count >= i)
+            if (string.IsNullOrEmpty(www.error) && lstInviteFriendImage != null && lstInviteFriendData.Count > 0 && lstInviteFriendImage.Count > i)
             {
                 int index = lstInviteFriendData.FindIndex(f => f.id == lstInviteFriendImage[i].uid);
                 if (index > -1)
@@ -1133,7 +1136,7 @@ public class FacebookHelper : MonoBehaviour
                 life.set(appReq.reqId, appReq.senderUid, Data, appReq.senderName, appReq.message, appReq.createdTime, "invite", DataValue);
             }
 
-            if (life.request_id != null)
+            if (!string.IsNullOrEmpty(life.request_id))
             {
                 if (Data.Equals("invite"))
                 {
