@@ -42,6 +42,7 @@ public class FishAnimation : MonoBehaviour {
 	{
 		if(IsInvoking("StartAnimation"))
 		CancelInvoke("StartAnimation");
+		StopCoroutine("StartFishAnimation");
 		
 		FishAnim.SetTrigger("StopFishAnim");
 		FishAnim.ResetTrigger("FishAnim1");
