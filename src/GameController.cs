@@ -299,7 +299,7 @@ public class GameController : MonoBehaviour
 			{
 				OnBackFromGamePlay();
 			}
-			else if(ScreenStack.Peek() == "MainScreen" || ScreenStack.Peek() == "EpisodeScreen")
+			else if(PeekScreen() == "MainScreen" || PeekScreen() == "EpisodeScreen")
 			{
 				if(WindowStack.Count == 0)
 				{
@@ -1020,7 +1020,7 @@ public class GameController : MonoBehaviour
 	
 	IEnumerator LoadMainScreenFromEpisodeScreen(GameObject mainScreen, GameObject episodeScreen)
 	{
-		float pauseTime = Time.timeSinceLevelLoad + 0.1f;
+		float pauseTime = Time.realtimeSinceStartup + 0.1f;
 		
 		while ( Time.realtimeSinceStartup < pauseTime)
 			yield return 0;
@@ -1031,7 +1031,7 @@ public class GameController : MonoBehaviour
 	
 	IEnumerator LoadEpisodeScreenFromGamePlay(GameObject episodeScreen, GameObject gamePlayScreen)
 	{
-		float pauseTime = Time.timeSinceLevelLoad + 0.1f;
+		float pauseTime = Time.realtimeSinceStartup + 0.1f;
 		
 		while ( Time.realtimeSinceStartup < pauseTime)
 			yield return 0;
@@ -1042,7 +1042,7 @@ public class GameController : MonoBehaviour
 	
 	IEnumerator LoadEpisodeScreenFromLevelCompleteFail(GameObject episodeScreen, GameObject levelComplete)
 	{
-		float pauseTime = Time.timeSinceLevelLoad + 0.1f;
+		float pauseTime = Time.realtimeSinceStartup + 0.1f;
 		
 		while ( Time.realtimeSinceStartup < pauseTime)
 			yield return 0;
