@@ -17,7 +17,7 @@ public static class GameControllerExtentions
  
   public static void AddWindowRemoveTransition(this GameObject window, float delay)
   {
-      window.AddWindowRemoveTransition(new Hashtable() { { "position2", new Vector3(-Screen.width, 0, 0) }, { "time2", "0.5" }, { "easetype", iTween.EaseType.linear }, { "Ltype", LookType.Position }, { "delay", "0" } });
+      window.AddWindowRemoveTransition(new Hashtable() { { "position2", new Vector3(-Screen.width, 0, 0) }, { "time2", "0.5" }, { "easetype", iTween.EaseType.linear }, { "Ltype", LookType.Position }, { "delay", delay } });
   }
  
   public static void AddWindowRemoveTransition(this GameObject window, Hashtable hs)
