@@ -3,6 +3,7 @@ using System.Xml.Linq;
 using UnityEngine;
 using System;
 using System.Linq;
+using System.Globalization;
 
 public class GameDataManager : MonoBehaviour
 {
@@ -53,6 +54,7 @@ public class GameDataManager : MonoBehaviour
 		else 
 		{
 			Destroy (gameObject);
+			return;
 		}
 		Parse_DataFiles ();
 		LaunchCount = PlayerPrefs.GetInt ("LaunchCountMain", 0);
@@ -340,7 +342,7 @@ public class GameDataManager : MonoBehaviour
 		XElement myItem = PurchaseRewardXml.Descendants ("product").Where((XElement rewards) => (string)rewards.Attribute (skuattributename) == product).First ();
 		string priceinString =  myItem.Attribute ("baseprice").Value;
 
-		float price = float.Parse (priceinString);
+		float price = float.Parse (priceinString, CultureInfo.InvariantCulture);
 		return price;
 	}
 
@@ -565,7 +567,7 @@ public class GameDataManager : MonoBehaviour
 		{
 			UpdateLevelIfCompelteAll();
 		}
-		if (PlayerPrefs.GetInt ("NewVersionWith" + 420 + "Levels_special", 0) == 0) 
+		if (PlayerPrefs.GetInt ("NewVersionWith" + Constants.TotalSpecialLevelCount + "Levels_special", 0) == 0) 
 		{
 			UpdateSpecialLevelIfCompelteAll();
 		}
@@ -616,8 +618,8 @@ public class GameDataManager : MonoBehaviour
 			{
 				int levelnumber = PlayerPrefs.GetInt ("TotalLevelBeforeUpdate_special", 15);
 				levelnumber += 1;
-				CreateSpecialLevelNode (levelnumber,1,1);
-				GameController.SpecialModeLastUnlockedLevel = levelnumber;
+				if (CreateSpecialLevelNode (levelnumber,1,1) != null)
+					GameController.SpecialModeLastUnlockedLevel = levelnumber;
 			}
 
 		}
@@ -731,7 +733,7 @@ public class GameDataManager : MonoBehaviour
 		
 		}
 		XElement node = xdoc_SpecialModeLevels.Descendants("level")
-			.Where(levelIndex => int.Parse(levelIndex.Attribute("id").Value.ToString()) == id).First ();
+			.Where(levelIndex => int.Parse(levelIndex.Attribute("id").Value.ToString()) == id).FirstOrDefault ();
 		return node;
 	}
 
