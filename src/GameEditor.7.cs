@@ -65,15 +65,15 @@ public partial class GameEditor : MonoBehaviour {
 			}
 			else if (this.princessScreen)
 			{
-				GUI.Window(8, new Rect(0f, 0f, 480f, 320f), new GUI.WindowFunction(this.princessWindow), string.Empty);
+				GUI.Window(9, new Rect(0f, 0f, 480f, 320f), new GUI.WindowFunction(this.princessWindow), string.Empty);
 			}
 			else if (this.ringggScreen)
 			{
-				GUI.Window(8, new Rect(0f, 0f, 480f, 320f), new GUI.WindowFunction(this.ringggWindow), string.Empty);
+				GUI.Window(10, new Rect(0f, 0f, 480f, 320f), new GUI.WindowFunction(this.ringggWindow), string.Empty);
 			}
 			else if (this.bossScreen)
 			{
-				GUI.Window(8, new Rect(0f, 0f, 480f, 320f), new GUI.WindowFunction(this.bossWindow), string.Empty);
+				GUI.Window(11, new Rect(0f, 0f, 480f, 320f), new GUI.WindowFunction(this.bossWindow), string.Empty);
 			}
 			if (Event.current.type == EventType.ScrollWheel)
 			{
