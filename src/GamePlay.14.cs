@@ -394,7 +394,7 @@ public partial class GamePlay : MonoBehaviour
 			if (!MatchFoundBlocks.Contains (block)) {
 				MatchFoundBlocks.Add (block);
 			}
-			MatchFoundBlocks.Add (block);
+			if (!MatchFoundBlocks.Contains (block)) MatchFoundBlocks.Add (block);
 			block._Candy.name = block._Candy.name.Remove (block._Candy.name.IndexOf (','));
 			string name = block._Candy.name;
 			findAndAddSameInList (MatchFoundBlocks, name);
