@@ -330,7 +330,7 @@ public partial class GamePlay : MonoBehaviour
 						}
 
 						List<int> remaining = new List<int>();
-						for (int i = 0; i < TotalColumnCount - 1; i++) {
+						for (int i = 0; i < TotalColumnCount; i++) {
 								if (!affectedColumns.Contains(i)) {
 										remaining.Add(i);
 								}
