@@ -613,6 +613,8 @@ public partial class GamePlay: MonoBehaviour
 
 							fromTopIdToFall.RemoveAt (j);
 
+							j--;
+
 						}
 					
 					}
