@@ -333,6 +333,7 @@ public partial class GamePlay : MonoBehaviour {
 					if(fa.JumpAnimationRunning){
 						StopCoroutine("CallFrogAnimation");
 						StartCoroutine("CallFrogAnimation");
+						yield break;
 					}
 					fa.StartJumpContinueAnimation();
 					StartCoroutine(PlayClip(catSpringSound, 0.5f));
