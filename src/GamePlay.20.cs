@@ -569,7 +569,7 @@ public partial class GamePlay : MonoBehaviour
 			}
 		}
 
-		if(validBlockList.Count > 0 || dartBlockList.Count > 0)
+		if(validBlockList.Count > 0 || dartBlockList.Exists(d => d._BlockType == (int)TYPES.MOVING_BLOCK))
 		{
 			// prioritize Dart
 			bool foundValidDartBlock = false;
