@@ -224,11 +224,7 @@ public partial class GamePlay : MonoBehaviour
             {
                 interval++;
             }
-            if (interval > 7)
-            {
-                break;
-            }
-            changeCandyColor(_GarbageList[i], interval, true);
+            changeCandyColor(_GarbageList[i], (interval - 1) % 7 + 1, true);
         }
     }
     public void stopOnFireInBetween()
@@ -439,7 +435,7 @@ public partial class GamePlay : MonoBehaviour
         iTween.MoveTo(StarBar.gameObject, iTween.Hash("isLocal", true, "x", StarBar.transform.localPosition.x - 2, "time", 0.5f, "easeType", iTween.EaseType.easeOutQuad));
         iTween.MoveTo(MovesContainer.gameObject, iTween.Hash("isLocal", true, "x", MovesContainer.transform.localPosition.x - 2, "time", 0.5f, "easeType", iTween.EaseType.easeOutQuad));
         if(!bossMode){
-          iTween.MoveTo(girlInBalloon.gameObject, iTween.Hash("x", (girlInBalloon.transform.localPosition.x + 2), "time", 0.5f, "easeType", iTween.EaseType.easeOutBack));
+          iTween.MoveTo(girlInBalloon.gameObject, iTween.Hash("isLocal", true, "x", (girlInBalloon.transform.localPosition.x + 2), "time", 0.5f, "easeType", iTween.EaseType.easeOutBack));
         }
         sugerCrushComplete = true;
         gameOver = false;
