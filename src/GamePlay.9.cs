@@ -561,7 +561,7 @@ public partial class GamePlay : MonoBehaviour {
 		GameObject shape = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/TextContainer1"));
 		shape.name = "shape";
 		shape.transform.parent = Candy.transform;
-		shape.transform.localPosition = new Vector3(Candy.transform.position.x,Candy.transform.position.y,Candy.transform.position.z-1);
+		shape.transform.position = new Vector3(Candy.transform.position.x,Candy.transform.position.y,Candy.transform.position.z-1);
 		shape.GetComponent<TextMesh>().text = "T";
 		shape.GetComponent<TextMesh>().fontSize = 1;
 		Candy.tag = "27";
