@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Linq;
+using System.Globalization;
 using UnityEngine;
 public partial class GameProcess : MonoBehaviour
 {
@@ -321,7 +322,7 @@ public partial class GameProcess : MonoBehaviour
 					XElement bossSurpriseProb = xDoc.Root.Element ("bossSurpriseProb");
 					
 					ccms.bossSurprise = ((bossSurprise.Value.Split (new char[]{ ',' })).Select (s => int.Parse (s)).ToArray ()).ToList<int> ();
-					ccms.bossSurpriseProb = ((bossSurpriseProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s)).ToArray ()).ToList<float> ();
+					ccms.bossSurpriseProb = ((bossSurpriseProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s, CultureInfo.InvariantCulture)).ToArray ()).ToList<float> ();
 					
 					float missedProb = 100f;
 					int missedCount = 0;
@@ -439,7 +440,7 @@ public partial class GameProcess : MonoBehaviour
 			ccms.orderCounts = ((xDoc.Root.Element("Orders").Element("Counts").Value.Split(new char[] { ',' })).Select(s => int.Parse(s)).ToArray()).ToList<int>();
 			XElement orderProbElement = xDoc.Root.Element ("Orders").Element ("Prob");
 			if (orderProbElement != null) {
-				orderProb = ((orderProbElement.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s)).ToArray ()).ToList<float> ();
+				orderProb = ((orderProbElement.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s, CultureInfo.InvariantCulture)).ToArray ()).ToList<float> ();
 			}
 		}
 		
@@ -830,7 +831,7 @@ public partial class GameProcess : MonoBehaviour
 			XElement surPowerListProb = xDoc.Root.Element ("SurprisePowerProb");
 			
 			ccms.surprisePowersList = ((surPowerList.Value.Split (new char[]{ ',' })).Select (s => int.Parse (s)).ToArray ()).ToList<int> ();
-			ccms.surprisePowersProb = ((surPowerListProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s)).ToArray ()).ToList<float> ();
+			ccms.surprisePowersProb = ((surPowerListProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s, CultureInfo.InvariantCulture)).ToArray ()).ToList<float> ();
 			
 			float missedProb = 100f;
 			int missedCount = 0;
@@ -857,7 +858,7 @@ public partial class GameProcess : MonoBehaviour
 			XElement posBugSurprisePowerProb = xDoc.Root.Element ("PosBugSurpriseProb");
 			
 			ccms.posBugSurprise = ((posBugSurprisePower.Value.Split (new char[]{ ',' })).Select (s => int.Parse (s)).ToArray ()).ToList<int> ();
-			ccms.posBugSurpriseProb = ((posBugSurprisePowerProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s)).ToArray ()).ToList<float> ();
+			ccms.posBugSurpriseProb = ((posBugSurprisePowerProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s, CultureInfo.InvariantCulture)).ToArray ()).ToList<float> ();
 			
 			float missedProb = 100f;
 			int missedCount = 0;
@@ -1018,7 +1019,7 @@ public partial class GameProcess : MonoBehaviour
 			XElement spiderBugSurprisePowerProb = xDoc.Root.Element ("spiderSurpriseProb");
 			
 			ccms.spiderSurprise = ((spiderBugSurprisePower.Value.Split (new char[]{ ',' })).Select (s => int.Parse (s)).ToArray ()).ToList<int> ();
-			ccms.spiderSurpriseProb = ((spiderBugSurprisePowerProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s)).ToArray ()).ToList<float> ();
+			ccms.spiderSurpriseProb = ((spiderBugSurprisePowerProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s, CultureInfo.InvariantCulture)).ToArray ()).ToList<float> ();
 			
 			float missedProb = 100f;
 			int missedCount = 0;
@@ -1046,7 +1047,7 @@ public partial class GameProcess : MonoBehaviour
 			XElement negBugSurprisePowerProb = xDoc.Root.Element ("NegBugSurpriseProb");
 			
 			ccms.negBugSurprise = ((negBugSurprisePower.Value.Split (new char[]{ ',' })).Select (s => int.Parse (s)).ToArray ()).ToList<int> ();
-			ccms.negBugSurpriseProb = ((negBugSurprisePowerProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s)).ToArray ()).ToList<float> ();
+			ccms.negBugSurpriseProb = ((negBugSurprisePowerProb.Value.Split (new char[]{ ',' })).Select (s => float.Parse (s, CultureInfo.InvariantCulture)).ToArray ()).ToList<float> ();
 			float missedProb = 100f;
 			int missedCount = 0;
 			foreach (float prob in ccms.negBugSurpriseProb) {
