@@ -266,7 +266,7 @@ public partial class GameProcess : MonoBehaviour
 
     private void AssignCandyAtBlockIndex(int i)
     {
-        if (index < this.ccms._GarbageList.Count - 2)
+        if (index < this.ccms._GarbageList.Count - 1)
         {
             index++;
             continueLoop = true;
