@@ -24,9 +24,8 @@ public class GameUpdateManager : MonoBehaviour
 		{
 			instance = this;
 
-			StartLoadingIndicator();
-
 			if(GameController.instance.isInternetAvailable()){
+				StartLoadingIndicator();
 				//Checking for Ver
 				StartCoroutine("GameUpdate_Version");
 			}
@@ -49,8 +48,19 @@ public class GameUpdateManager : MonoBehaviour
 		yield return GameUpdte_Www;
 		if (GameUpdte_Www.error == null)
 		{
-			GameUpdate_Data = XDocument.Parse(GameUpdte_Www.text);
-			GameUpdate_Fatch();
+			try
+			{
+				GameUpdate_Data = XDocument.Parse(GameUpdte_Www.text);
+				GameUpdate_Fatch();
+			}
+			catch (Exception)
+			{
+				if(OnGameUpdateResponse != null)
+				{
+					OnGameUpdateResponse(true);
+				}
+				StopLoadingIndicator();
+			}
 		}
 		else
 		{
@@ -59,6 +69,7 @@ public class GameUpdateManager : MonoBehaviour
 			{
 				OnGameUpdateResponse(true);
 			}
+			StopLoadingIndicator();
 		}
 	}
 	void GameUpdate_Fatch()
