@@ -31,7 +31,7 @@ public partial class GamePlay : MonoBehaviour
 					completedPrincess.Add(i);
 
 					List<BlockManager> blocklist = new List<BlockManager>();
-					blocklist = princessBlocks[i];
+					blocklist.AddRange(princessBlocks[i]);
 
 					Vector3 centerPoint = birdCenter(blocklist);
 
