@@ -14,7 +14,7 @@ public class GirlChange_Animator : MonoBehaviour {
 	void OnEnable(){
         if (AnimatorToChange == null)
         {
-            AnimatorToChange = Resources.Load <RuntimeAnimatorController>("GIrlAnim_ind.controller");
+            AnimatorToChange = Resources.Load <RuntimeAnimatorController>("GIrlAnim_ind");
         }
 	    ChangeAnimator();
 	}
