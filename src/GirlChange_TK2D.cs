@@ -17,7 +17,7 @@ public class GirlChange_TK2D : MonoBehaviour {
 	
 	void ChangeImage()
 	{
-		if(Constants.instance.doChangeGirlImage)
+		if(Constants.instance != null && Constants.instance.doChangeGirlImage)
 		{
 			if(SpriteToChange_name!=null && SpriteToChange_name!=string.Empty){
 			    GetComponent<tk2dSprite>().SetSprite(SpriteToChange_name);
