@@ -229,6 +229,7 @@ public partial class HelpAll : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		Transform machineAir1 = ParticleSpawner.ParticlePool.Spawn("machine air");
 		machineAir1.position = new Vector3(Candy4.transform.position.x - 0.4f, Candy4.transform.position.y, Candy4.transform.position.z - 0.1f);
+		SetLayerRecursively(machineAir1.gameObject, 9);
 		machineAir1 = ParticleSpawner.ParticlePool.Spawn("machine air");
 		machineAir1.position = new Vector3(Candy4.transform.position.x + 0.4f, Candy4.transform.position.y, Candy4.transform.position.z - 0.1f);
 		SetLayerRecursively(machineAir1.gameObject, 9);
