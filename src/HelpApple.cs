@@ -449,6 +449,10 @@ public class HelpApple : MonoBehaviour {
 		candy = ccms._BlockList[0][5]._Candy.transform;
 		candy.localPosition = new Vector3(candy.localPosition.x,candy.localPosition.y,-2.5f);
 		
+		maskBg = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/BgBoxMask"));
+		maskBg.transform.parent = helpRoot.transform;
+		maskBg.transform.localPosition = new Vector3(block.localPosition.x,block.localPosition.y,-5.5f);
+		
 		//스왑가능한 캔디를 강조한다.
 		block = ccms._BlockList[5][5]._Block;
 		block.localPosition = new Vector3(block.localPosition.x,block.localPosition.y,-2);
