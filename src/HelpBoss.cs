@@ -330,7 +330,8 @@ public class HelpBoss : MonoBehaviour
 		block.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(0.75f, 0.75f);
 		
 		block = ccms._BlockList[2][5]._Block;
-		block.gameObject.AddComponent<BoxCollider2D>();
+		if (block.gameObject.GetComponent<BoxCollider2D>() == null)
+			block.gameObject.AddComponent<BoxCollider2D>();
 		block.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(0.75f, 0.75f);
 		
 		StartCoroutine("Start3");
