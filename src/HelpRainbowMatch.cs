@@ -95,7 +95,7 @@ public class HelpRainbowMatch : MonoBehaviour
         candy.localPosition = new Vector3(candy.localPosition.x, candy.localPosition.y, 0);
         block = ccms._BlockList[1][4]._Block;
         block.localPosition = new Vector3(block.localPosition.x, block.localPosition.y, 0);
-        candy = ccms._BlockList[4][4]._Candy.transform;
+        candy = ccms._BlockList[1][4]._Candy.transform;
         candy.localPosition = new Vector3(candy.localPosition.x, candy.localPosition.y, 0);
         block = ccms._BlockList[2][3]._Block;
         block.gameObject.AddComponent<BoxCollider2D>();
