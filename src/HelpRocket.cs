@@ -244,6 +244,11 @@ public class HelpRocket : MonoBehaviour {
 		block.gameObject.AddComponent<BoxCollider2D>();
 		block.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(.75f, .75f);
 		
+		block = ccms._BlockList[4][4]._Block;
+		block.localPosition = new Vector3(block.localPosition.x, block.localPosition.y, 0);
+		candy = ccms._BlockList[4][4]._Candy.transform;
+		candy.localPosition = new Vector3(candy.localPosition.x, candy.localPosition.y, 0);
+
 		Destroy (helpRoot);
 		Destroy(gameObject.transform.GetComponent<HelpRocket>());
 	}
