@@ -4,7 +4,7 @@ public class IAPManagerDemo: MonoBehaviour
 {
 	private void OnGUI()
 	{
-		if (Screen.orientation == ScreenOrientation.Landscape)
+		if (Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)
 			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, new Vector3(1, 1, 1)), new Vector3(Screen.width / 480.0f, Screen.height / 320.0f, 1));
 		else
 			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0, new Vector3(1, 1, 1)), new Vector3(Screen.width / 320.0f, Screen.height / 480.0f, 1));
