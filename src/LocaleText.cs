@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
@@ -12,6 +13,8 @@ public class LocaleText : MonoBehaviour
     public string TxtID = string.Empty;
     private float textFontSize;
     private float textDefaultSpacing = 1f;
+    private bool wrapPending;
+    private Action reapplyText;
     public bool DoChangeFontForIndia = true;	// By-default font to be changed while changing the locale.
 
     void Awake()
@@ -32,6 +35,11 @@ public class LocaleText : MonoBehaviour
     void OnDisable()
     {
         LocaleManager.OnLocaleChangedEvent -= OnLocaleChanged;
+        if (wrapPending)
+        {
+            wrapPending = false;
+            GetComponent<Renderer>().enabled = true;
+        }
     }
     
     public void WrapText()
@@ -106,6 +114,7 @@ public class LocaleText : MonoBehaviour
 
     public void SetLocaleTextID(string _txtID, float _textWrapWidth = 0)
     {
+        reapplyText = null;
         TxtID = _txtID;
         TextMesh textMesh = GetComponent<TextMesh>();
         textMesh.text = string.Empty;
@@ -131,7 +140,7 @@ public class LocaleText : MonoBehaviour
                 {
                     textMesh.lineSpacing = textDefaultSpacing;
                 }
-                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value);
+                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value, CultureInfo.InvariantCulture);
                 textMesh.fontSize = Mathf.RoundToInt(textMesh.fontSize * scaleFactor);
 
                 TextWrapWidth = _textWrapWidth;
@@ -151,6 +160,7 @@ public class LocaleText : MonoBehaviour
         if (txtMesh.GetComponent<Renderer>().enabled)
         {
             txtMesh.GetComponent<Renderer>().enabled = false;
+            wrapPending = true;
             float pauseTime = Time.realtimeSinceStartup + 0.4f;
 
             while (Time.realtimeSinceStartup < pauseTime)
@@ -173,6 +183,7 @@ public class LocaleText : MonoBehaviour
 
             TextWrapWidth = _textWrapWidth;
             txtMesh.GetComponent<Renderer>().enabled = true;
+            wrapPending = false;
 
             if (!txtMesh.text.Contains("\n"))
             {
@@ -184,6 +195,7 @@ public class LocaleText : MonoBehaviour
 
     public void SetLocaleFormattedTextID(string _txtID, string _replaceKey, string _replaceValue, float _textWrapWidth = 0)
     {
+        reapplyText = () => SetLocaleFormattedTextID(_txtID, _replaceKey, _replaceValue, _textWrapWidth);
         TxtID = _txtID;
         TextMesh textMesh = GetComponent<TextMesh>();
         textMesh.text = string.Empty;
@@ -214,7 +226,7 @@ public class LocaleText : MonoBehaviour
                 {
                     textMesh.lineSpacing = textDefaultSpacing;
                 }
-                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value);
+                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value, CultureInfo.InvariantCulture);
                 textMesh.fontSize = Mathf.RoundToInt(textMesh.fontSize * scaleFactor);
 
                 TextWrapWidth = _textWrapWidth;
@@ -225,6 +237,7 @@ public class LocaleText : MonoBehaviour
 
     public void SetLocaleFormattedTextID_DefaultWrap(string _txtID, string _replaceKey, string _replaceValue)
     {
+        reapplyText = () => SetLocaleFormattedTextID_DefaultWrap(_txtID, _replaceKey, _replaceValue);
         TxtID = _txtID;
         TextMesh textMesh = GetComponent<TextMesh>();
         textMesh.text = string.Empty;
@@ -255,7 +268,7 @@ public class LocaleText : MonoBehaviour
                 {
                     textMesh.lineSpacing = textDefaultSpacing;
                 }
-                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value);
+                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value, CultureInfo.InvariantCulture);
                 textMesh.fontSize = Mathf.RoundToInt(textMesh.fontSize * scaleFactor);
 
                 WrapText(textMesh);
@@ -266,6 +279,7 @@ public class LocaleText : MonoBehaviour
 
     public void SetLocaleFormattedTextID(string _txtID, List<TextFormation> _textformation, float _textWrapWidth = 0)
     {
+        reapplyText = () => SetLocaleFormattedTextID(_txtID, _textformation, _textWrapWidth);
         TxtID = _txtID;
         TextMesh textMesh = GetComponent<TextMesh>();
         textMesh.text = string.Empty;
@@ -301,7 +315,7 @@ public class LocaleText : MonoBehaviour
                 {
                     textMesh.lineSpacing = textDefaultSpacing;
                 }
-                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value);
+                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value, CultureInfo.InvariantCulture);
                 textMesh.fontSize = Mathf.RoundToInt(textMesh.fontSize * scaleFactor);
                 TextWrapWidth = _textWrapWidth;
 
@@ -314,6 +328,7 @@ public class LocaleText : MonoBehaviour
 
     public void SetLocaleString(string _localeString, string _txtID = "", float _textWrapWidth = 0)
     {
+        reapplyText = _txtID.Length > 0 ? (Action)null : () => SetLocaleString(_localeString, _txtID, _textWrapWidth);
         TextMesh textMesh = GetComponent<TextMesh>();
         textMesh.text = string.Empty;
 
@@ -340,7 +355,7 @@ public class LocaleText : MonoBehaviour
 
             if (localeText != null && localeText.Value != string.Empty)
             {
-                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value);
+                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value, CultureInfo.InvariantCulture);
                 textMesh.fontSize = Mathf.RoundToInt(textMesh.fontSize * scaleFactor);
             }
         }
@@ -350,6 +365,7 @@ public class LocaleText : MonoBehaviour
 
     public void SetLocaleFormattedString(string _localeString, string _replaceKey, string _replaceValue, string _txtID = "", float _textWrapWidth = 0)
     {
+        reapplyText = () => SetLocaleFormattedString(_localeString, _replaceKey, _replaceValue, _txtID, _textWrapWidth);
         TextMesh textMesh = GetComponent<TextMesh>();
         textMesh.text = string.Empty;
 
@@ -381,7 +397,7 @@ public class LocaleText : MonoBehaviour
 
             if (localeText != null && localeText.Value != string.Empty)
             {
-                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value);
+                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value, CultureInfo.InvariantCulture);
                 textMesh.fontSize = Mathf.RoundToInt(textMesh.fontSize * scaleFactor);
             }
         }
@@ -391,6 +407,7 @@ public class LocaleText : MonoBehaviour
 
     public void SetLocaleFormattedString(string _localeString, List<TextFormation> _textformation, string _txtID = "", float _textWrapWidth = 0)
     {
+        reapplyText = () => SetLocaleFormattedString(_localeString, _textformation, _txtID, _textWrapWidth);
         TextMesh textMesh = GetComponent<TextMesh>();
         textMesh.text = string.Empty;
 
@@ -427,7 +444,7 @@ public class LocaleText : MonoBehaviour
 
             if (localeText != null && localeText.Value != string.Empty)
             {
-                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value);
+                float scaleFactor = float.Parse(localeText.Attribute("ScaleFactor").Value, CultureInfo.InvariantCulture);
                 textMesh.fontSize = Mathf.RoundToInt(textMesh.fontSize * scaleFactor);
             }
         }
@@ -438,6 +455,7 @@ public class LocaleText : MonoBehaviour
 
     public void SetLocaleStringWithWrap(string _localeString)
     {
+        reapplyText = () => SetLocaleStringWithWrap(_localeString);
         TextMesh textMesh = GetComponent<TextMesh>();
         textMesh.text = string.Empty;
         textMesh.text = _localeString;
@@ -467,6 +485,9 @@ public class LocaleText : MonoBehaviour
             GetComponent<MeshRenderer>().material = LocaleManager.instance.CurrentFont.material;
         }
 
-        SetLocaleTextID(TxtID, TextWrapWidth);
+        if (reapplyText != null)
+            reapplyText();
+        else
+            SetLocaleTextID(TxtID, TextWrapWidth);
     }
 }
