@@ -145,7 +145,7 @@ public class MainScreen : MonoBehaviour
         spotAdmanager.OnSpotadStatusChange += spotadStatusChange;
 
         spotadStatusChange(spotAdmanager.SpotAdStatus);
-        if (Constants.instance.isRegionalLanugageEnabled)
+        if (Constants.instance.isRegionalLanugageEnabled || (InappLocalizeManager.instance != null && InappLocalizeManager.instance.DoSupportInappLocalize()))
         {
             ThisTransform.FindChild("container_regular").gameObject.SetActive(true);
             ThisTransform.FindChild("container_birthday").gameObject.SetActive(false);
