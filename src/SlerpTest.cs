@@ -70,6 +70,7 @@ public class SlerpTest1 : MonoBehaviour {
 			// frame.
 			yield return new WaitForSeconds(0.0001f);
 		}
+		transform.position = endPosition;
 		
 	}
 	
@@ -136,6 +137,7 @@ public class SlerpTest2 : MonoBehaviour {
 			
 			yield return new WaitForSeconds(0.0001f);
 		}
+		transform.position = endPosition;
 		
 	}
 	
@@ -179,6 +181,7 @@ public class SlerpTest6 : MonoBehaviour {
 
 			yield return new WaitForSeconds(0.0001f);
 		}
+		transform.position = endPosition;
 		
 	}
 	
