@@ -105,7 +105,7 @@ public class UIAnchorSetter_Episode : MonoBehaviour
 		case UIAnchor.MIDDLE_LEFT:
 			
 			positionX = -(UIAnchorManager.instance.screenWidth / 2f) + widthOffset;
-			positionY = (0f);
+			positionY = (0f - heightOffset);
 			break;
 
 		case UIAnchor.MIDDLE_CENTER:
@@ -117,7 +117,7 @@ public class UIAnchorSetter_Episode : MonoBehaviour
 		case UIAnchor.MIDDLE_RIGHT:
 			
 			positionX = (UIAnchorManager.instance.screenWidth / 2f - widthOffset);
-			positionY = (0f);
+			positionY = (0f - heightOffset);
 			break;
 
 		case UIAnchor.BOTTOM_LEFT:
