@@ -92,7 +92,7 @@ public class UIAnchorSetter_new : MonoBehaviour
 
 		case UIAnchor.MIDDLE_LEFT:
 			positionX = -( UIAnchorManager.instance.screenWidth / 2) + widthOffset;
-			positionY = 0;
+			positionY = 0 - heightOffset;
 			break;
 		case UIAnchor.MIDDLE_CENTER:
 			positionX = 0 + widthOffset;
@@ -100,7 +100,7 @@ public class UIAnchorSetter_new : MonoBehaviour
 			break;
 		case UIAnchor.MIDDLE_RIGHT:
 			positionX = UIAnchorManager.instance.screenWidth / 2 - widthOffset;
-			positionY = 0;
+			positionY = 0 - heightOffset;
 			break;
 
 
