@@ -38,6 +38,7 @@ public class UIAspectManager : MonoBehaviour
 		if (Screen.width > Screen.height) {
 			CurrentAspectRatio = (float)Screen.width / (float)Screen.height;
 			AspectMultiplier_X = CurrentAspectRatio / BaseAspectRatio;
+			AspectMultiplier_Y = 1.0f;
 			if (AspectMultiplier_X < 1) {
 				AspectMultiplier_X = 1;
 				isLowerAspectDetected = true;
@@ -47,6 +48,7 @@ public class UIAspectManager : MonoBehaviour
 		} else if (Screen.height > Screen.width) {
 			CurrentAspectRatio = (float)Screen.height / (float)Screen.width;
 			AspectMultiplier_Y = CurrentAspectRatio / BaseAspectRatio;
+			AspectMultiplier_X = 1.0f;
 			if (AspectMultiplier_Y < 1) {
 				AspectMultiplier_Y = 1;
 				isLowerAspectDetected = true;
