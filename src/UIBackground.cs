@@ -63,7 +63,7 @@ public class UIBackground : MonoBehaviour {
 
 		if (imageScaling == ImageScaling.FIT_TO_SCREEN_CROPPED) {
 			scale = scaleY < scaleX ? scaleX : scaleY;
-
+			scaleY = scale;
 		}
 		transform.localScale = new Vector3 (scale * scaleDivider.x, scaleY * scaleDivider.y, 1);
 	}
