@@ -29,8 +29,8 @@ public class UIBackgroundUpdator_FB : MonoBehaviour
             float currentHeight = (this.GetComponent<Renderer>().bounds.size.y * 96);
             float currentWidth  = (this.GetComponent<Renderer>().bounds.size.x * 96);
 
-            float newHeight         = UIAspectManager.instance.AspectMultiplier_X * BaseWidth;
-            float newWidth          = UIAspectManager.instance.AspectMultiplier_Y * BaseHeight;
+            float newHeight         = UIAspectManager.instance.AspectMultiplier_Y * BaseHeight;
+            float newWidth          = UIAspectManager.instance.AspectMultiplier_X * BaseWidth;
 
             float ScaleX = 1f;
             float ScaleY = 1f;
