@@ -49,7 +49,7 @@ public class UIBackground_hight_width : MonoBehaviour
 			return;
 		} 
 
-		transform.localScale = transform.lossyScale;
+		transform.localScale = Vector3.Scale(transform.localScale, scaleDivider);
 
 		float sizeX = spriteRenderer.sprite.bounds.size.x;
 		float sizeY = spriteRenderer.sprite.bounds.size.y;
@@ -65,7 +65,7 @@ public class UIBackground_hight_width : MonoBehaviour
 
 		if (imageScaling == ImageScaling.FIT_TO_SCREEN_CROPPED) {
 			scale = scaleY < scaleX ? scaleX : scaleY;
-
+			scaleY = scale;
 		}
 		transform.localScale = new Vector3 (ScaleOnlyWidth ? scale * scaleDivider.x : transform.localScale.x, scaleOnlyHeight ? scaleY * scaleDivider.y : transform.localScale.y, 1);
 	}
