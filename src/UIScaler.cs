@@ -60,6 +60,7 @@ public class UIScaler : MonoBehaviour
 			}
 
 
+			transform.localScale = baseScale * scaleYnew;
 			Debug.LogError("Screen.width < Screen.height "+ scaleYnew);
 		} else if (Screen.width > Screen.height) {
 			transform.localScale = 	baseScale;
@@ -71,6 +72,7 @@ public class UIScaler : MonoBehaviour
 
 			Vector3 scaleXYnew = 	baseScale;
 			Debug.LogError("Screen.width > Screen.height "+ scaleYnew+" , "+(	scaleXYnew.y * scaleYnew*0.75f));
+			transform.localScale = scaleXYnew * scaleYnew;
 		}
 	}
 }
