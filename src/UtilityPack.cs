@@ -71,7 +71,7 @@ public class UtilityPack : MonoBehaviour
 	/// </summary>
 	public static UtilityPack getInstance ()
 	{
-		if (instance == null) {
+		if ((object)instance == null) {
 			instance = new UtilityPack ();
 		}
 		return instance;
@@ -98,6 +98,10 @@ public class UtilityPack : MonoBehaviour
 				pluginNotification = new AndroidJavaClass ("com.lannolin.androidunityplugin.LocalNotification");
 				AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 				activityNotification = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
+				UtilityPackData notificationData = Resources.Load<UtilityPackData> ("UtilityPackData");
+				if (notificationData) {
+					localNotificationClassName = notificationData.className;
+				}
 				pluginNotification.CallStatic ("initialize", activity, localNotificationClassName);
 			}
 		}
