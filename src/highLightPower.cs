@@ -51,6 +51,6 @@ public class highLightPower : MonoBehaviour {
 	}  
 	void OnDisable () {
 		StopCoroutine("highLight");
-		Destroy(gameObject.GetComponent<highLightButterfly>());
+		Destroy(gameObject.GetComponent<highLightPower>());
 	}
 }
