@@ -162,7 +162,9 @@ public class jokerScript : MonoBehaviour {
 			transform.FindChild("clown_power").gameObject.SetActive(false);
 			if(state.ToString().Equals("Joker_Level_Complete_Final")) {
 				Destroy(gameObject);
-				StartCoroutine (PlayClip(JokerSounds.instance.clownHitSurface));
+				if(GameController.instance.isSoundEnabled && GameController.instance.GetComponent<AudioSource>()) {
+					GameController.instance.GetComponent<AudioSource>().PlayOneShot(JokerSounds.instance.clownHitSurface);
+				}
             }else{
 				gameObject.SetLayerRecursively (9);
 				skeletonAnimation.state.ClearTracks();
