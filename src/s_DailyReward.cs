@@ -31,6 +31,8 @@ public class s_DailyReward : MonoBehaviour
         Gesture.onTouchDownE -= OnTouchDownEvent;
         Gesture.onMouse1DownE -= OnTouchDownEvent;
         s_DayManager.instance.OnCurrentDayDefined -= OnCurrentDayDefined;
+        StopCoroutine("Update_timer_text");
+        timer_running = false;
     }
 
     private void OnTouchDownEvent(Vector2 pos)
@@ -90,7 +92,7 @@ public class s_DailyReward : MonoBehaviour
                 }
                 if ( temp == 1) {
                     ShowLog("inside Temp = 1");
-                    PlayerPrefs.GetString("RewardCollectedStatus",string.Empty + CurrentDay + ";1");
+                    PlayerPrefs.SetString("RewardCollectedStatus",string.Empty + CurrentDay + ";1");
                     box.FindChild("img-box-disable").gameObject.SetActive(false);
                     box.FindChild("img-box-selected").gameObject.SetActive(true);
                     FillRewardContainer(i,box.FindChild("reward_container"));
@@ -272,6 +274,7 @@ public class s_DailyReward : MonoBehaviour
             time_difference--;
             if(time_difference <= 0)
             {
+                timer_running = false;
                 s_DayManager.instance.CheckForCurrentDay();
                 break;
             }
