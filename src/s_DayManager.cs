@@ -220,7 +220,7 @@ public class s_DayManager : MonoBehaviour {
 
 	if(PlayerPrefs.GetString ("RewardCollectedStatus", string.Empty) != string.Empty) {
 	    int temp = int.Parse (PlayerPrefs.GetString ("RewardCollectedStatus", string.Empty).Split (';') [1]);
-	    if(CurrentDay == temp) {
+	    if(CurrentDay == int.Parse (PlayerPrefs.GetString ("RewardCollectedStatus", string.Empty).Split (';') [0])) {
 		if(temp == 2) {
 		    PlayerPrefs.SetString ("RewardCollectedStatus", CurrentDay + ";2");
 		} else if(temp == 1) {
