@@ -224,32 +224,32 @@ public class s_Energy : MonoBehaviour
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE1", 0) >= Constants.retentionTries1)
 		{
-			float time6 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay1;
+			float time6 = 86400 * Constants.retentionStopDay1;
 			localNotification.setNotification(time6, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI1", "1", "RETENTIONREWARD_EPI1", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE2", 0) >= Constants.retentionTries2)
 		{
-			float time7 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay2;
+			float time7 = 86400 * Constants.retentionStopDay2;
 			localNotification.setNotification(time7, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI2", "1", "RETENTIONREWARD_EPI2", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE3", 0) >= Constants.retentionTries3)
 		{
-			float time8 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay3;
+			float time8 = 86400 * Constants.retentionStopDay3;
 			localNotification.setNotification(time8, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI3", "1", "RETENTIONREWARD_EPI3", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE4", 0) >= Constants.retentionTries4)
 		{
-			float time9 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay4;
+			float time9 = 86400 * Constants.retentionStopDay4;
 			localNotification.setNotification(time9, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI4", "1", "RETENTIONREWARD_EPI4", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE5", 0) >= Constants.retentionTries5)
 		{
-			float time10 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay5;
+			float time10 = 86400 * Constants.retentionStopDay5;
 			localNotification.setNotification(time10, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI5", "1", "RETENTIONREWARD_EPI5", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE6", 0) >= Constants.retentionTries6)
 		{
-			float time11 = GetCurrentTimeStamp() + 86400 * Constants.retentionStopDay6;
+			float time11 = 86400 * Constants.retentionStopDay6;
 			localNotification.setNotification(time11, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI6", "1", "RETENTIONREWARD_EPI6", true);
 		}
 		int num = GetCurrentTimeStamp();
