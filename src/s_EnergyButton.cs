@@ -229,7 +229,8 @@ public class s_EnergyButton : MonoBehaviour
 		Gesture.onMouse1DownE -= OnShortTapEvent;
 		GameController.OnEnergyUpdated -= UpdateEnergy;
 		LocaleManager.OnLocaleChangedEvent -= OnLocaleChanged;
-		StopCoroutine(CallInfinteEnergyTimer());
+		StopCoroutine("CallInfinteEnergyTimer");
+		StopCoroutine("UpdateEnergyTimer");
 	}
 
 
@@ -262,7 +263,7 @@ public class s_EnergyButton : MonoBehaviour
 						energyTimer_Text.font.material = LocaleManager.instance.RegularFont.material;
 					}
 				}
-				if (BGSpriteImage != null && BGSpriteImage.enabled || (BGSprite != null && BGSprite.GetComponent<Renderer>().enabled == false))
+				if (BGSpriteImage != null && BGSpriteImage.enabled == false || (BGSprite != null && BGSprite.GetComponent<Renderer>().enabled == false))
 				{
 					if (BGSprite != null)
 						BGSprite.GetComponent<Renderer>().enabled = true;
