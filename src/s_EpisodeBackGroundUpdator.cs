@@ -78,9 +78,9 @@ public class s_EpisodeBackGroundUpdator : MonoBehaviour
             if (LevelContainer != null)
             {
                 var points = new List<Vector3>();
-                for (var t = 0f; t <= 1; t += 0.1f)
+                for (var step = 0; step <= 10; step++)
                 {
-                    points.Add(LevelContainer.GetPoint(t));
+                    points.Add(LevelContainer.GetPoint(step / 10f));
                 }
                 GameController.instance.DisableTouchForDelay(4);
 
@@ -201,7 +201,7 @@ public class s_EpisodeBackGroundUpdator : MonoBehaviour
             Vector3 pos = ObjectToMove.GetComponent<RectTransform>().anchoredPosition3D;
             ObjectToMove.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(pos.x, pos.y, +96f);
             ObjectToMove.gameObject.SetActive(true);
-            OnObjectMovingComplete(callBoost);
+            OnObjectMovingCompleteSpecialmode(callBoost);
         }
     }
 
@@ -265,7 +265,7 @@ public class s_EpisodeBackGroundUpdator : MonoBehaviour
         }
         GameObject PrefabPG = Instantiate(LevelUnlockParticle) as GameObject;
         PrefabPG.transform.parent = this.transform;
-        Transform LevelContainer = transform.FindChild("EpisodeContainer");
+        Transform LevelContainer = SpecialEpisode.FindChild("EpisodeContainer");
         Transform levelContainer = LevelContainer.FindChild("level-" + s_episodeScreen.getLevelNumber_SpecialMode(GameController.SpecialModeLastUnlockedLevel));
         PrefabPG.transform.position = new Vector3(levelContainer.position.x, levelContainer.position.y, -3.2f);
         PrefabPG.gameObject.SetActive(true);
@@ -564,9 +564,9 @@ public class s_EpisodeBackGroundUpdator : MonoBehaviour
                 levelContainer.GetComponent<Collider2D>().enabled = true;
                 if (level_list[i].level_id == GameController.SpecialModeLastUnlockedLevel)
                 {
-					if (s_episodeScreen.UnlockEpisod && ((PlayerPrefs.GetInt("LastUnlockedEpisod", 1) < CurrentEpisodeNumber)) && (GameController.LastUnlockedLevel - 1) % EpisodeLevel == 0)
+					if (s_episodeScreen.UnlockEpisod && ((PlayerPrefs.GetInt("lastUnlockedSpecialEpisode", 1) < CurrentEpisodeNumber)) && (GameController.SpecialModeLastUnlockedLevel - 1) % EpisodeLevel == 0)
                     {
-                        CallEpisodeUnlockAnimation();
+                        CallEpisodeUnlockAnimation_Special();
                     }
                     else
                         if (s_episodeScreen.CallObjectMoveAnimation)
