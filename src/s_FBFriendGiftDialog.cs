@@ -319,6 +319,7 @@ public class s_FBFriendGiftDialog : MonoBehaviour
         if (isSent)
         {
             thisTransform.FindChild("FBMoveContainer/Content-FBFriends").GetChild(Tapid).FindChild("btn_energy/btn-disable").gameObject.SetActive(true);
+            thisTransform.FindChild("FBMoveContainer/Content-FBFriends").GetChild(Tapid).FindChild("btn_energy").GetComponent<Collider2D>().enabled = false;
             listFriendData[Tapid].Id = 2;
         }
     }
@@ -354,6 +355,7 @@ public class s_FBFriendGiftDialog : MonoBehaviour
         {
             GameController.instance.LogFlurryEvent("Social", "6_Send_Gift_From", "Click_On_Multiple_Friend_Popup_Episode_Screen");
             thisTransform.FindChild("FBMoveContainer/Content-FBFriends").GetChild(Tapid).FindChild("btn_move/btn-disable").gameObject.SetActive(true);
+            thisTransform.FindChild("FBMoveContainer/Content-FBFriends").GetChild(Tapid).FindChild("btn_move").GetComponent<Collider2D>().enabled = false;
             listFriendData[Tapid].Buck_Id = 2;
         }
     }
