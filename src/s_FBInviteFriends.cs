@@ -281,7 +281,7 @@ public class s_FBInviteFriends : MonoBehaviour {
 
                     }else
                     {
-                        temp_prefab.transform.FindChild("img-fbuserframe/FBLevelFRImg").gameObject.AddComponent<s_FBImageUpdate>().id = data.Id.ToString();
+                        temp_prefab.transform.FindChild("img-fbuserframe/FBLevelFRImg").gameObject.AddComponent<s_FBImageUpdate>().id = data.friendUid;
                     }
                     lstFriendData.Add(new FriendsData(index, 0, data.friendUid, data.friendName, data.isImageDownload, data.UserPhoto));
 
