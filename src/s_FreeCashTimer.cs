@@ -32,6 +32,7 @@ public class s_FreeCashTimer : MonoBehaviour
             isResultCome = false;
             currentTimestamp = DateTimeToUnixTimestamp(System.DateTime.Now);
             CurrentStampHandler();
+            isFBTimeStampCalled = false;
         }
     }
 
