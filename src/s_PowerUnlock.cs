@@ -75,7 +75,7 @@ public class s_PowerUnlock : MonoBehaviour
 	{
 		Ray ray = GameController.instance.UICamera.ScreenPointToRay(pos);
 		RaycastHit2D raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 10f);
-		if (raycastHit2D.collider != null)
+		if (raycastHit2D.collider != null && GameController.instance.isTouchAvailable())
 		{
 			if (raycastHit2D.collider.name == "btn-close_powerUnlock")
 			{
