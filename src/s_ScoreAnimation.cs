@@ -30,7 +30,7 @@ public class s_ScoreAnimation : MonoBehaviour
 
 		if(txt_score != null)
 		{
-			txt_score.text =Score.ToString("##,#",CultureInfo.InvariantCulture);
+			txt_score.text =Score.ToString("#,0",CultureInfo.InvariantCulture);
 		}
 
 		if(GetComponent<AudioSource>() != null)
@@ -45,7 +45,7 @@ public class s_ScoreAnimation : MonoBehaviour
 
 		if(txt_score != null)
 		{
-			txt_score.text =Progress.ToString("##,#",CultureInfo.InvariantCulture);
+			txt_score.text =Progress.ToString("#,0",CultureInfo.InvariantCulture);
 		}
 	}
 	
