@@ -436,7 +436,7 @@ public class s_ShopScreen : MonoBehaviour {
 			isVideoViewed = true;
 			GameController.Coins += 50;
 			GameController.instance.UpdateGameCurrencyFromConstans(0);
-			thisTransform.FindChild("btn_watchvideo").gameObject.SetActive(false);
+			thisTransform.FindChild("common_elements/btn-watchvideo").gameObject.SetActive(false);
 			}
 		}
 	}
