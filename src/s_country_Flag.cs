@@ -23,9 +23,12 @@ public class s_country_Flag : MonoBehaviour {
             {
                 FlagObject.SetSprite("ENG");
             }
-            else if (FlagObject.CurrentSprite.name != obj.ToString())
+            else
             {
-                FlagObject.SetSprite(obj.ToString());
+                if (FlagObject.CurrentSprite.name != obj.ToString())
+                {
+                    FlagObject.SetSprite(obj.ToString());
+                }
 
                 if (LocaleManager.instance.currentLocale != LocaleManager.Locales.GUJ &&
                 LocaleManager.instance.currentLocale != LocaleManager.Locales.HIN &&
