@@ -605,9 +605,9 @@ public class s_episodeScreen : MonoBehaviour
                             reqLevelPos.z = -2f;
                            
                                 BGContainer_Special.ObjectToMove.transform.position = reqLevelPos;
-                                if (BGContainer.ObjectToMove.transform.GetChild(0) != null)
+                                if (BGContainer_Special.ObjectToMove.transform.GetChild(0) != null)
                                 {
-                                    BGContainer.ObjectToMove.transform.GetChild(0).transform.localPosition = new Vector3(0, 0, -0.01f);
+                                    BGContainer_Special.ObjectToMove.transform.GetChild(0).transform.localPosition = new Vector3(0, 0, -0.01f);
                                 }
                                 BGContainer_Special.ObjectToMove.transform.localPosition = new Vector3(BGContainer_Special.ObjectToMove.transform.localPosition.x, BGContainer_Special.ObjectToMove.transform.localPosition.y, 0);
                             
@@ -620,9 +620,9 @@ public class s_episodeScreen : MonoBehaviour
                                 Vector3 reqLevelPos = levelObject.GetPoint(1);
                                 reqLevelPos.z = -2f;
                                     BGContainer_Special.ObjectToMove.transform.position = reqLevelPos;
-                                    if (BGContainer.ObjectToMove.transform.GetChild(0)!= null)
+                                    if (BGContainer_Special.ObjectToMove.transform.GetChild(0)!= null)
                                      {
-                                        BGContainer.ObjectToMove.transform.GetChild(0).transform.localPosition = new Vector3(0, 0, -0.01f);
+                                        BGContainer_Special.ObjectToMove.transform.GetChild(0).transform.localPosition = new Vector3(0, 0, -0.01f);
                                      }
                                     BGContainer_Special.ObjectToMove.transform.localPosition = new Vector3(BGContainer_Special.ObjectToMove.transform.localPosition.x, BGContainer_Special.ObjectToMove.transform.localPosition.y, 0);
                                 
