@@ -150,10 +150,10 @@ public class s_hourlybonus : MonoBehaviour {
         StopCoroutine("UpdateDailyRewardTimer");
 
         txtTimer.text = string.Empty;
-        transform.FindChild("btn-claim").gameObject.SetActive(true);
-        transform.FindChild("btn-close").gameObject.SetActive(false);
-        transform.FindChild("CoinContainer").FindChild("txt-min").gameObject.SetActive(false);
-        transform.FindChild("CoinContainer").FindChild("txt-claim").gameObject.SetActive(true);
+        transform.FindChild("btn-cliam").gameObject.SetActive(true);
+        transform.FindChild("btn-great").gameObject.SetActive(false);
+        transform.FindChild("Great").gameObject.SetActive(false);
+        transform.FindChild("Cliam").gameObject.SetActive(true);
     }
 
     public void Start_Timer_Reward()
