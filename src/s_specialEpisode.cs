@@ -64,9 +64,9 @@ public class s_specialEpisode : MonoBehaviour
             {
                 List<Vector3> points = new List<Vector3>();
                 int PointLenght = 0;
-                for (float i = 0.0f; i <= 1.0f; i += 0.1f)
+                for (int i = 0; i <= 10; i++)
                 {
-                    points.Add(Spline.GetPoint(i));
+                    points.Add(Spline.GetPoint(i / 10f));
                     PointLenght++;
                 }
                 GameController.instance.DisableTouchForDelay(4f);
@@ -158,7 +158,7 @@ public class s_specialEpisode : MonoBehaviour
             ObjectToMove.transform.position = new Vector3(Spline.GetPoint(0).x, Spline.GetPoint(0).y, 0f);
             ObjectToMove.transform.localPosition = new Vector3(ObjectToMove.transform.localPosition.x, ObjectToMove.transform.localPosition.y, -0.01f);
             ObjectToMove.gameObject.SetActive(true);
-            OnObjectMovingComplete(callBoost);
+            OnObjectMovingCompleteSpecialmode(callBoost);
         }
     }
     IEnumerator ActiveStar(GameObject objectToActive)
@@ -483,9 +483,9 @@ public class s_specialEpisode : MonoBehaviour
 
                 if (level_list[i].level_id == GameController.SpecialModeLastUnlockedLevel)
                 {
-                    if (s_episodeScreen.UnlockEpisod && PlayerPrefs.GetInt("LastUnlockedEpisod", 1) < CurrentEpisodeNumber && (GameController.LastUnlockedLevel - 1) % TotalPerEpisodeLevel == 0)
+                    if (s_episodeScreen.UnlockEpisod && PlayerPrefs.GetInt("lastUnlockedSpecialEpisode", 1) < CurrentEpisodeNumber && (GameController.SpecialModeLastUnlockedLevel - 1) % TotalPerEpisodeLevel == 0)
                     {
-                        CallEpisodeUnlockAnimation();
+                        CallEpisodeUnlockAnimation_Special();
                     }
                     else if (s_episodeScreen.CallObjectMoveAnimation)
                     {
