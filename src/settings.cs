@@ -202,7 +202,8 @@ public class settings : MonoBehaviour {
         {
             if (PlayGameServices.isSignedIn())
             {
-                GameServices.instance.OnAchievementClick();            
+                PlayGameServices.signOut();
+                ShowGooglePlusBtn();
             }
             else
             {

@@ -22,6 +22,11 @@ public static class PlayGameServices
 		signedIn = true;
 	}
 
+	public static void signOut()
+	{
+		signedIn = false;
+	}
+
 	public static bool isSignedIn()
 	{
 		return signedIn;
