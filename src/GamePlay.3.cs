@@ -162,13 +162,13 @@ public partial class GamePlay : MonoBehaviour {
 			}else if(helpRainbowMatchStage==1){
 				helpRainbowMatchStage=2; GetComponent<HelpRainbowMatch>().finish1Start2();
 			}else if(helpRainbowMatchStage==2){
-				Time.timeScale = float.Parse(Constants.GameSpeed); helpRainbowMatchStage=3; GetComponent<HelpRainbowMatch>().finish2Start3();
+				Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture); helpRainbowMatchStage=3; GetComponent<HelpRainbowMatch>().finish2Start3();
 			}else if(helpRainbowMatchStage==3){
-				Time.timeScale = float.Parse(Constants.GameSpeed); helpRainbowMatchStage=4; GetComponent<HelpRainbowMatch>().finish3Start4();
+				Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture); helpRainbowMatchStage=4; GetComponent<HelpRainbowMatch>().finish3Start4();
 			}else if(helpPowerOnFireStage==3){
-				Time.timeScale = float.Parse(Constants.GameSpeed); helpPowerOnFireStage=4; GetComponent<HelpPowerOnFire>().finish3Start4();
+				Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture); helpPowerOnFireStage=4; GetComponent<HelpPowerOnFire>().finish3Start4();
 			}else if(helpPowerOnFireStage==5){
-				Time.timeScale = float.Parse(Constants.GameSpeed); helpPowerOnFireStage=6; GetComponent<HelpPowerOnFire>().finish5Start6();
+				Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture); helpPowerOnFireStage=6; GetComponent<HelpPowerOnFire>().finish5Start6();
 			}else if(helpGlassBreakStage==1){
 				helpGlassBreakStage = 0;GetComponent<HelpGlassBreak>().finishThisHelp();
 			}else if(helpApple==4){
@@ -176,9 +176,9 @@ public partial class GamePlay : MonoBehaviour {
 			}else if(helpDragonStage==1){
 				helpDragonStage = 2;GetComponent<HelpDragon>().finish1Start2();
 			}else if(helpDragonStage==4){
-				Time.timeScale = float.Parse(Constants.GameSpeed); helpDragonStage = 5;GetComponent<HelpDragon>().finish4Start5();
+				Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture); helpDragonStage = 5;GetComponent<HelpDragon>().finish4Start5();
 			}else if(helpDragonStage==5){
-				Time.timeScale = float.Parse(Constants.GameSpeed);helpDragonStage = 6;GetComponent<HelpDragon>().finishThisHelp();
+				Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);helpDragonStage = 6;GetComponent<HelpDragon>().finishThisHelp();
 			}else if(helpBugStage==1){
 				helpBugStage = 2;GetComponent<HelpBug>().finish1Start2();
 			}else if(helpBugStage==2){

@@ -329,8 +329,8 @@ public partial class GameProcess : MonoBehaviour {
             {
                 PlayerPrefs.SetString("GameSpeed", Constants.GameSpeed);
                 PlayerPrefs.SetString("CandyFallSpeed", Constants.CandyFallSpeed);
-                Time.timeScale = float.Parse(Constants.GameSpeed);
-                ccms.BlockMoveTime = float.Parse(Constants.CandyFallSpeed);
+                Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
+                ccms.BlockMoveTime = float.Parse(Constants.CandyFallSpeed, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }

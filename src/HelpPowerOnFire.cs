@@ -611,19 +611,19 @@ public class HelpPowerOnFire : MonoBehaviour
 										GameController.instance.DisableTouchForDelay (0.6f);
 										GameController.instance.AddButtonTouchEffect (hit.transform,true);
 										if (ccms.helpPowerOnFireStage == 2) {
-												Time.timeScale = float.Parse (Constants.GameSpeed);
+												Time.timeScale = float.Parse (Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
 												ccms.EnableGameInput ();        
                	 								ccms.helpPowerOnFireStage = 0;
                 										Invoke ("finishThisHelp", 0.5f);
 										} else if (ccms.helpPowerOnFireStage == 4) {
 												Debug.LogError("1111djkfkjsdhdfjkshd");
-												Time.timeScale = float.Parse (Constants.GameSpeed);
+												Time.timeScale = float.Parse (Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
 												ccms.EnableGameInput ();        
                 								ccms.helpPowerOnFireStage = 5;
 												Invoke ("finish4Start5", 0.5f);
 										} else if (ccms.helpPowerOnFireStage == 6) {
 												Debug.LogError("djkfkjsdhdfjkshd");
-												Time.timeScale = float.Parse (Constants.GameSpeed);
+												Time.timeScale = float.Parse (Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
 												ccms.EnableGameInput ();        
                 								ccms.helpPowerOnFireStage = 0;
 												Invoke ("finishThisHelp", 0.5f);

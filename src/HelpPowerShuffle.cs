@@ -173,7 +173,7 @@ public class HelpPowerShuffle : MonoBehaviour
 				if (hit.collider != null && hit.transform.name.Equals ("btnPurple(Clone)") && GameController.instance.isTouchAvailable ()) {
 						GameController.instance.DisableTouchForDelay (0.6f);
 						GameController.instance.AddButtonTouchEffect (hit.transform, true);
-						Time.timeScale=float.Parse(Constants.GameSpeed);
+						Time.timeScale=float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
 						Invoke ("finishThisHelp", 0.5f);						
 				}
 		}

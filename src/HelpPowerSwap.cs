@@ -370,7 +370,7 @@ public class HelpPowerSwap : MonoBehaviour {
                 GameController.instance.AddButtonTouchEffect(hit.transform, true);
 
                 // reset timescale
-                Time.timeScale = float.Parse(Constants.GameSpeed);
+                Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
                 ccms.helpPowerSwapStage = 0;
                 Invoke("finishThisHelp", 0.5f);
                

@@ -300,7 +300,7 @@ public class HelpPowerTrigger : MonoBehaviour {
 		{
 			GameController.instance.DisableTouchForDelay(0.6f);
 			GameController.instance.AddButtonTouchEffect(hit.transform,true);
-			Time.timeScale = float.Parse(Constants.GameSpeed);
+			Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
 			ccms.helpPowerTriggerStage = 0;
 			Invoke("finishThisHelp", 0.5f);
 		}

@@ -721,20 +721,20 @@ public class HelpRainbowMatch : MonoBehaviour
             GameController.instance.AddButtonTouchEffect(hit.transform,true);
             if (ccms.helpRainbowMatchStage == 3)
             {
-                Time.timeScale = float.Parse(Constants.GameSpeed);
+                Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
                 ccms.EnableGameInput();
                Invoke("finish2_5Start3", 0.5f);
             }
             else if (ccms.helpRainbowMatchStage == 4)
             {
                 ccms.helpRainbowMatchStage = 5;
-                Time.timeScale = float.Parse(Constants.GameSpeed);
+                Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
                 ccms.EnableGameInput();
                 Invoke("finish3_5Start4", 0.5f);
             }
             else
             {
-                Time.timeScale = float.Parse(Constants.GameSpeed);
+                Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
                 ccms.helpRainbowMatchStage = 0;
                 Invoke("finishThisHelp", 0.5f);
             }

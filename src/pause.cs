@@ -42,7 +42,7 @@ Gesture.onMouse1DownE -= OnTouchDownEvent;
 if(!ClickedForQuitConfirm)
 	{
 	GameController.instance.isGamePaused=false;
-	Time.timeScale =  float.Parse (Constants.GameSpeed);
+	Time.timeScale =  float.Parse (Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
 	GameController.instance.DisableTouchForDelay(.6f);
     OrientationDetector.instance.UnlockOrientation(true);
 	}	
@@ -189,7 +189,7 @@ IEnumerator OnReplayButtonPressed(){
 	private void CallLoading_indicator(){
 		GameController.instance.DespawnUIScreen(GamePlayController.instance.GamePlayRoot.transform);
 			GameController.instance.OnCloseButtonPressed(true);	
-			Time.timeScale =  float.Parse (Constants.GameSpeed);
+			Time.timeScale =  float.Parse (Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
 		
 		GameObject Loading_Indi = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/LoadingTips/Loading_indicator" ,false);					
 		Loading_Indi.GetComponent<LoadingIndicator>().LastScreen="pause";

@@ -232,7 +232,7 @@ public class s_episodeScreen : MonoBehaviour
         {
             Constants.GameSpeed = PlayerPrefs.GetString("GameSpeed", "1.0");
             Constants.CandyFallSpeed = PlayerPrefs.GetString("CandyFallSpeed", "0.5");
-            Time.timeScale = float.Parse(Constants.GameSpeed);
+            Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
         }
         Invoke("CallOnEPisodeDisplayButtonTap", 0.15f);
         CancelInvoke("CallCheckForMegaBonus");
@@ -768,7 +768,7 @@ public class s_episodeScreen : MonoBehaviour
             Constants.loadAlternative = GUI.Toggle(new Rect(5, 125, 145, 20), Constants.loadAlternative, "Alternate");
             if (GUI.Button(new Rect(5, 150, 145, 20), "Apply"))
             {
-                Time.timeScale = float.Parse(Constants.GameSpeed);
+                Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
                 PlayerPrefs.SetString("GameSpeed", Constants.GameSpeed);
                 PlayerPrefs.SetString("CandyFallSpeed", Constants.CandyFallSpeed);
             }

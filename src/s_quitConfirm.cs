@@ -26,7 +26,7 @@ public class s_quitConfirm : MonoBehaviour
     }
     void  OnDisable()
     {
-        Time.timeScale = float.Parse(Constants.GameSpeed);
+        Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
             Gesture.onTouchDownE -= OnTouchDownEvent;
             Gesture.onMouse1DownE -= OnTouchDownEvent;
 
@@ -142,7 +142,7 @@ public class s_quitConfirm : MonoBehaviour
             GameController.instance.OnCloseButtonPressed(true);
             GameController.instance.isGamePlay = false;
             GameController.instance.OnCloseButtonPressed(true);
-            Time.timeScale = float.Parse(Constants.GameSpeed);
+            Time.timeScale = float.Parse(Constants.GameSpeed, System.Globalization.CultureInfo.InvariantCulture);
             GameObject loading_indicator = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/LoadingTips/Loading_indicator", false);
             loading_indicator.GetComponent<LoadingIndicator>().LastScreen = string.Empty;
             GameController.instance.PushWindow(loading_indicator);
