@@ -821,7 +821,7 @@ public partial class GamePlay: MonoBehaviour
 
 		if (index >= _StaticList.Count - 1) {
 
-			index = UnityEngine.Random.Range (0, _GarbageList.Count - 1);
+			index = UnityEngine.Random.Range (0, _GarbageList.Count);
 
 			Candy = _GarbageList [index];
 
@@ -850,7 +850,7 @@ public partial class GamePlay: MonoBehaviour
 
 	GameObject GetNewCandy(GameObject Candy){
 
-		int index = UnityEngine.Random.Range (0, _GarbageList.Count - 1);
+		int index = UnityEngine.Random.Range (0, _GarbageList.Count);
 
 		Candy = _GarbageList [index];
 
