@@ -353,6 +353,18 @@ public class EconomyTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// The free coins counting down when the app is left and resumed still become claimable.
+	[Fact]
+	public void TheFreeCoinsCountdownGoesOnAfterThePlayerComesBack()
+	{
+		Launch(1, () => PlayerPrefs.SetString("FreeCashClaimTimer", (s_FreeCashTimer.DateTimeToUnixTimestamp(DateTime.Now) + 5).ToString()));
+		Engine.ApplicationPause(true);
+		Engine.ApplicationPause(false);
+		Boot.Run(8f);
+		Assert.Equal("0", PlayerPrefs.GetString("FreeCashClaimTimer"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// A reward day saved later than the clock's time (the clock set back) gives nothing and marks that day as taken.
 	[Fact]
 	public void C14_AClockSetBackGivesNoDailyReward()

@@ -163,6 +163,21 @@ public class LevelEndTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A timed level left untouched fails with no points: the failed screen and its leaderboard show 0, not a blank.
+	[Fact]
+	public void ALevelFailedWithNoPointsShowsAScoreOfZero()
+	{
+		Boot.Start(dataDir);
+		Reach(8);
+		StartLevel("8", "../Levels/Level-910.xml");
+		Assert.NotNull(RunUntil("Rescue", 30f, 1f));
+		Player.Do("tap btn-close-rescue");
+		Assert.NotNull(RunUntil("LevelFailed", 10f, 3f));
+		Assert.Equal("0", Text("LevelFailed/txt-score"));
+		Assert.Equal("0", Text("LevelFailed/server_leaderboard/Dafault_container/txt-score"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// E3: twelve coins buy five more moves, and play goes on.
 	[Fact]
 	public void TheRescueBuysFiveMoreMovesForTwelveCoins()

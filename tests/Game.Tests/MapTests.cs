@@ -114,6 +114,9 @@ public class MapTests : IDisposable
 		Assert.Contains("txt-Title text \"Level 2\"", screen);
 		Assert.Contains("HelpTip_1 sprite HelpTip_1", screen);
 		Assert.Contains("btn-FBConnect [tap]", screen);
+		// French chosen with the start screen open: its title reads "Niveau 2"
+		Do("tap btn-language", "wait 1", "tap btn_FR", "wait 1", "tap btn-close-fbFriend", "wait 1");
+		Assert.Contains("txt-Title text \"Niveau 2\"", Player.Show());
 		Do("tap btn-close_loading", "wait 1.5");
 		Assert.Null(GameObject.Find("Loading_indicator"));
 
@@ -343,6 +346,19 @@ public class MapTests : IDisposable
 		Assert.False(Constants.instance.isRegionalLanugageEnabled);
 		Assert.Null(GameObject.Find("LoadingBar_ind"));
 		Assert.NotNull(GameObject.Find("container_birthday"));
+	}
+
+	[Fact]
+	public void S3_AVietnameseDeviceComesBackFromTheMapToTheRegularMainScreen()
+	{
+		Boot.CountryCode = "VN";
+		BootAt(3);
+		Assert.False(Constants.instance.isRegionalLanugageEnabled);
+		// back from the map, the main screen is the regular one, not the birthday one
+		Do("tap btn-Play", "wait 3", "key Escape", "wait 3");
+		Assert.NotNull(GameObject.Find("container_regular"));
+		Assert.Null(GameObject.Find("container_birthday"));
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]

@@ -70,6 +70,8 @@ public partial class RuleTests
 		Play("964");
 		Assert.Equal("2", Text("ObjPrincess/txt-Count"));
 		Move("2 2 down");
+		// the line's points and 500 for each of the freed bird's two cells (more if the refills line up)
+		Assert.True(gp.levelScore >= 2575, gp.levelScore.ToString());
 		Assert.Equal(1, gp.princessCounter);
 		Assert.Equal("1", Text("ObjPrincess/txt-Count"));
 		Move("5 5 down");

@@ -311,9 +311,12 @@ public partial class RuleTests : IDisposable
 	{
 		Play("924");
 		Assert.Equal(10, gp._BlockList.SelectMany(r => r).Count(b => b._Candy.tag == "0" && b._Candy.name.StartsWith("Candy_4")));
-		Move("2 2 down");
-		// 100 a candy: the ten yellow ones and the bomb
-		Assert.True(gp.levelScore >= 1100, gp.levelScore.ToString());
+		Assert.Equal("", Player.Do("swipe 2 2 down"));
+		Boot.Run(1f);
+		// before the refills land: 100 a candy for the ten yellow ones and the bomb, each once, and 25 as each pops
+		Assert.Equal(1375, gp.levelScore);
+		Settle();
+		NoExceptions();
 		Assert.Empty(gp._BlockList.SelectMany(r => r).Where(b => b._Candy.tag == "4"));
 		Assert.Equal(22, gp.moveCounter);
 	}

@@ -55,6 +55,20 @@ public class ServerTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// the loading bar goes when the check answers with an error or with no XML
+	[Theory]
+	[InlineData(null)]
+	[InlineData("Service Unavailable")]
+	public void AFailedUpdateCheckTakesTheLoadingBarDown(string answer)
+	{
+		server.UpdateAnswer = answer;
+		Boot.Start(dir);
+		GameUpdateManager.init();
+		Boot.Run(2f);
+		Assert.Null(GameObject.Find("LoadingBar"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void ALoggedInPlayersScoreIsSavedOnTheServer()
 	{

@@ -170,6 +170,10 @@ public class SettingsTests : IDisposable
 		Assert.Contains("btn-googleSignIn sprite btn-google [tap]\n      status text \"Log out\"", Player.Show());
 		Do("tap btn-achievements", "wait 1");
 		Assert.Contains("OnAchievementClick", GameServices.calls);
+		// tapping "Log out" signs the player out and the button reads "Sign in" again
+		Do("tap btn-googleSignIn", "wait 1");
+		Assert.False(PlayGameServices.isSignedIn());
+		Assert.Contains("btn-googleSignIn sprite btn-google [tap]\n      status text \"Sign in\"", Player.Show());
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -179,8 +183,11 @@ public class SettingsTests : IDisposable
 	{
 		BootAtTheMap();
 		GameController.instance.DeductEnergy();
+		PlayerPrefs.SetInt("retentionRetryE1", Constants.retentionTries1);
 		Engine.ApplicationPause(true);
 		Assert.Contains(Engine.AndroidCalls, c => c.ClassName == "com.lannolin.androidunityplugin.LocalNotification" && c.Method == "SetLocalNotification" && (string)c.Args[3] == "ENERGY");
+		// the stuck-player notification comes in days, not decades
+		Assert.Contains(Engine.AndroidCalls, c => c.Method == "SetLocalNotification" && (string)c.Args[3] == "RETENTIONREWARD_EPI1" && (float)c.Args[0] <= 4 * 86400);
 		Boot.Stop();
 
 		Boot.LaunchNotification = "1|RETENTIONREWARD_EPI1";

@@ -116,6 +116,8 @@ public class SocialTests : IDisposable
 
 		Do("tap FB_FriendsContainer_0/btn_energy", "wait 1");
 		Assert.NotNull(GameObject.Find("FB_FriendsContainer_0/btn_energy/btn-disable"));
+		// the greyed button no longer takes a tap
+		Assert.False(GameObject.Find("FB_FriendsContainer_0/btn_energy").GetComponent<Collider2D>().enabled);
 		Do("key Escape", "wait 1");
 		dialog = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/p_FBFriendGiftDialog");
 		dialog.GetComponent<s_FBFriendGiftDialog>().Display_Friend(0);

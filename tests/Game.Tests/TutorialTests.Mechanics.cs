@@ -30,6 +30,9 @@ public partial class TutorialTests
 		Assert.Equal("Rockets clear a whole line when they fly.", Text("HelpRocket/HelpBox(Clone)/HelpText"));
 		Do("wait 2", "tap btnPurple(Clone)", "wait 1");
 		Ended<HelpRocket>(gp);
+		// the raised tile and balloon below the rocket go back down with the board
+		Assert.Equal(0f, gp._BlockList[4][4]._Block.localPosition.z);
+		Assert.Equal(0f, gp._BlockList[4][4]._Candy.transform.localPosition.z);
 		Assert.Empty(Engine.Exceptions);
 	}
 
