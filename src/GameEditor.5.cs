@@ -422,7 +422,7 @@ public partial class GameEditor : MonoBehaviour {
 				GUI.Label (new Rect (205, 800, 40, 20), "Count");
 				pinkMoveCount = GUI.TextField (new Rect (250, 800, 25, 20), pinkMoveCount, 3);
 			}
-			//----HenCompile----
+			//----HoneyComb----
 			abool = GUI.Toggle (new Rect (0, 825, 120, 20), posBugSurprise [33], "Normal HonCom");
 			// The HonCom group takes indices 33 to 40 (y 825 to 1000). Like Move, each colour has
 			// a probability slot plus a named count field, here the …HcCount fields.

@@ -67,7 +67,7 @@ public partial class GamePlay : MonoBehaviour
         }
         else
         {
-            onfireRotation = ((float)onFireTime * 180.0f) / ((float)onFireTime + (float)onFireInAppTime);
+            onfireRotation = (onFireTime * 180.0f) / (onFireTime + onFireInAppTime);
             updateRotation = onfireRotation / onFireTime;
         }
         float onfireInappRotation = 180.0f - onfireRotation;

@@ -12,7 +12,7 @@ public partial class GamePlay : MonoBehaviour {
 	//-----------------------------------------------------------
 	public void GenerateLock(GameObject lockCandy, int candyNo = 0, string counter = "-1"){
 		if( candyNo == 0 ){
-			candyNo = (int)gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
+			candyNo = gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
 		}
 		changeCandyColor(lockCandy, candyNo);
 		tk2dSprite lockSprite = lockCandy.GetComponent<tk2dSprite>();
@@ -54,7 +54,7 @@ public partial class GamePlay : MonoBehaviour {
 	//-----------------------------------------------------------
 	public void GenerateKey(GameObject keyCandy, int candyNo = 0){
 		if( candyNo == 0 ){
-			candyNo = (int)gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
+			candyNo = gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
 		}
 		changeCandyColor(keyCandy, candyNo);
 		tk2dSprite keySprite = keyCandy.GetComponent<tk2dSprite>();
@@ -66,7 +66,7 @@ public partial class GamePlay : MonoBehaviour {
 	//-----------------------------------------------------------
 	public void GenerateCross(GameObject crossCandy, int candyNo = 0){
 		if( candyNo == 0 ){
-			candyNo = (int)gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
+			candyNo = gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
 		}
 		changeCandyColor(crossCandy, candyNo);
 		tk2dSprite crossSprite = crossCandy.GetComponent<tk2dSprite>();
@@ -197,7 +197,7 @@ public partial class GamePlay : MonoBehaviour {
 		DiscoBall.transform.parent = Candy.transform;
 		DiscoBall.transform.localPosition = Vector3.zero;
 		
-		Candy.name = "Candy_" + (int)(gameProcess.ColorComb[0]) + ",Dragon";
+		Candy.name = "Candy_" + gameProcess.ColorComb[0] + ",Dragon";
 		Candy.tag = "17";
 	}
 	
@@ -513,7 +513,7 @@ public partial class GamePlay : MonoBehaviour {
 	//-----------------------------------------------------------
 	public void GenerateObjB(GameObject Candy, int candyNo = 0){
 		if( candyNo == 0 ){
-			candyNo = (int)gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
+			candyNo = gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
 		}
 		changeCandyColor(Candy, candyNo);	
 		Candy.transform.position = new Vector3(Candy.transform.position.x, Candy.transform.position.y - 0.395f, Candy.transform.position.z);
@@ -528,7 +528,7 @@ public partial class GamePlay : MonoBehaviour {
 	// Teddy
 	//-----------------------------------------------------------
 	public void GenerateObjA(GameObject Candy){
-		int candyNo = (int)gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
+		int candyNo = gameProcess.ColorComb[UnityEngine.Random.Range(0, gameProcess.ColorComb.Count)];
 		changeCandyColor(Candy, candyNo);			
 		GameObject doneChange = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/TextContainer1"));
 		doneChange.name = "doneChange";
@@ -538,7 +538,7 @@ public partial class GamePlay : MonoBehaviour {
 		doneChange.SetActive(false);	
 		tk2dSprite candySprite = Candy.GetComponent<tk2dSprite>();
 		candySprite.spriteId = candySprite.GetSpriteIdByName("teddy");
-		Candy.name = "Candy_" + (int)(gameProcess.ColorComb[1]) + ",teddy";
+		Candy.name = "Candy_" + gameProcess.ColorComb[1] + ",teddy";
 		Candy.tag = "22";
 		objAList.Add(Candy);
 	}

@@ -610,7 +610,7 @@ public partial class GamePlay : MonoBehaviour
 		yield return StartCoroutine(CheckAllAffectedColumns(true, false));
 		EnableGameInput();
 	}
-	void moveByDirection(List<BlockManager> monsterBlocks, List<string> notEatable, int iddd = 0)
+	void moveByDirection(List<BlockManager> monsterBlocks, List<string> notEatable, int moverKind = 0)
 	{
 		foreach (BlockManager b in monsterBlocks)
 		{
@@ -747,7 +747,7 @@ public partial class GamePlay : MonoBehaviour
 			}
 			if (target != null)
 			{
-				StartCoroutine(SwipeRock(b, target, t.text, iddd));
+				StartCoroutine(SwipeRock(b, target, t.text, moverKind));
 			}
 		}
 	}

@@ -8,12 +8,12 @@ using System.Timers;
 public partial class GamePlay : MonoBehaviour {
 
 	private void updateCloudOpecity(float alpha){ 
-		((tk2dSprite)objectiveInstruction.transform.FindChild ("dot1").GetComponent(typeof(tk2dSprite))).color=new Color(1f, 1f, 1f,alpha); 
-		((tk2dSprite)objectiveInstruction.transform.FindChild ("dot2").GetComponent(typeof(tk2dSprite))).color=new Color(1f, 1f, 1f,alpha);
-		((tk2dSprite)objectiveInstruction.transform.FindChild ("dot3").GetComponent(typeof(tk2dSprite))).color=new Color(1f, 1f, 1f,alpha);
-		((tk2dSprite)objectiveInstruction.transform.FindChild ("cloud").GetComponent(typeof(tk2dSprite))).color=new Color(1f, 1f, 1f,alpha);
-		((SpriteRenderer)objectiveInstruction.transform.FindChild ("black").GetComponent(typeof(SpriteRenderer))).color=new Color(1f, 1f, 1f,alpha);
-		((tk2dSprite)objectiveInstruction.transform.FindChild ("girl").FindChild("girlBlur").GetComponent(typeof(tk2dSprite))).color=new Color(1f, 1f, 1f,1f-alpha);
+		objectiveInstruction.transform.FindChild ("dot1").GetComponent<tk2dSprite>().color=new Color(1f, 1f, 1f,alpha); 
+		objectiveInstruction.transform.FindChild ("dot2").GetComponent<tk2dSprite>().color=new Color(1f, 1f, 1f,alpha);
+		objectiveInstruction.transform.FindChild ("dot3").GetComponent<tk2dSprite>().color=new Color(1f, 1f, 1f,alpha);
+		objectiveInstruction.transform.FindChild ("cloud").GetComponent<tk2dSprite>().color=new Color(1f, 1f, 1f,alpha);
+		objectiveInstruction.transform.FindChild ("black").GetComponent<SpriteRenderer>().color=new Color(1f, 1f, 1f,alpha);
+		objectiveInstruction.transform.FindChild ("girl").FindChild("girlBlur").GetComponent<tk2dSprite>().color=new Color(1f, 1f, 1f,1f-alpha);
 	}
 	
 	IEnumerator  Timer(){

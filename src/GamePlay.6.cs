@@ -274,7 +274,7 @@ public partial class GamePlay : MonoBehaviour
                 iTween.MoveTo(obj.gameObject, iTween.Hash("islocal", true, "y", obj.localPosition.y - 0.3f, "time", 1.0f, "easeType", iTween.EaseType.easeInOutQuad, "looptype", iTween.LoopType.pingPong));
             }
         }
-        if (((int)LocaleManager.instance.currentLocale == (int)LocaleManager.Locales.EN) && (Constants.LevelNo == "2") && !s_episodeScreen.IsSpecialMode)
+        if ((LocaleManager.instance.currentLocale == LocaleManager.Locales.EN) && (Constants.LevelNo == "2") && !s_episodeScreen.IsSpecialMode)
         {
             transform.gameObject.AddComponent<HelpSugerCrush>();
             while (!sugerCrushHelpDone)

@@ -28,60 +28,60 @@ public partial class GamePlay : MonoBehaviour
 
         GameObject obj_ray = VictoryAnim.transform.FindChild("ray").gameObject;
         obj_ray.transform.position = new Vector3(obj_ray.transform.position.x, obj_ray.transform.position.y, obj_ray.transform.position.z + 18);
-        iTween.FadeTo(obj_ray, iTween.Hash("includechildren", true, "alpha", (float)0f, "time", (float)0.01f, "easeType", iTween.EaseType.linear));
-        iTween.RotateTo(obj_ray, iTween.Hash("delay", (float)0f, "z", (float)720f, "time", (float)3f, "easeType", iTween.EaseType.linear, "looptype", iTween.LoopType.loop));
+        iTween.FadeTo(obj_ray, iTween.Hash("includechildren", true, "alpha", 0f, "time", 0.01f, "easeType", iTween.EaseType.linear));
+        iTween.RotateTo(obj_ray, iTween.Hash("delay", 0f, "z", 720f, "time", 3f, "easeType", iTween.EaseType.linear, "looptype", iTween.LoopType.loop));
 
-        iTween.ScaleTo(victory_bg_s, iTween.Hash ("delay", (float)0.01f, "x", (float)1f, "time", (float)0.6f, "easeType", iTween.EaseType.easeOutBack));
-        iTween.RotateTo(victory_bg_r, iTween.Hash("delay", (float)0.01f, "z", (float)0f, "time", (float)0.6f, "easeType", iTween.EaseType.easeOutBack));
+        iTween.ScaleTo(victory_bg_s, iTween.Hash ("delay", 0.01f, "x", 1f, "time", 0.6f, "easeType", iTween.EaseType.easeOutBack));
+        iTween.RotateTo(victory_bg_r, iTween.Hash("delay", 0.01f, "z", 0f, "time", 0.6f, "easeType", iTween.EaseType.easeOutBack));
 
         yield return new WaitForSeconds(0.02f);
 
         obj_ray.transform.position = new Vector3(obj_ray.transform.position.x, obj_ray.transform.position.y, obj_ray.transform.position.z - 18);
-        iTween.FadeTo(obj_ray, iTween.Hash("includechildren", true, "alpha", (float)1f, "time", (float)1f, "easeType", iTween.EaseType.linear));
+        iTween.FadeTo(obj_ray, iTween.Hash("includechildren", true, "alpha", 1f, "time", 1f, "easeType", iTween.EaseType.linear));
 
         yield return new WaitForSeconds(0.28f);
 
         txt_victory.SetActive(true);
-        iTween.FadeTo(txt_victory, iTween.Hash("alpha", (float)0f, "time", (float)0.001f, "easeType", iTween.EaseType.linear));
+        iTween.FadeTo(txt_victory, iTween.Hash("alpha", 0f, "time", 0.001f, "easeType", iTween.EaseType.linear));
         if (isDino) {
             txt_new.SetActive (true);
-            iTween.FadeTo(txt_new, iTween.Hash("alpha", (float)0f, "time", (float)0.001f, "easeType", iTween.EaseType.linear));
+            iTween.FadeTo(txt_new, iTween.Hash("alpha", 0f, "time", 0.001f, "easeType", iTween.EaseType.linear));
         }  
         yield return new WaitForSeconds(0.1f);
         if (isDino) {
             StartCoroutine(PlayClip (partyTime, 0f));
             txt_new.transform.localPosition = new Vector3(0f, -0.55f, -0.1f);
-            iTween.ScaleTo(txt_new, iTween.Hash ("x", (float)1f, "y", (float)1f, "time", (float)0.2f, "easeType", iTween.EaseType.easeOutBack));
-            iTween.FadeTo(txt_new, iTween.Hash("alpha", (float)1f, "time", (float)0.2f, "easeType", iTween.EaseType.linear));
+            iTween.ScaleTo(txt_new, iTween.Hash ("x", 1f, "y", 1f, "time", 0.2f, "easeType", iTween.EaseType.easeOutBack));
+            iTween.FadeTo(txt_new, iTween.Hash("alpha", 1f, "time", 0.2f, "easeType", iTween.EaseType.linear));
         }
         txt_victory.transform.localPosition = new Vector3(0f, 0.2f, -0.1f);
-        iTween.ScaleTo(txt_victory, iTween.Hash ("x", (float)1f, "y", (float)1f, "time", (float)0.2f, "easeType", iTween.EaseType.easeOutBack));
-        iTween.FadeTo(txt_victory, iTween.Hash("alpha", (float)1f, "time", (float)0.2f, "easeType", iTween.EaseType.linear));  
+        iTween.ScaleTo(txt_victory, iTween.Hash ("x", 1f, "y", 1f, "time", 0.2f, "easeType", iTween.EaseType.easeOutBack));
+        iTween.FadeTo(txt_victory, iTween.Hash("alpha", 1f, "time", 0.2f, "easeType", iTween.EaseType.linear));  
 
         yield return new WaitForSeconds(0.2f);
         GameObject container = VictoryAnim.transform.FindChild("container").gameObject;
         container.SetActive(true);
-        iTween.ScaleTo(container, iTween.Hash ("x", (float)1f, "y", (float)1f, "time", (float)0.2f, "easeType", iTween.EaseType.easeOutBack));
+        iTween.ScaleTo(container, iTween.Hash ("x", 1f, "y", 1f, "time", 0.2f, "easeType", iTween.EaseType.easeOutBack));
 
         GameObject container_bg = VictoryAnim.transform.FindChild("container_bg").gameObject;
         container_bg.SetActive(true);
-        iTween.ScaleTo(container_bg, iTween.Hash ("x", (float)1f, "y", (float)1f, "time", (float)0.15f, "easeType", iTween.EaseType.linear));
+        iTween.ScaleTo(container_bg, iTween.Hash ("x", 1f, "y", 1f, "time", 0.15f, "easeType", iTween.EaseType.linear));
 
         yield return new WaitForSeconds(2f);
-        iTween.FadeTo(obj_ray, iTween.Hash("includechildren", true, "alpha", (float)0f, "time", (float)0.6f, "easeType", iTween.EaseType.linear));
-        iTween.MoveTo (container, iTween.Hash("y",(float)-4f,"time",0.25f,"easeType",iTween.EaseType.linear));
-        iTween.MoveTo (container_bg, iTween.Hash("y",(float)-4f,"time",0.25f,"easeType",iTween.EaseType.linear));
+        iTween.FadeTo(obj_ray, iTween.Hash("includechildren", true, "alpha", 0f, "time", 0.6f, "easeType", iTween.EaseType.linear));
+        iTween.MoveTo (container, iTween.Hash("y",-4f,"time",0.25f,"easeType",iTween.EaseType.linear));
+        iTween.MoveTo (container_bg, iTween.Hash("y",-4f,"time",0.25f,"easeType",iTween.EaseType.linear));
 
         yield return new WaitForSeconds(0.5f);
         if (isDino) {
-            iTween.ScaleTo (victory_bg_s, iTween.Hash("x", (float)0f, "time", (float)0.25f, "easeType", iTween.EaseType.linear));
-            iTween.FadeTo(victory_bg_s, iTween.Hash("includechildren", true, "alpha", (float)0f, "time", (float)0.25f, "easeType", iTween.EaseType.linear));
+            iTween.ScaleTo (victory_bg_s, iTween.Hash("x", 0f, "time", 0.25f, "easeType", iTween.EaseType.linear));
+            iTween.FadeTo(victory_bg_s, iTween.Hash("includechildren", true, "alpha", 0f, "time", 0.25f, "easeType", iTween.EaseType.linear));
 
-            iTween.ScaleTo (txt_victory, iTween.Hash("x", (float)0f, "time", (float)0.25f, "easeType", iTween.EaseType.linear));
-            iTween.FadeTo(txt_victory, iTween.Hash("includechildren", true, "alpha", (float)0f, "time", (float)0.25f, "easeType", iTween.EaseType.linear));
+            iTween.ScaleTo (txt_victory, iTween.Hash("x", 0f, "time", 0.25f, "easeType", iTween.EaseType.linear));
+            iTween.FadeTo(txt_victory, iTween.Hash("includechildren", true, "alpha", 0f, "time", 0.25f, "easeType", iTween.EaseType.linear));
 
-            iTween.ScaleTo (txt_new, iTween.Hash("x", (float)0f, "time", (float)0.25f, "easeType", iTween.EaseType.linear));
-            iTween.FadeTo(txt_new, iTween.Hash("includechildren", true, "alpha", (float)0f, "time", (float)0.25f, "easeType", iTween.EaseType.linear));
+            iTween.ScaleTo (txt_new, iTween.Hash("x", 0f, "time", 0.25f, "easeType", iTween.EaseType.linear));
+            iTween.FadeTo(txt_new, iTween.Hash("includechildren", true, "alpha", 0f, "time", 0.25f, "easeType", iTween.EaseType.linear));
 
             yield return new WaitForSeconds(0.25f);
         }
@@ -142,24 +142,24 @@ public partial class GamePlay : MonoBehaviour
             //check for 0.3f A soft logic, but will work :)
             if (Mathf.Abs(_Object.transform.position.x - target.x) < 0.3f && !_isItweenAvailable) {
                 if (_Object.tag == "11") { // don't add punch for lighting. 11 is used as lightning as it applicaple to all the levels
-                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.easeInOutQuart,"delay", Delay,"time",(float)(moveTime-0.1f),"isLocal",true));
+                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.easeInOutQuart,"delay", Delay,"time",moveTime-0.1f,"isLocal",true));
                     StartCoroutine(candyLand(((moveTime-0.1f) - 0.25f) + Delay));
                 } else if (_Object.tag == "24") { // don't add punch for Lollipop
-                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.linear,"delay", Delay,"time",(float)(moveTime-0.1f),"isLocal",true));
+                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.linear,"delay", Delay,"time",moveTime-0.1f,"isLocal",true));
                 } else {
-                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",easeType,"delay", Delay,"time",(float)(moveTime-0.1f),"isLocal",true));
-                    iTween.PunchScale(_Object,iTween.Hash("x",0.1f,"y",-0.15f,"easeType",iTween.EaseType.linear,"delay",(float)moveTime-0.35f,"time",(float)moveTime*2, "isLocal", true, "oncompletetarget", gameObject, "oncomplete", "resetTransforms", "oncompleteparams", _Object));
+                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",easeType,"delay", Delay,"time",moveTime-0.1f,"isLocal",true));
+                    iTween.PunchScale(_Object,iTween.Hash("x",0.1f,"y",-0.15f,"easeType",iTween.EaseType.linear,"delay",moveTime-0.35f,"time",moveTime*2, "isLocal", true, "oncompletetarget", gameObject, "oncomplete", "resetTransforms", "oncompleteparams", _Object));
                     StartCoroutine(candyLand(((moveTime-0.1f) - 0.25f) + Delay));
                 }
             } else {
                 if (_Object.tag == "11") { // don't add punch for lighting. 11 is used as lightning as it applicaple to all the levels
-                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.easeInOutQuart,"delay", Delay,"time",(float)(moveTime-0.1f),"isLocal",true));
+                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.easeInOutQuart,"delay", Delay,"time",moveTime-0.1f,"isLocal",true));
                     StartCoroutine(candyLand(((moveTime-0.1f) - 0.25f) + Delay));
                 } else if (_Object.tag == "24") { // don't add punch for Lollipop
-                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.linear,"delay", Delay,"time",(float)(moveTime-0.1f),"isLocal",true));
+                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.linear,"delay", Delay,"time",moveTime-0.1f,"isLocal",true));
                 } else {
-                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.linear,"delay", Delay,"time",(float)(moveTime-0.1f),"isLocal",true));
-                    iTween.PunchScale(_Object,iTween.Hash("name","dr_punch","x",0.1f,"y",-0.15f,"easeType",iTween.EaseType.linear,"delay",(float)moveTime-0.35f,"time",(float)moveTime*2, "isLocal", true, "oncompletetarget", gameObject, "oncomplete", "resetTransforms", "oncompleteparams", _Object));
+                    iTween.MoveTo (_Object, iTween.Hash("position",target,"easeType",iTween.EaseType.linear,"delay", Delay,"time",moveTime-0.1f,"isLocal",true));
+                    iTween.PunchScale(_Object,iTween.Hash("name","dr_punch","x",0.1f,"y",-0.15f,"easeType",iTween.EaseType.linear,"delay",moveTime-0.35f,"time",moveTime*2, "isLocal", true, "oncompletetarget", gameObject, "oncomplete", "resetTransforms", "oncompleteparams", _Object));
                     StartCoroutine(candyLand(((moveTime-0.1f) - 0.25f) + Delay));
                 }
             }
@@ -228,7 +228,7 @@ public partial class GamePlay : MonoBehaviour
             from = _Object.transform.localPosition;
 
             _Object.transform.localPosition = from;
-            iTween.MoveTo(_Object, iTween.Hash("position", target, "easeType", iTween.EaseType.linear, "delay", Delay, "time", (float)(moveTime), "isLocal", true));
+            iTween.MoveTo(_Object, iTween.Hash("position", target, "easeType", iTween.EaseType.linear, "delay", Delay, "time", moveTime, "isLocal", true));
 
             if (targetBlock._BlockType == 44) { // N0_F1 Cell Station
                 targetBlock._BlockType = 42;
@@ -252,7 +252,7 @@ public partial class GamePlay : MonoBehaviour
                 target = new Vector3(target.x, target.y, 0f);
             }
             _Object.transform.localPosition = from;
-            iTween.MoveTo(_Object, iTween.Hash("position", target, "easeType", easeType, "delay", Delay, "time", (float)(moveTime), "isLocal", true));
+            iTween.MoveTo(_Object, iTween.Hash("position", target, "easeType", easeType, "delay", Delay, "time", moveTime, "isLocal", true));
         }
     }
 
@@ -300,9 +300,9 @@ public partial class GamePlay : MonoBehaviour
 		tempColor = new Color(tempColor.r, tempColor.g, tempColor.b, 0.7f);
 		BlackBgDynamic.GetComponent<SpriteRenderer>().color = tempColor;
 
-        iTween.FadeFrom(BlackBgDynamic, iTween.Hash ("alpha", (float)0f, "time", (float)0.2f, "easeType", iTween.EaseType.linear));
+        iTween.FadeFrom(BlackBgDynamic, iTween.Hash ("alpha", 0f, "time", 0.2f, "easeType", iTween.EaseType.linear));
         tornedo = (GameObject)Instantiate(Resources.Load("Particles/Prefabs/chakra 2 selected"));
-        iTween.ScaleFrom(tornedo, iTween.Hash("x", (float)0f, "y", (float)0f, "time", (float)0.5f));
+        iTween.ScaleFrom(tornedo, iTween.Hash("x", 0f, "y", 0f, "time", 0.5f));
 
         Vector3 boardCenterPoint = new Vector3(_BlockList[0][0]._Block.position.x + (_BlockList[0][TotalColumnCount - 1]._Block.position.x - _BlockList[0][0]._Block.position.x) / 2
                 , _BlockList[TotalRowCount - 1][0]._Block.position.y + (_BlockList[0][0]._Block.position.y - _BlockList[TotalRowCount - 1][0]._Block.position.y) / 2
@@ -316,7 +316,7 @@ public partial class GamePlay : MonoBehaviour
                 tempRoot.transform.parent = listToRemove[i]._Candy.transform.parent;
                 tempRoot.transform.position = new Vector3(tornedo.transform.position.x, tornedo.transform.position.y, tempRoot.transform.parent.position.z);
                 listToRemove[i]._Candy.transform.parent = tempRoot.transform;
-                iTween.RotateBy(tempRoot, iTween.Hash("z", -1f, "time", (float)2.5f, "easeType", iTween.EaseType.linear));
+                iTween.RotateBy(tempRoot, iTween.Hash("z", -1f, "time", 2.5f, "easeType", iTween.EaseType.linear));
                 yield return new WaitForSeconds(0.03f); 
                 MoveObjectToPosition(listToRemove[i]._Candy, new Vector3(boardCenterPoint.x, boardCenterPoint.y - gameProcess.boardCamYPos, boardCenterPoint.z), 10, 0, true);
             }
@@ -389,13 +389,13 @@ public partial class GamePlay : MonoBehaviour
 
         if (satText != null) {
             satText.transform.parent = this.transform;
-            iTween.ScaleFrom(satText, iTween.Hash ("x", (float)0f, "y", (float)0f, "time", (float)0.8f, "easeType", iTween.EaseType.easeOutElastic, "ignoretimescale", true));
+            iTween.ScaleFrom(satText, iTween.Hash ("x", 0f, "y", 0f, "time", 0.8f, "easeType", iTween.EaseType.easeOutElastic, "ignoretimescale", true));
             yield return new WaitForSeconds(0.5f);
 
             StartCoroutine (PlayClip (objectiveInst, 0f));
 
             yield return new WaitForSeconds(0.5f);
-            iTween.ScaleTo(satText, iTween.Hash ("x", (float)0f, "y", (float)0f, "time", (float)0.3f, "easeType", iTween.EaseType.easeInSine, "ignoretimescale", true));
+            iTween.ScaleTo(satText, iTween.Hash ("x", 0f, "y", 0f, "time", 0.3f, "easeType", iTween.EaseType.easeInSine, "ignoretimescale", true));
             yield return new WaitForSeconds(1f);
             Destroy(satText);
         }

@@ -55,7 +55,7 @@ public partial class GameProcess : MonoBehaviour {
 		if(BlockObject != null){
 			BlockManager Block = GetBlockByIndex(BlockObject.tag);
 			if(Block != null && Block._Candy != null && Block._Candy.tag == "0" && (Block._BlockType > 38 && Block._BlockType < 50)) {
-				Transform OccSparkle = (Transform)ParticleSpawner.ParticlePool.Spawn("bomb power place") ;
+				Transform OccSparkle = ParticleSpawner.ParticlePool.Spawn("bomb power place") ;
 				OccSparkle.position = BlockObject.transform.position;
 				makeStripePower1 = false;
 				makeStripePower2 = false;

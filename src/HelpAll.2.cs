@@ -17,7 +17,7 @@ public partial class HelpAll : MonoBehaviour
 		iTween.FadeTo(obj_M4,iTween.Hash("alpha",1f,"time",0.1f));
 		
 		Transform txtObj=helpDialog.transform.FindChild("HelpText");
-		TextMesh helpText=((GameObject)txtObj.gameObject).GetComponent<TextMesh>();
+		TextMesh helpText=txtObj.gameObject.GetComponent<TextMesh>();
 		
 		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("txt_videoHelpMatch41", 4.1f);
 		

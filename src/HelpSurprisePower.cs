@@ -26,12 +26,12 @@ public class HelpSurprisePower : MonoBehaviour
 		helpRoot = new GameObject("HelpSurprisePower");
 		helpRoot.transform.parent = GamePlayController.instance.GamePlayRoot.transform;
 		helpRoot.transform.localPosition = new Vector3(0f, 0f, -0.3f);
-		GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/BlackBg"));
-		gameObject.transform.parent = helpRoot.transform;
-		gameObject.AddComponent<BoxCollider2D>();
-		SpriteRenderer component = gameObject.GetComponent<SpriteRenderer>();
-		component.color = new Color(component.color.r, component.color.g, component.color.b, 0.6f);
-		gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, -6f);
+		GameObject blackBg = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/BlackBg"));
+		blackBg.transform.parent = helpRoot.transform;
+		blackBg.AddComponent<BoxCollider2D>();
+		SpriteRenderer blackBgSprite = blackBg.GetComponent<SpriteRenderer>();
+		blackBgSprite.color = new Color(blackBgSprite.color.r, blackBgSprite.color.g, blackBgSprite.color.b, 0.6f);
+		blackBg.transform.localPosition = new Vector3(blackBg.transform.localPosition.x, blackBg.transform.localPosition.y, -6f);
 		block1 = ccms._BlockList[3][1]._Block;
 		block1.localPosition = new Vector3(block1.localPosition.x, block1.localPosition.y, -2f);
 		candy = ccms._BlockList[3][1]._Candy.transform;
@@ -39,10 +39,10 @@ public class HelpSurprisePower : MonoBehaviour
 		maskBg = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/BgBoxMask"));
 		maskBg.transform.parent = helpRoot.transform;
 		maskBg.transform.localPosition = new Vector3(block1.localPosition.x, block1.localPosition.y, -5.5f);
-		GameObject gameObject2 = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/Hand"));
-		gameObject2.transform.parent = helpRoot.transform;
-		gameObject2.transform.localPosition = new Vector3(block1.localPosition.x + 0.25f, block1.localPosition.y, -8f);
-		gameObject2.transform.eulerAngles = new Vector3(0f, 0f, 45f);
+		GameObject hand = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/Hand"));
+		hand.transform.parent = helpRoot.transform;
+		hand.transform.localPosition = new Vector3(block1.localPosition.x + 0.25f, block1.localPosition.y, -8f);
+		hand.transform.eulerAngles = new Vector3(0f, 0f, 45f);
 		block2 = ccms._BlockList[4][1]._Block;
 		block2.localPosition = new Vector3(block2.localPosition.x, block2.localPosition.y, -2f);
 		candy = ccms._BlockList[4][1]._Candy.transform;
@@ -76,68 +76,68 @@ public class HelpSurprisePower : MonoBehaviour
 		Object.Destroy(block.GetComponent<BoxCollider2D>());
 		block = ccms._BlockList[5][1]._Block;
 		Object.Destroy(block.GetComponent<BoxCollider2D>());
-		GameObject gameObject3 = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/HelpBox2"));
-		gameObject3.transform.parent = helpRoot.transform;
-		helpBox component2 = gameObject3.GetComponent<helpBox>();
-		component2.OverwriteAniamtions = true;
-		component2.LandscapeScale = new Vector3(0.8f, 0.8f, 1f);
-		component2.UpdatePosition = true;
-		component2.UpdateToCameraPosition = false;
-		component2.LandScapePosition = new Vector3(0.75f, 2f, -7.6f);
-		component2.PortraitPosition = new Vector3(0f, 3f, -7.6f);
+		GameObject helpDialog = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/HelpBox2"));
+		helpDialog.transform.parent = helpRoot.transform;
+		helpBox help = helpDialog.GetComponent<helpBox>();
+		help.OverwriteAniamtions = true;
+		help.LandscapeScale = new Vector3(0.8f, 0.8f, 1f);
+		help.UpdatePosition = true;
+		help.UpdateToCameraPosition = false;
+		help.LandScapePosition = new Vector3(0.75f, 2f, -7.6f);
+		help.PortraitPosition = new Vector3(0f, 3f, -7.6f);
 		if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeLeft)
 		{
-			gameObject3.transform.localPosition = component2.LandScapePosition;
+			helpDialog.transform.localPosition = help.LandScapePosition;
 		}
 		else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
 		{
-			gameObject3.transform.localPosition = component2.PortraitPosition;
+			helpDialog.transform.localPosition = help.PortraitPosition;
 		}
-		gameObject3.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(630f, 350f);
-		GameObject gameObject4 = gameObject3.transform.FindChild("HelpText").gameObject;
-		TextMesh component3 = gameObject4.GetComponent<TextMesh>();
-		component3.transform.localPosition = new Vector3(0f, -0.8f, component3.transform.localPosition.z);
-		component3.gameObject.AddComponent<LocaleText>();
-		component3.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpSU3", 6.5f);
-		component3.characterSize = 0.08f;
-		Transform transform = gameObject3.transform.FindChild("girl");
-		transform.gameObject.SetActive(false);
+		helpDialog.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(630f, 350f);
+		GameObject helpTextObject = helpDialog.transform.FindChild("HelpText").gameObject;
+		TextMesh helpText = helpTextObject.GetComponent<TextMesh>();
+		helpText.transform.localPosition = new Vector3(0f, -0.8f, helpText.transform.localPosition.z);
+		helpText.gameObject.AddComponent<LocaleText>();
+		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpSU3", 6.5f);
+		helpText.characterSize = 0.08f;
+		Transform girl = helpDialog.transform.FindChild("girl");
+		girl.gameObject.SetActive(false);
 		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
-			GameObject gameObject5 = Object.Instantiate(gameObject4);
-			gameObject5.transform.parent = gameObject3.transform;
-			TextMesh component4 = gameObject5.GetComponent<TextMesh>();
-			component4.transform.localPosition = new Vector3(0.23f, 0.8f, -0.02f);
-			component4.gameObject.AddComponent<LocaleText>();
-			component4.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpSU1", 0f);
+			GameObject titleTextObject = Object.Instantiate(helpTextObject);
+			titleTextObject.transform.parent = helpDialog.transform;
+			TextMesh titleText = titleTextObject.GetComponent<TextMesh>();
+			titleText.transform.localPosition = new Vector3(0.23f, 0.8f, -0.02f);
+			titleText.gameObject.AddComponent<LocaleText>();
+			titleText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpSU1", 0f);
 		}
-		GameObject gameObject6 = gameObject3.transform.FindChild("line").gameObject;
-		gameObject6.SetActive(true);
-		gameObject6.transform.localPosition = new Vector3(0f, 0.09f, gameObject6.transform.localPosition.z);
-		gameObject6.transform.localScale = new Vector3(1f, 1f, 1f);
-		GameObject gameObject7 = gameObject3.transform.FindChild("circle").gameObject;
-		gameObject7.SetActive(true);
+		GameObject line = helpDialog.transform.FindChild("line").gameObject;
+		line.SetActive(true);
+		line.transform.localPosition = new Vector3(0f, 0.09f, line.transform.localPosition.z);
+		line.transform.localScale = new Vector3(1f, 1f, 1f);
+		GameObject circle = helpDialog.transform.FindChild("circle").gameObject;
+		circle.SetActive(true);
 		if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 		{
-			gameObject7.transform.localPosition = new Vector3(-1.98f, 0.8f, gameObject7.transform.localPosition.z);
+			circle.transform.localPosition = new Vector3(-1.98f, 0.8f, circle.transform.localPosition.z);
 		}
 		else
 		{
-			gameObject7.transform.localPosition = new Vector3(0f, 0.8f, gameObject7.transform.localPosition.z);
+			circle.transform.localPosition = new Vector3(0f, 0.8f, circle.transform.localPosition.z);
 		}
-		GameObject gameObject8 = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/Candy_1"));
-		tk2dSprite component5 = gameObject8.GetComponent<tk2dSprite>();
+		GameObject candyIcon = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/Candy_1"));
+		tk2dSprite candySprite = candyIcon.GetComponent<tk2dSprite>();
 		if (!s_episodeScreen.IsSpecialMode)
 		{
-			component5.spriteId = component5.GetSpriteIdByName("Candy_4_Selected");
+			candySprite.spriteId = candySprite.GetSpriteIdByName("Candy_4_Selected");
 		}
 		else
 		{
-			component5.spriteId = component5.GetSpriteIdByName("Candy_4_SelectedC");
+			candySprite.spriteId = candySprite.GetSpriteIdByName("Candy_4_SelectedC");
 		}
-		gameObject8.transform.parent = gameObject7.transform;
-		gameObject8.transform.localPosition = new Vector3(0f, 0f, -0.01f);
-		base.gameObject.AddComponent<HandAnim>().StartHandAnim(block1, block2, gameObject2, 0.25f, 0f, 0.25f, -0.25f);
+		candyIcon.transform.parent = circle.transform;
+		candyIcon.transform.localPosition = new Vector3(0f, 0f, -0.01f);
+		base.gameObject.AddComponent<HandAnim>().StartHandAnim(block1, block2, hand, 0.25f, 0f, 0.25f, -0.25f);
 		ccms.EnableGameInput();
 	}
 
@@ -453,7 +453,7 @@ public class HelpSurprisePower : MonoBehaviour
 	{
 		Ray ray = boardCam.ScreenPointToRay(pos);
 		RaycastHit2D raycastHit2D = Physics2D.Raycast(ray.origin, ray.direction, 10f, 256);
-		if ((bool)raycastHit2D.collider && raycastHit2D.transform.name.Equals("btnPurple(Clone)") && GameController.instance.isTouchAvailable())
+		if (raycastHit2D.collider && raycastHit2D.transform.name.Equals("btnPurple(Clone)") && GameController.instance.isTouchAvailable())
 		{
 			GameController.instance.DisableTouchForDelay(0.6f);
 			GameController.instance.AddButtonTouchEffect(raycastHit2D.transform, true);
@@ -472,12 +472,12 @@ public class HelpSurprisePower : MonoBehaviour
 		block.localPosition = new Vector3(block.localPosition.x, block.localPosition.y, 0f);
 		candy = ccms._BlockList[7][0]._Candy.transform;
 		candy.localPosition = new Vector3(candy.localPosition.x, candy.localPosition.y, 0f);
-		GameObject gameObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/BlackBg"));
-		gameObject.transform.parent = helpRoot.transform;
-		gameObject.AddComponent<BoxCollider2D>();
-		SpriteRenderer component = gameObject.GetComponent<SpriteRenderer>();
-		component.color = new Color(component.color.r, component.color.g, component.color.b, 0.6f);
-		gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, -6f);
+		GameObject blackBg = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/BlackBg"));
+		blackBg.transform.parent = helpRoot.transform;
+		blackBg.AddComponent<BoxCollider2D>();
+		SpriteRenderer blackBgSprite = blackBg.GetComponent<SpriteRenderer>();
+		blackBgSprite.color = new Color(blackBgSprite.color.r, blackBgSprite.color.g, blackBgSprite.color.b, 0.6f);
+		blackBg.transform.localPosition = new Vector3(blackBg.transform.localPosition.x, blackBg.transform.localPosition.y, -6f);
 		block1 = ccms._BlockList[2][6]._Block;
 		block1.localPosition = new Vector3(block1.localPosition.x, block1.localPosition.y, -2f);
 		candy = ccms._BlockList[2][6]._Candy.transform;
@@ -485,10 +485,10 @@ public class HelpSurprisePower : MonoBehaviour
 		maskBg = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/BgBoxMask"));
 		maskBg.transform.parent = helpRoot.transform;
 		maskBg.transform.localPosition = new Vector3(block1.localPosition.x, block1.localPosition.y, -5.5f);
-		GameObject gameObject2 = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/Hand"));
-		gameObject2.transform.parent = helpRoot.transform;
-		gameObject2.transform.localPosition = new Vector3(block1.localPosition.x + 0.25f, block1.localPosition.y, -8f);
-		gameObject2.transform.eulerAngles = new Vector3(0f, 0f, 45f);
+		GameObject hand = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/Hand"));
+		hand.transform.parent = helpRoot.transform;
+		hand.transform.localPosition = new Vector3(block1.localPosition.x + 0.25f, block1.localPosition.y, -8f);
+		hand.transform.eulerAngles = new Vector3(0f, 0f, 45f);
 		block2 = ccms._BlockList[3][6]._Block;
 		block2.localPosition = new Vector3(block2.localPosition.x, block2.localPosition.y, -2f);
 		candy = ccms._BlockList[3][6]._Candy.transform;
@@ -522,18 +522,18 @@ public class HelpSurprisePower : MonoBehaviour
 		Object.Destroy(block.GetComponent<BoxCollider2D>());
 		block = ccms._BlockList[4][6]._Block;
 		Object.Destroy(block.GetComponent<BoxCollider2D>());
-		GameObject gameObject3 = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/HelpBox1"));
-		gameObject3.transform.parent = helpRoot.transform;
-		gameObject3.transform.localPosition = new Vector3(0.19f, -2.5f, -7.6f);
-		gameObject3.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(620f, 180f);
-		TextMesh component2 = gameObject3.transform.FindChild("HelpText").GetComponent<TextMesh>();
-		component2.transform.localPosition = new Vector3(0.5f, component2.transform.localPosition.y, component2.transform.localPosition.z);
-		component2.gameObject.AddComponent<LocaleText>();
-		component2.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpSU3", 5.5f);
-		component2.characterSize = 0.08f;
-		Transform transform = gameObject3.transform.FindChild("girl");
-		transform.transform.localPosition = new Vector3(-2.62f, 0.275f, transform.transform.localPosition.z);
-		base.gameObject.GetComponent<HandAnim>().StartHandAnim(block1, block2, gameObject2, 0.25f, 0f, 0.25f, -0.25f);
+		GameObject helpDialog = (GameObject)Object.Instantiate(Resources.Load("Prefabs/GamePlay/HelpBox1"));
+		helpDialog.transform.parent = helpRoot.transform;
+		helpDialog.transform.localPosition = new Vector3(0.19f, -2.5f, -7.6f);
+		helpDialog.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(620f, 180f);
+		TextMesh helpText = helpDialog.transform.FindChild("HelpText").GetComponent<TextMesh>();
+		helpText.transform.localPosition = new Vector3(0.5f, helpText.transform.localPosition.y, helpText.transform.localPosition.z);
+		helpText.gameObject.AddComponent<LocaleText>();
+		helpText.gameObject.GetComponent<LocaleText>().SetLocaleTextID("helpSU3", 5.5f);
+		helpText.characterSize = 0.08f;
+		Transform girl = helpDialog.transform.FindChild("girl");
+		girl.transform.localPosition = new Vector3(-2.62f, 0.275f, girl.transform.localPosition.z);
+		base.gameObject.GetComponent<HandAnim>().StartHandAnim(block1, block2, hand, 0.25f, 0f, 0.25f, -0.25f);
 		ccms.EnableGameInput();
 	}
 

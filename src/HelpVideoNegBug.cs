@@ -36,7 +36,7 @@ public class HelpVideoNegBug : MonoBehaviour
     {
 
         boardCam = GameController.instance.UICamera;
-        ccms = (GamePlay)this.transform.GetComponent(typeof(GamePlay));
+        ccms = this.transform.GetComponent<GamePlay>();
         ccms.helpDevilStage = 4;
         ccms.DisableGameInput();
         helpRoot = new GameObject("HelpVideoNegBug");
@@ -115,7 +115,7 @@ public class HelpVideoNegBug : MonoBehaviour
                 ccms.EnableGameInput();
                 StopCoroutine("startButterflyHitAnimation");
                 Destroy(transform.FindChild("HelpVideoNegBug").gameObject);
-                Destroy(this.transform.GetComponent(typeof(HelpVideoNegBug)));
+                Destroy(this.transform.GetComponent<HelpVideoNegBug>());
             }
         }
     }

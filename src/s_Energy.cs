@@ -36,7 +36,7 @@ public class s_Energy : MonoBehaviour
 
 	private void Awake()
 	{
-		if ((UnityEngine.Object)instance == (UnityEngine.Object)null)
+		if (instance == null)
 		{
 			instance = this;
 			UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
@@ -49,8 +49,7 @@ public class s_Energy : MonoBehaviour
 
 	public int GetCurrentTimeStamp()
 	{
-		int result = (int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
-		return result;
+		return (int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
 	}
 
 	private void OnEnable()
@@ -59,34 +58,34 @@ public class s_Energy : MonoBehaviour
 		{
 			PlayerPrefs.SetString("FirstLaunchTimeStamp", GetCurrentTimeStamp().ToString());
 			WebCallBack.instance.Set_StoreData("FirstLaunchTimeStamp", PlayerPrefs.GetString("FirstLaunchTimeStamp"));
-			int value = GetCurrentTimeStamp() + 172800;
-			int value2 = GetCurrentTimeStamp() + 518400;
-			PlayerPrefs.SetString("Day3LaunchTimeStamp", value.ToString());
+			int day3Timestamp = GetCurrentTimeStamp() + 172800;
+			int day5Timestamp = GetCurrentTimeStamp() + 518400;
+			PlayerPrefs.SetString("Day3LaunchTimeStamp", day3Timestamp.ToString());
 			WebCallBack.instance.Set_StoreData("Day3LaunchTimeStamp", PlayerPrefs.GetString("Day3LaunchTimeStamp"));
-			PlayerPrefs.SetString("Day5LaunchTimeStamp", value2.ToString());
+			PlayerPrefs.SetString("Day5LaunchTimeStamp", day5Timestamp.ToString());
 		}
 		if (PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty) == string.Empty)
 		{
-			int value3 = GetCurrentTimeStamp() + 86400 * Constants.retentionRewardDay;
-			PlayerPrefs.SetString("retentionLaunchTimeStamp1", value3.ToString());
+			int retention1Timestamp = GetCurrentTimeStamp() + 86400 * Constants.retentionRewardDay;
+			PlayerPrefs.SetString("retentionLaunchTimeStamp1", retention1Timestamp.ToString());
 			WebCallBack.instance.Set_StoreData("retentionLaunchTimeStamp1", PlayerPrefs.GetString("retentionLaunchTimeStamp1"));
 		}
 		if (PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty) == string.Empty)
 		{
-			int value4 = GetCurrentTimeStamp() + 86400 * Constants.retentionEnergyDay;
-			PlayerPrefs.SetString("retentionLaunchTimeStamp2", value4.ToString());
+			int retention2Timestamp = GetCurrentTimeStamp() + 86400 * Constants.retentionEnergyDay;
+			PlayerPrefs.SetString("retentionLaunchTimeStamp2", retention2Timestamp.ToString());
 			WebCallBack.instance.Set_StoreData("retentionLaunchTimeStamp2", PlayerPrefs.GetString("retentionLaunchTimeStamp2"));
 		}
 		if (PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty) == string.Empty)
 		{
-			int value5 = GetCurrentTimeStamp() + 86400 * Constants.retentionEnergyDay2;
-			PlayerPrefs.SetString("retentionLaunchTimeStamp3", value5.ToString());
+			int retention3Timestamp = GetCurrentTimeStamp() + 86400 * Constants.retentionEnergyDay2;
+			PlayerPrefs.SetString("retentionLaunchTimeStamp3", retention3Timestamp.ToString());
 			WebCallBack.instance.Set_StoreData("retentionLaunchTimeStamp3", PlayerPrefs.GetString("retentionLaunchTimeStamp3"));
 		}
 		if (PlayerPrefs.GetString("DailySpinTimeStamp", string.Empty) == string.Empty)
 		{
-			int value6 = GetCurrentTimeStamp();
-			PlayerPrefs.SetString("DailySpinTimeStamp", value6.ToString());
+			int now = GetCurrentTimeStamp();
+			PlayerPrefs.SetString("DailySpinTimeStamp", now.ToString());
 			WebCallBack.instance.Set_StoreData("DailySpinTimeStamp", PlayerPrefs.GetString("DailySpinTimeStamp"));
 		}
 	}
@@ -109,8 +108,8 @@ public class s_Energy : MonoBehaviour
 
 	private void ReadSavedTime()
 	{
-		long dateData3 = long.Parse(PlayerPrefs.GetString("LocalTime", "0"));
-		DateTime dateTime = DateTime.FromBinary(dateData3);
+		long savedTimeBinary = long.Parse(PlayerPrefs.GetString("LocalTime", "0"));
+		DateTime dateTime = DateTime.FromBinary(savedTimeBinary);
 		dateTime = dateTime.AddSeconds((DateTime.Now - dateTime).TotalSeconds);
 		PlayerPrefs.SetString("LocalTime", dateTime.ToBinary().ToString());
 		WebCallBack.instance.Set_StoreData("LocalTime", PlayerPrefs.GetString("LocalTime"));
@@ -124,13 +123,12 @@ public class s_Energy : MonoBehaviour
 			{
 				ReadSavedTime();
 			}
-			DateTime dateTime = default(DateTime);
-			long dateData = long.Parse(PlayerPrefs.GetString("LocalTime", "0"));
-			dateTime = DateTime.FromBinary(dateData);
+			long savedTimeBinary = long.Parse(PlayerPrefs.GetString("LocalTime", "0"));
+			DateTime dateTime = DateTime.FromBinary(savedTimeBinary);
 			TimeSpan timeSpan = DateTime.Now.Subtract(dateTime);
-			if (timeSpan.TotalSeconds > (double)initialtimer)
+			if (timeSpan.TotalSeconds > initialtimer)
 			{
-				Energy += (int)(timeSpan.TotalSeconds / (double)initialtimer);
+				Energy += (int)(timeSpan.TotalSeconds / initialtimer);
 				PlayerPrefs.SetString("LocalTime", DateTime.Now.ToBinary().ToString());
 				WebCallBack.instance.Set_StoreData("LocalTime", PlayerPrefs.GetString("LocalTime"));
 				if (Energy < 0)
@@ -143,7 +141,7 @@ public class s_Energy : MonoBehaviour
 				}
 				else
 				{
-					StartTime = initialtimer - (float)(int)(timeSpan.TotalSeconds % (double)initialtimer);
+					StartTime = initialtimer - (int)(timeSpan.TotalSeconds % initialtimer);
 					if (StartTime > initialtimer)
 					{
 						StartTime = initialtimer;
@@ -152,7 +150,7 @@ public class s_Energy : MonoBehaviour
 			}
 			else
 			{
-				StartTime = initialtimer - (float)(int)timeSpan.TotalSeconds;
+				StartTime = initialtimer - (int)timeSpan.TotalSeconds;
 				if (StartTime > initialtimer)
 				{
 					StartTime = initialtimer;
@@ -192,196 +190,190 @@ public class s_Energy : MonoBehaviour
 		}
 		if (Energy < Full_Energy)
 		{
-			float time = StartTime + (float)(Full_Energy - (Energy + 1)) * (ENERGY_REFILL_TIMER_MINS * 60f);
-			localNotification.setNotification(time, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_localnotification"), "ENERGY", "1", "ENERGY", false);
+			float delay = StartTime + (float)(Full_Energy - (Energy + 1)) * (ENERGY_REFILL_TIMER_MINS * 60f);
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_localnotification"), "ENERGY", "1", "ENERGY", false);
 		}
 		if (PlayerPrefs.GetString("Day3LaunchTimeStamp", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("Day3LaunchTimeStamp", string.Empty)) && PlayerPrefs.GetInt("ClaimedDay3Reward", 0) == 0)
 		{
-			float time2 = int.Parse(PlayerPrefs.GetString("Day3LaunchTimeStamp", string.Empty)) - GetCurrentTimeStamp();
-			localNotification.setNotification(time2, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_day3Notification"), "DAY3", "1", "DAY3", true);
+			float delay = int.Parse(PlayerPrefs.GetString("Day3LaunchTimeStamp", string.Empty)) - GetCurrentTimeStamp();
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_day3Notification"), "DAY3", "1", "DAY3", true);
 		}
 		if (PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty)) && PlayerPrefs.GetInt("isDoneRetention1", 0) == 0)
 		{
-			float time3 = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty)) - GetCurrentTimeStamp();
-			localNotification.setNotification(time3, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText1"), "RETENTIONREWARD1", "1", "RETENTIONREWARD1", true);
+			float delay = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp1", string.Empty)) - GetCurrentTimeStamp();
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText1"), "RETENTIONREWARD1", "1", "RETENTIONREWARD1", true);
 		}
 		if (PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty)) && PlayerPrefs.GetInt("isDoneRetention2", 0) == 0)
 		{
-			float time4 = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty)) - GetCurrentTimeStamp();
+			float delay = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp2", string.Empty)) - GetCurrentTimeStamp();
 			if (LocaleManager.instance.currentLocale == LocaleManager.Locales.EN)
 			{
-				localNotification.setNotification(time4, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText2"), "RETENTIONREWARD2", "1", "RETENTIONREWARD2", true);
+				localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText2"), "RETENTIONREWARD2", "1", "RETENTIONREWARD2", true);
 			}
 			else
 			{
-				localNotification.setNotification(time4, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText1"), "RETENTIONREWARD2", "1", "RETENTIONREWARD2", true);
+				localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText1"), "RETENTIONREWARD2", "1", "RETENTIONREWARD2", true);
 			}
 		}
 		if (PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty) != string.Empty && GetCurrentTimeStamp() < int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty)) && PlayerPrefs.GetInt("isDoneRetention3", 0) == 0)
 		{
-			float time5 = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty)) - GetCurrentTimeStamp();
-			localNotification.setNotification(time5, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText3"), "RETENTIONREWARD3", "1", "RETENTIONREWARD3", true);
+			float delay = int.Parse(PlayerPrefs.GetString("retentionLaunchTimeStamp3", string.Empty)) - GetCurrentTimeStamp();
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText3"), "RETENTIONREWARD3", "1", "RETENTIONREWARD3", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE1", 0) >= Constants.retentionTries1)
 		{
-			float time6 = 86400 * Constants.retentionStopDay1;
-			localNotification.setNotification(time6, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI1", "1", "RETENTIONREWARD_EPI1", true);
+			float delay = 86400 * Constants.retentionStopDay1;
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI1", "1", "RETENTIONREWARD_EPI1", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE2", 0) >= Constants.retentionTries2)
 		{
-			float time7 = 86400 * Constants.retentionStopDay2;
-			localNotification.setNotification(time7, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI2", "1", "RETENTIONREWARD_EPI2", true);
+			float delay = 86400 * Constants.retentionStopDay2;
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI2", "1", "RETENTIONREWARD_EPI2", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE3", 0) >= Constants.retentionTries3)
 		{
-			float time8 = 86400 * Constants.retentionStopDay3;
-			localNotification.setNotification(time8, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI3", "1", "RETENTIONREWARD_EPI3", true);
+			float delay = 86400 * Constants.retentionStopDay3;
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI3", "1", "RETENTIONREWARD_EPI3", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE4", 0) >= Constants.retentionTries4)
 		{
-			float time9 = 86400 * Constants.retentionStopDay4;
-			localNotification.setNotification(time9, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI4", "1", "RETENTIONREWARD_EPI4", true);
+			float delay = 86400 * Constants.retentionStopDay4;
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI4", "1", "RETENTIONREWARD_EPI4", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE5", 0) >= Constants.retentionTries5)
 		{
-			float time10 = 86400 * Constants.retentionStopDay5;
-			localNotification.setNotification(time10, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI5", "1", "RETENTIONREWARD_EPI5", true);
+			float delay = 86400 * Constants.retentionStopDay5;
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI5", "1", "RETENTIONREWARD_EPI5", true);
 		}
 		if (PlayerPrefs.GetInt("retentionRetryE6", 0) >= Constants.retentionTries6)
 		{
-			float time11 = 86400 * Constants.retentionStopDay6;
-			localNotification.setNotification(time11, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI6", "1", "RETENTIONREWARD_EPI6", true);
+			float delay = 86400 * Constants.retentionStopDay6;
+			localNotification.setNotification(delay, "Balloon Paradise", LocaleManager.instance.GetLocaleString("txt_retentionNotificationText4"), "RETENTIONREWARD_EPI6", "1", "RETENTIONREWARD_EPI6", true);
 		}
-		int num = GetCurrentTimeStamp();
-		PlayerPrefs.SetString("lastRetentionTimeStamp", num.ToString());
+		int now = GetCurrentTimeStamp();
+		PlayerPrefs.SetString("lastRetentionTimeStamp", now.ToString());
 		WebCallBack.instance.Set_StoreData("lastRetentionTimeStamp", PlayerPrefs.GetString("lastRetentionTimeStamp"));
 	}
 
 	private void CheckNotification(bool IsFromlaunch, string status = "")
 	{
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = false;
+		bool openedFromRetentionNotification = false;
 		if (IsFromlaunch)
 		{
-			if ((UnityEngine.Object)localNotification != (UnityEngine.Object)null && localNotification.checkStartedFromNotification())
+			if (localNotification != null && localNotification.checkStartedFromNotification())
 			{
-				flag = true;
 				string rewardData = localNotification.getRewardData();
-				if (!(rewardData == null) && !(rewardData == string.Empty))
+				if (!string.IsNullOrEmpty(rewardData))
 				{
-					string[] array = rewardData.Split('|');
-					if (array[1] != null)
+					string[] rewardParts = rewardData.Split('|');
+					if (rewardParts[1] != null)
 					{
-						string text = array[1];
-						if (text == "DAY3")
+						string notificationTag = rewardParts[1];
+						if (notificationTag == "DAY3")
 						{
-							flag2 = true;
 							FlurryForEnergyNotification("3_rd_Day_Notification");
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Other");
 							PlayerPrefs.SetInt("ClaimedDay3Reward", 1);
 						}
-						if (text == "DAY5")
+						if (notificationTag == "DAY5")
 						{
-							flag2 = true;
 							FlurryForEnergyNotification("7_Th_Day_Notification");
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Other");
 							PlayerPrefs.SetInt("ClaimedDay5Reward", 1);
 						}
-						if (text == "ENERGY")
+						if (notificationTag == "ENERGY")
 						{
-							flag2 = true;
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Energy_Refill");
 							FlurryForEnergyNotification("Energy_Refilled");
 						}
-						if (text == "RETENTIONREWARD_EPI1")
+						if (notificationTag == "RETENTIONREWARD_EPI1")
 						{
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
 							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "4_Get_Reward_Episode_1_After_7+_Try_Not_Coming_From_3_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE1", 0));
-							flag3 = true;
+							openedFromRetentionNotification = true;
 						}
-						if (text == "RETENTIONREWARD_EPI2")
+						if (notificationTag == "RETENTIONREWARD_EPI2")
 						{
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
 							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "5_Get_Reward_Episode_2_After_25+_Try_Not_Coming_From_5_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE2", 0));
-							flag3 = true;
+							openedFromRetentionNotification = true;
 						}
-						if (text == "RETENTIONREWARD_EPI3")
+						if (notificationTag == "RETENTIONREWARD_EPI3")
 						{
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
 							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "6_Get_Reward_Episode_3_After_45+_Try_Not_Coming_From_5_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE3", 0));
-							flag3 = true;
+							openedFromRetentionNotification = true;
 						}
-						if (text == "RETENTIONREWARD_EPI4")
+						if (notificationTag == "RETENTIONREWARD_EPI4")
 						{
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
 							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "7_Get_Reward_Episode_4_After_75+_Try_Not_Coming_From_4_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE4", 0));
-							flag3 = true;
+							openedFromRetentionNotification = true;
 						}
-						if (text == "RETENTIONREWARD_EPI5")
+						if (notificationTag == "RETENTIONREWARD_EPI5")
 						{
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
 							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "8_Get_Reward_Episode_5_After_100+_Try_Not_Coming_From_4_Days", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE5", 0));
-							flag3 = true;
+							openedFromRetentionNotification = true;
 						}
-						if (text == "RETENTIONREWARD_EPI6")
+						if (notificationTag == "RETENTIONREWARD_EPI6")
 						{
 							GameController.instance.LogFlurryEvent("Players_Come_Back_From_Notification", "1_Players_Come_Back_From_Notification", "Reward_Of_Player_Stuck_On_Level_And_Left_For_Some_Days");
 							GameController.instance.LogFlurryEvent("Retention_Reward_By_Notification_After_Few_Days_Reward_Taken", "9_Get_Reward_Episode_6_After_120+_Try_Not_Coming_From_4_Day", "Level_" + GameController.LastUnlockedLevel + "_Retry_" + PlayerPrefs.GetInt("retentionRetryE6", 0));
-							flag3 = true;
+							openedFromRetentionNotification = true;
 						}
 					}
 				}
 			}
-			int num = GetCurrentTimeStamp();
-			bool flag4 = false;
+			int now = GetCurrentTimeStamp();
+			bool retentionRewardDue = false;
 			if (PlayerPrefs.GetString("lastRetentionTimeStamp", string.Empty) != string.Empty && PlayerPrefs.GetInt("RetentionMoves", 0) == 0)
 			{
-				int num2 = int.Parse(PlayerPrefs.GetString("lastRetentionTimeStamp", string.Empty));
-				if (PlayerPrefs.GetInt("retentionRetryE1", 0) >= Constants.retentionTries1 && num >= num2 + 86400 * Constants.retentionStopDay1)
+				int lastRetentionTimestamp = int.Parse(PlayerPrefs.GetString("lastRetentionTimeStamp", string.Empty));
+				if (PlayerPrefs.GetInt("retentionRetryE1", 0) >= Constants.retentionTries1 && now >= lastRetentionTimestamp + 86400 * Constants.retentionStopDay1)
 				{
-					flag4 = true;
+					retentionRewardDue = true;
 				}
-				else if (PlayerPrefs.GetInt("retentionRetryE2", 0) >= Constants.retentionTries2 && num >= num2 + 86400 * Constants.retentionStopDay2)
+				else if (PlayerPrefs.GetInt("retentionRetryE2", 0) >= Constants.retentionTries2 && now >= lastRetentionTimestamp + 86400 * Constants.retentionStopDay2)
 				{
-					flag4 = true;
+					retentionRewardDue = true;
 				}
-				else if (PlayerPrefs.GetInt("retentionRetryE3", 0) >= Constants.retentionTries3 && num >= num2 + 86400 * Constants.retentionStopDay3)
+				else if (PlayerPrefs.GetInt("retentionRetryE3", 0) >= Constants.retentionTries3 && now >= lastRetentionTimestamp + 86400 * Constants.retentionStopDay3)
 				{
-					flag4 = true;
+					retentionRewardDue = true;
 				}
-				else if (PlayerPrefs.GetInt("retentionRetryE4", 0) >= Constants.retentionTries4 && num >= num2 + 86400 * Constants.retentionStopDay4)
+				else if (PlayerPrefs.GetInt("retentionRetryE4", 0) >= Constants.retentionTries4 && now >= lastRetentionTimestamp + 86400 * Constants.retentionStopDay4)
 				{
-					flag4 = true;
+					retentionRewardDue = true;
 				}
-				else if (PlayerPrefs.GetInt("retentionRetryE5", 0) >= Constants.retentionTries5 && num >= num2 + 86400 * Constants.retentionStopDay5)
+				else if (PlayerPrefs.GetInt("retentionRetryE5", 0) >= Constants.retentionTries5 && now >= lastRetentionTimestamp + 86400 * Constants.retentionStopDay5)
 				{
-					flag4 = true;
+					retentionRewardDue = true;
 				}
-				else if (PlayerPrefs.GetInt("retentionRetryE6", 0) >= Constants.retentionTries6 && num >= num2 + 86400 * Constants.retentionStopDay6)
+				else if (PlayerPrefs.GetInt("retentionRetryE6", 0) >= Constants.retentionTries6 && now >= lastRetentionTimestamp + 86400 * Constants.retentionStopDay6)
 				{
-					flag4 = true;
+					retentionRewardDue = true;
 				}
 			}
 			if (!GameController.instance.isGamePlay && status == string.Empty)
 			{
-				if (flag4 || flag3)
+				if (retentionRewardDue || openedFromRetentionNotification)
 				{
 					Invoke("CallextraMoves", 0.8f);
 				}
-				int result = -1;
-				bool flag5 = int.TryParse(PlayerPrefs.GetString("DailySpinTimeStamp", string.Empty), out result);
-				if (result != -1)
+				int lastSpinTimestamp = -1;
+				int.TryParse(PlayerPrefs.GetString("DailySpinTimeStamp", string.Empty), out lastSpinTimestamp);
+				if (lastSpinTimestamp != -1)
 				{
 					int currentTimeStamp = GetCurrentTimeStamp();
-					if (currentTimeStamp >= result + 86400)
+					if (currentTimeStamp >= lastSpinTimestamp + 86400)
 					{
 						Invoke("CallDailySpin", 1f);
 					}
 				}
 			}
 		}
-		if (IsFromlaunch && (UnityEngine.Object)GameController.instance.PeekWindow() == (UnityEngine.Object)null)
+		if (IsFromlaunch && GameController.instance.PeekWindow() == null)
 		{
 			FrequencyManager.instance.ShowAdOnAppLuanch();
 		}
@@ -389,7 +381,7 @@ public class s_Energy : MonoBehaviour
 
 	private void CallextraMoves()
 	{
-		if ((UnityEngine.Object)GameController.instance.PeekWindow() == (UnityEngine.Object)null)
+		if (GameController.instance.PeekWindow() == null)
 		{
 			GameObject prefab = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/p_ExtraMoves", false);
 			GameController.instance.PushWindow(prefab);
@@ -405,10 +397,10 @@ public class s_Energy : MonoBehaviour
 	{
 		DayChanged = true;
 		DayChangeForSale = true;
-		int num = GetCurrentTimeStamp();
-		PlayerPrefs.SetString("DailySpinTimeStamp", num.ToString());
+		int now = GetCurrentTimeStamp();
+		PlayerPrefs.SetString("DailySpinTimeStamp", now.ToString());
 		WebCallBack.instance.Set_StoreData("DailySpinTimeStamp", PlayerPrefs.GetString("DailySpinTimeStamp"));
-		if ((UnityEngine.Object)GameController.instance.PeekWindow() == (UnityEngine.Object)null && GameController.LastUnlockedLevel > 10)
+		if (GameController.instance.PeekWindow() == null && GameController.LastUnlockedLevel > 10)
 		{
 			GameObject prefab = GameController.instance.SpawnPrefabFromResources("Prefabs/Popups/p_DailySpin", false);
 			GameController.instance.PushWindow(prefab);
@@ -476,7 +468,7 @@ public class s_Energy : MonoBehaviour
 			{
 				StartTime -= TimeValue;
 				txtDisplayTime = string.Format("{0:D2}:{1:D2}", (int)StartTime / 60, (int)StartTime % 60);
-				if (!(StartTime <= 0f))
+				if (StartTime > 0f)
 				{
 					continue;
 				}

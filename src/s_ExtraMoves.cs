@@ -68,15 +68,15 @@ public class s_ExtraMoves : MonoBehaviour
 	{
 		if (this.ClaimbuttonClicked)
 		{
-			GameObject gameObject = GameController.instance.PopWindow();
-			WindowTransition component = gameObject.GetComponent<WindowTransition>();
-			if (component != null)
+			GameObject window = GameController.instance.PopWindow();
+			WindowTransition transition = window.GetComponent<WindowTransition>();
+			if (transition != null)
 			{
-				component.RemoveThisWindow();
+				transition.RemoveThisWindow();
 			}
 			else
 			{
-				UnityEngine.Object.Destroy(gameObject);
+				UnityEngine.Object.Destroy(window);
 			}
 			if (s_Energy.instance.ShowDailyBonus && GameController.LastUnlockedLevel > 10)
 			{

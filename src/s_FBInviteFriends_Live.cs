@@ -238,13 +238,13 @@ public class s_FBInviteFriends_Live : MonoBehaviour
                 }
                 if (lstFriendSort.Count < Result)
                 {
-                    int a1 = Result - lstFriendSort.Count;
-                    lstTemp = FacebookHelper.instance.lstInviteFriendData.GetRange(0, a1);
+                    int shortfall = Result - lstFriendSort.Count;
+                    lstTemp = FacebookHelper.instance.lstInviteFriendData.GetRange(0, shortfall);
                     foreach (var item in lstTemp)
                     {
                         lstFriendSort.Add(new FriendsData(0, 0, item.id, item.name, item.isImageLoaded, item.photoTexture));
                     }
-                    tempCounter = a1;
+                    tempCounter = shortfall;
                 }
                 else
                 {

@@ -12,54 +12,24 @@ public class s_PowerUnlock : MonoBehaviour
 	{
 		Gesture.onMouse1DownE += new Gesture.Mouse1DownHandler(this.OnTap);
 		Gesture.onTouchDownE += new Gesture.TouchDownHandler(this.OnTap);
-		Transform transform = base.transform.FindChild("txt-main-msg");
+		Transform messageText = base.transform.FindChild("txt-main-msg");
 		if (this.UnlockedPower == "bomb")
 		{
-			transform.GetComponent<LocaleText>().SetLocaleTextID("txt_UnlockBombPower", 1f);
+			messageText.GetComponent<LocaleText>().SetLocaleTextID("txt_UnlockBombPower", 1f);
 			base.transform.FindChild("img-Power_bomb").gameObject.SetActive(true);
-			iTween.ScaleTo(base.transform.FindChild("img-Power_bomb").gameObject, iTween.Hash(new object[]
-			{
-				"delay",
-				1,
-				"x",
-				1,
-				"y",
-				1,
-				"time",
-				0.5f
-			}));
+			iTween.ScaleTo(base.transform.FindChild("img-Power_bomb").gameObject, iTween.Hash("delay", 1, "x", 1, "y", 1, "time", 0.5f));
 		}
 		else if (this.UnlockedPower == "swap")
 		{
-			transform.GetComponent<LocaleText>().SetLocaleTextID("txt_UnlockSwapPower", 1f);
+			messageText.GetComponent<LocaleText>().SetLocaleTextID("txt_UnlockSwapPower", 1f);
 			base.transform.FindChild("img-Power_swap").gameObject.SetActive(true);
-			iTween.ScaleTo(base.transform.FindChild("img-Power_swap").gameObject, iTween.Hash(new object[]
-			{
-				"delay",
-				1,
-				"x",
-				1,
-				"y",
-				1,
-				"time",
-				0.5f
-			}));
+			iTween.ScaleTo(base.transform.FindChild("img-Power_swap").gameObject, iTween.Hash("delay", 1, "x", 1, "y", 1, "time", 0.5f));
 		}
 		else if (this.UnlockedPower == "trigger")
 		{
-			transform.GetComponent<LocaleText>().SetLocaleTextID("txt_UnlockTriggerPower", 1f);
+			messageText.GetComponent<LocaleText>().SetLocaleTextID("txt_UnlockTriggerPower", 1f);
 			base.transform.FindChild("img-Power_trigger").gameObject.SetActive(true);
-			iTween.ScaleTo(base.transform.FindChild("img-Power_trigger").gameObject, iTween.Hash(new object[]
-			{
-				"delay",
-				1,
-				"x",
-				1,
-				"y",
-				1,
-				"time",
-				0.5f
-			}));
+			iTween.ScaleTo(base.transform.FindChild("img-Power_trigger").gameObject, iTween.Hash("delay", 1, "x", 1, "y", 1, "time", 0.5f));
 		}
 	}
 	

@@ -108,11 +108,7 @@ public class s_quitConfirm : MonoBehaviour
 #if !No_Energy
         if (int.Parse(Constants.LevelNo) >= 1)
         {
-            if (!(s_Energy.Energy < s_Energy.EnergyDecuctionSlot))
-            {
-
-            }
-            else
+            if (s_Energy.Energy < s_Energy.EnergyDecuctionSlot)
             {
                 NoLeftEnergy = true;
             }

@@ -14,10 +14,10 @@ public class shopButtonHighlight : MonoBehaviour
 	{
 		if (this.shopButton.Count > 0)
 		{
-			foreach (GameObject gameObject in this.shopButton)
+			foreach (GameObject button in this.shopButton)
 			{
 				// Resets scale so a bounce cut short by disabling leaves no button out of size.
-				gameObject.transform.localScale = Vector3.one;
+				button.transform.localScale = Vector3.one;
 			}
 		}
 		base.StartCoroutine("StartButtonAnimation");
@@ -30,27 +30,9 @@ public class shopButtonHighlight : MonoBehaviour
 		{
 			foreach (GameObject obj in this.shopButton)
 			{
-				iTween.PunchScale(obj, iTween.Hash(new object[]
-				{
-					"x",
-					-0.15f,
-					"y",
-					0.2f,
-					"time",
-					0.8f
-				}));
+				iTween.PunchScale(obj, iTween.Hash("x", -0.15f, "y", 0.2f, "time", 0.8f));
 				// Settles the button back to scale 1 once the 0.8-second punch ends.
-				iTween.ScaleTo(obj, iTween.Hash(new object[]
-				{
-					"delay",
-					0.8f,
-					"x",
-					1,
-					"y",
-					1,
-					"time",
-					0.1f
-				}));
+				iTween.ScaleTo(obj, iTween.Hash("delay", 0.8f, "x", 1, "y", 1, "time", 0.1f));
 				yield return new WaitForSeconds(0.2f);
 			}
 		}
