@@ -182,10 +182,10 @@ public class FB_LevelSelect : MonoBehaviour
             if (FacebookHelper.instance.lstServerFriendData.Count > 0)
             {
                 int StartLevel = 0;
-                int EndLevel = 420;
+                int EndLevel = Constants.TOTAL_LEVELS;
 
                 List<FacebookHelper.ServerFriendsData> friendlist = FacebookHelper.instance.lstServerFriendData.FindAll(f => f.LastUnlockLevel >= StartLevel && f.LastUnlockLevel <= EndLevel && f.id != FacebookHelper.instance.MeId);
-                if (StartLevel > 420)
+                if (StartLevel > Constants.TOTAL_LEVELS)
                 {
                     friendlist = FacebookHelper.instance.lstServerFriendData.FindAll(f => f.LastUnlockLevel >= StartLevel && f.id != FacebookHelper.instance.MeId);
                 }
@@ -201,7 +201,7 @@ public class FB_LevelSelect : MonoBehaviour
                     fb_Data = fb_Data.OrderBy(data => data._level).ToList();
                     GameObject fb_objectDisplay;
                     int fb_level = 0;
-                    if (StartLevel <= 420)
+                    if (StartLevel <= Constants.TOTAL_LEVELS)
                     {
                         foreach (var data in fb_Data)
                         {

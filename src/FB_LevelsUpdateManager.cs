@@ -122,9 +122,9 @@ public class FB_LevelsUpdateManager : MonoBehaviour
                     GameDataManager.instance.Update_Level_Data(level.level, level.score, 1);
                 }
             }
-            if (LastLevel >= 420)
+            if (LastLevel >= Constants.TOTAL_LEVELS)
             {
-                LastLevel = 420;
+                LastLevel = Constants.TOTAL_LEVELS;
             }
             if (PlayerPrefs.GetInt("FBAccountChange", 0) == 1)
             {

@@ -602,7 +602,7 @@ public class GameDataManager : MonoBehaviour
 			}
 
 		}
-        PlayerPrefs.SetInt ("TotalLevelBeforeUpdate", 420);
+        PlayerPrefs.SetInt ("TotalLevelBeforeUpdate", Constants.TOTAL_LEVELS);
 
 		PlayerPrefs.SetInt ("NewVersionWith" + 420 + "Levels", 1);
 		WebCallBack.instance.Set_StoreData ("TotalLevelBeforeUpdate", PlayerPrefs.GetInt ("TotalLevelBeforeUpdate").ToString ());

@@ -484,7 +484,7 @@ public partial class GamePlay : MonoBehaviour {
 	/// </summary>
 	void Awake () {
 		episodeNo = Mathf.CeilToInt(float.Parse(Constants.LevelNo)/15f);
-		if(episodeNo > 28)
+		if(episodeNo > Constants.TotalEpisodes)
 			episodeNo = 0;
 
 		if (instance == null) {

@@ -15,7 +15,7 @@ public class GamePlayBackgroundUpdator : MonoBehaviour
 		 bool isInt=int.TryParse(Constants.LevelNo,out NumValue);
 		if(isInt){
 			BackgroundID=Mathf.CeilToInt(float.Parse(Constants.LevelNo) / 15);
-			BackgroundID=(BackgroundID>28)?28:BackgroundID;
+			BackgroundID=(BackgroundID>Constants.TotalEpisodes)?Constants.TotalEpisodes:BackgroundID;
 			if(UpdateBackground){
 				SetBGImages();
 			}

@@ -78,7 +78,7 @@ public class LevelComplete : MonoBehaviour {
         }
         else
         {
-            if (int.Parse(Constants.LevelNo) >= 420)
+            if (int.Parse(Constants.LevelNo) >= Constants.TOTAL_LEVELS)
             {
                 PopUpBox.FindChild("Buttons/btn-next").gameObject.SetActive(false);
                 GameObject g = PopUpBox.FindChild("Buttons/btn-FBShare").gameObject;
@@ -321,7 +321,7 @@ public class LevelComplete : MonoBehaviour {
 		
 		if(s_episodeScreen.IsSpecialMode==false){
 			int episodeNo = Mathf.CeilToInt (float.Parse (Current_levelNo.ToString ()) / 15f);
-			if (levelCompleteData.levelNo != 420 && Current_levelNo % 15 == 0 && PlayerPrefs.GetInt ("LastUnlockedEpisod", 1) == episodeNo){
+			if (levelCompleteData.levelNo != Constants.TOTAL_LEVELS && Current_levelNo % 15 == 0 && PlayerPrefs.GetInt ("LastUnlockedEpisod", 1) == episodeNo){
 				s_episodeScreen.UnlockEpisod = true; 
 			}
 		}else{
@@ -444,7 +444,7 @@ public class LevelComplete : MonoBehaviour {
 				GetComponent<FB_PostLevel>().ratings =levelCompleteData.ratings;
 				gdNode.Attribute ("status").Value = "1";
 			}
-			if(int.Parse(Constants.LevelNo)!=420 ){
+			if(int.Parse(Constants.LevelNo)!=Constants.TOTAL_LEVELS ){
 				if(s_episodeScreen.IsSpecialMode==false){
 					if(GameDataManager.instance.getlevelNode(int.Parse(Constants.LevelNo)+1)==null){
 						GameDataManager.instance.CreateNode(int.Parse(Constants.LevelNo)+1,1);
@@ -619,7 +619,7 @@ public class LevelComplete : MonoBehaviour {
 
 		bool IsOtherPopupOpen= false;
 
-		if(s_episodeScreen.IsSpecialMode==false && int.Parse(Constants.LevelNo)>=420 && PlayerPrefs.GetInt("GameCompleteShow",0)==0
+		if(s_episodeScreen.IsSpecialMode==false && int.Parse(Constants.LevelNo)>=Constants.TOTAL_LEVELS && PlayerPrefs.GetInt("GameCompleteShow",0)==0
 		   && int.Parse(GameDataManager.instance.GetGameDataField("RateUsDone"))==0 ){
 			IsOtherPopupOpen=true;
 			ShowRatePopup("gamecomplete");
@@ -739,8 +739,8 @@ public class LevelComplete : MonoBehaviour {
 		}else{
 			if(s_episodeScreen.IsSpecialMode==false){
 				Constants.LevelNo = (Current_levelNo+1).ToString();
-				if(int.Parse(Constants.LevelNo)>=420){
-					Constants.LevelNo=420.ToString();
+				if(int.Parse(Constants.LevelNo)>=Constants.TOTAL_LEVELS){
+					Constants.LevelNo=Constants.TOTAL_LEVELS.ToString();
 				}
 			}else{
 				Debug.LogError(Current_levelNo+" inside specialmode");

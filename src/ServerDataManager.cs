@@ -106,8 +106,8 @@ public class ServerDataManager : MonoBehaviour {
 				index = FacebookHelper.instance.lstServerFriendData.FindIndex (f => f.id == userId);
 			}
 			int lastunlockLevel = int.Parse (UserDetail_xml.Attribute ("userLastLevel").Value);
-			if (lastunlockLevel > 420) {
-				lastunlockLevel = 420;
+			if (lastunlockLevel > Constants.TOTAL_LEVELS) {
+				lastunlockLevel = Constants.TOTAL_LEVELS;
 			}
 			FacebookHelper.instance.lstServerFriendData [index].LastUnlockLevel = lastunlockLevel;
 
@@ -146,8 +146,8 @@ public class ServerDataManager : MonoBehaviour {
 					index = FacebookHelper.instance.lstServerFriendData.FindIndex (f => f.id == FriendId [i]);
 				}
 				int lastunlockLevel = int.Parse (data_xml.Attribute ("userLastLevel").Value);
-				if (lastunlockLevel > 420) {
-					lastunlockLevel = 420;
+				if (lastunlockLevel > Constants.TOTAL_LEVELS) {
+					lastunlockLevel = Constants.TOTAL_LEVELS;
 				}
 				FacebookHelper.instance.lstServerFriendData [index].LastUnlockLevel = lastunlockLevel;
 
@@ -371,8 +371,8 @@ public class ServerDataManager : MonoBehaviour {
 			.FirstOrDefault ();
 		if (UserDetail_xml != null) {
 			Level =  int.Parse (UserDetail_xml.Attribute ("userLastLevel").Value);
-			if (Level > 420) {
-				Level = 420;
+			if (Level > Constants.TOTAL_LEVELS) {
+				Level = Constants.TOTAL_LEVELS;
 			}
 		}
 		return Level;	

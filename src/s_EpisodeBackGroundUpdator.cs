@@ -474,7 +474,7 @@ public class s_EpisodeBackGroundUpdator : MonoBehaviour
         if (PlayerPrefs.GetInt("AllDataDeleted", 0) == 1)
         {
             PlayerPrefs.SetInt("AllDataDeleted", 0);
-            for (int remindex = level_list[level_list.Count - 1].level_id + 1; remindex <= 420; remindex++)
+            for (int remindex = level_list[level_list.Count - 1].level_id + 1; remindex <= Constants.TOTAL_LEVELS; remindex++)
             {
                 int CurrentEpisode = Mathf.CeilToInt(float.Parse(remindex.ToString()) / EpisodeLevel);
                 LevelContainer = transform.FindChild("Episode-Container-" + CurrentEpisode + "/EpisodeContainer");

@@ -18,9 +18,9 @@ public class s_RateUs : MonoBehaviour
         Gesture.onMouse1DownE -= new Gesture.Mouse1DownHandler(this.OnTouchDown);
         if (!this.ClickedRateus)
         {
-            if (GameController.LastUnlockedLevel > 420)
+            if (GameController.LastUnlockedLevel > Constants.TOTAL_LEVELS)
             {
-                GameController.LastUnlockedLevel = 420;
+                GameController.LastUnlockedLevel = Constants.TOTAL_LEVELS;
             }
             GameController.instance.LogFlurryEvent("Rate_Us", "2_Rate_Us_Popup_Behaviour", "Close");
             GameController.instance.LogFlurryEvent("Rate_Us", "4_Rate_Us_Close", GameController.LastUnlockedLevel.ToString());

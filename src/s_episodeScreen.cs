@@ -449,9 +449,9 @@ public class s_episodeScreen : MonoBehaviour
         {
             if (BGContainer != null && BGContainer.EpisodeContainer != null)
             {
-                if (GameController.LastUnlockedLevel > 420)
+                if (GameController.LastUnlockedLevel > Constants.TOTAL_LEVELS)
                 {
-                    GameController.LastUnlockedLevel = 420;
+                    GameController.LastUnlockedLevel = Constants.TOTAL_LEVELS;
                 }
                 if (!IsSpecialMode)
                 {
@@ -508,7 +508,7 @@ public class s_episodeScreen : MonoBehaviour
                             {
                                 BGContainer.transform.FindChild("Episode-Container-" + (Current_Episodno - 1)).gameObject.SetActive(true);
                             }
-                            if (Current_Episodno + 1 <= 28)
+                            if (Current_Episodno + 1 <= Constants.TotalEpisodes)
                             {
                                 BGContainer.transform.FindChild("Episode-Container-" + (Current_Episodno + 1)).gameObject.SetActive(true);
                             }
@@ -542,7 +542,7 @@ public class s_episodeScreen : MonoBehaviour
                                 {
                                     BGContainer.transform.FindChild("Episode-Container-" + (Current_Episodno - 1)).gameObject.SetActive(true);
                                 }
-                                if (Current_Episodno + 1 <= 28)
+                                if (Current_Episodno + 1 <= Constants.TotalEpisodes)
                                 {
                                     BGContainer.transform.FindChild("Episode-Container-" + (Current_Episodno + 1)).gameObject.SetActive(true);
                                 }
@@ -795,9 +795,9 @@ public class s_episodeScreen : MonoBehaviour
     {
         int isCloudVisible = PlayerPrefs.GetInt("isCloudVisible", 0);
         Current_Episodno = Mathf.CeilToInt(float.Parse(GameController.LastUnlockedLevel.ToString()) / 15f);
-        if (Current_Episodno >= 28)
+        if (Current_Episodno >= Constants.TotalEpisodes)
         {
-            Current_Episodno = 28;
+            Current_Episodno = Constants.TotalEpisodes;
         }
         else if (Current_Episodno <= 1)
         {
@@ -825,15 +825,15 @@ public class s_episodeScreen : MonoBehaviour
         {
             Current_Episodno = Mathf.CeilToInt(float.Parse(GameController.LastUnlockedLevel.ToString()) / 15f);
         }
-        if (Current_Episodno >= 28)
+        if (Current_Episodno >= Constants.TotalEpisodes)
         {
-            Current_Episodno = 28;
+            Current_Episodno = Constants.TotalEpisodes;
         }
         else if (Current_Episodno <= 1)
         {
             Current_Episodno = 1;
         }
-        if (Current_Episodno <= 28)
+        if (Current_Episodno <= Constants.TotalEpisodes)
         {
             GameController.instance.GoogleAnalyticsLogScreens("Episode " + Current_Episodno);
         }
