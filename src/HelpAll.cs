@@ -152,7 +152,7 @@ public partial class HelpAll : MonoBehaviour
 		btn_next.SetActive (counter < helpAnimations.Length - 1);
 		StartCoroutine (helpAnimations [counter]);
 	}
-	// the demos in file order (HelpAll.cs, HelpAll.2.cs ... HelpAll.8.cs)
+	// the demos in file order (HelpAll.cs, HelpAll.Match4Demo.cs ... HelpAll.LightDemo.cs)
 	string[] helpAnimations = {"startMatch3Animation", "startMatch4Animation", "startTAnimation", "startLAnimation", "startColorAnimation", "startAnimation", "startJellyAnimation", "startWireAnimation", "startStickAnimation", "startLightAnimation"};
 	int temp=0, counter= 0;
 	IEnumerator startMatch3Animation()
