@@ -114,7 +114,7 @@ public class s_DayManager : MonoBehaviour {
 		//if LastRewardShowDayTime<CurrentTimestamp
 		int CurrentDayInSec = GetCurrentTimeStamp () - LastRewardShowDayTime;
 		int runningDay = Mathf.CeilToInt (float.Parse (CurrentDayInSec.ToString ()) / (24 * 60 * 60)) - 1;
-		int CurrentDay = runningDay + lastDayReward;
+		int CurrentDay = Mathf.Min (runningDay + lastDayReward, 28);
 		if(CurrentDay == lastDayReward) {
 		    CurrentRunnningDay = CurrentDay;
 		    isRewardDay = true;

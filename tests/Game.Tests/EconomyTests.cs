@@ -353,6 +353,24 @@ public class EconomyTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// A player back after the last reward day (day 26 taken, 5 days away) gets day 28's reward, as a new player past day 28 does.
+	[Fact]
+	public void C14_APlayerBackPastTheLastRewardDayGetsTheLastReward()
+	{
+		Launch(1, () =>
+		{
+			PlayerPrefs.SetInt("LastRewardShowDay", 26);
+			PlayerPrefs.SetString("LastRewardShowDayTime", (Now() - 5 * 86400).ToString());
+			PlayerPrefs.SetString("RewardCollectedStatus", "26;2");
+		});
+		Assert.Equal("28;0", PlayerPrefs.GetString("RewardCollectedStatus"));
+		Engine.ApplicationPause(true);
+		Engine.ApplicationPause(false);
+		Boot.Run(1f);
+		Assert.NotNull(GameObject.Find("p_claimReward"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// The free coins counting down when the app is left and resumed still become claimable.
 	[Fact]
 	public void TheFreeCoinsCountdownGoesOnAfterThePlayerComesBack()
